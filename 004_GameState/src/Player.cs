@@ -6,11 +6,6 @@ using RTSGameParameter;
 namespace GameState
 {
     /// <summary>
-    /// Menüzustand aus Player: Waffenmodus = WeaponsMode, Armeemodus = ArmyMode
-    /// </summary>
-    public enum PlayModeType { WeaponsMode, ArmyMode };    
-
-    /// <summary>
     /// Player erstellt ein Spieler
     /// </summary>
     public class Player

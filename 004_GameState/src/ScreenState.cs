@@ -62,16 +62,6 @@ namespace GameState
         middle,
         strong
     }
-    public enum MenuMain
-    {
-        Exit,
-        Start,
-        Continue,
-        Levelsettings,
-        Tutorial,
-        Credits,
-        Keyboard
-    }
     /// <summary>
     /// This class holds the logic which acts inside the screens
     /// </summary>

@@ -1,0 +1,9 @@
+// Stand-in for XNA 3.1's Microsoft.Xna.Framework.GamerServices namespace, which MonoGame lacks.
+// The game names it in usings only and calls nothing from it, so the namespace holds only the one
+// internal type that a referenced assembly needs for the namespace to exist at all.
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
