@@ -268,7 +268,7 @@ namespace AI
                     {
                         switch (f.Building.Type)
                         {
-                            case EntityType.HQ:
+                            case EntityType.Barracks:
                                 value += 50;
                                 break;
 
@@ -422,7 +422,7 @@ namespace AI
             int score = 10;
 
             // The feared enemy is dangerous
-            if (b.Type == EntityType.HQ)
+            if (b.Type == EntityType.Barracks)
             {
                 score += 200;
             }
@@ -461,7 +461,7 @@ namespace AI
                                     score += 60;
                                 }
                             }
-                            else if (field.Building.Type == EntityType.HQ)
+                            else if (field.Building.Type == EntityType.Barracks)
                             {
                                 score += 100;
                             }
@@ -535,11 +535,11 @@ namespace AI
 
            
             int totalArchers = enemyUnitCount[EntityType.Archer];
-            int totalInfantry = enemyUnitCount[EntityType.Infantry];
+            int totalInfantry = enemyUnitCount[EntityType.Warrior];
 
             totalCavalry -= analyzer.EntityCount(playerIndex, EntityTypeHelper.StrongUnitAgainst(EntityType.Cavalry));
             totalArchers -= analyzer.EntityCount(playerIndex, EntityTypeHelper.StrongUnitAgainst(EntityType.Archer));
-            totalInfantry -= analyzer.EntityCount(playerIndex, EntityTypeHelper.StrongUnitAgainst(EntityType.Infantry));
+            totalInfantry -= analyzer.EntityCount(playerIndex, EntityTypeHelper.StrongUnitAgainst(EntityType.Warrior));
 
             // Needs already covered by our counter units are clamped at zero so they cannot cancel
             // other needs.
@@ -556,7 +556,7 @@ namespace AI
             // for an empty range.
             if (totalOverall == 0)
             {
-                return EntityType.Infantry;
+                return EntityType.Warrior;
             }
 
             // A weighted draw: with cavalry 3, infantry 1 and archers 2, values 0-2 pick the
@@ -568,7 +568,7 @@ namespace AI
             if (bestType < totalCavalry)
                 return EntityTypeHelper.StrongUnitAgainst(EntityType.Cavalry);
             if (bestType < totalCavalry + totalInfantry)
-                return EntityTypeHelper.StrongUnitAgainst(EntityType.Infantry);
+                return EntityTypeHelper.StrongUnitAgainst(EntityType.Warrior);
             return EntityTypeHelper.StrongUnitAgainst(EntityType.Archer);
         }
 
@@ -580,7 +580,7 @@ namespace AI
         {
             return analyzer.EntityCount(playerIndex, EntityType.Archer) +
                 analyzer.EntityCount(playerIndex, EntityType.Cavalry) +
-                analyzer.EntityCount(playerIndex, EntityType.Infantry);
+                analyzer.EntityCount(playerIndex, EntityType.Warrior);
         }
 
 
@@ -602,7 +602,7 @@ namespace AI
             return 
                 analyzer.EntityCount(playerIndex, EntityType.Archer) +
                 analyzer.EntityCount(playerIndex, EntityType.Cavalry) +
-                analyzer.EntityCount(playerIndex, EntityType.Infantry) +
+                analyzer.EntityCount(playerIndex, EntityType.Warrior) +
                 cavalryEquivalentsOfTower * towers;
         }
 
@@ -617,16 +617,16 @@ namespace AI
 
             int value = 0;
 
-            value += 20 * analyzer.EntityTotalCount(player, EntityType.Cook);
-            value += 20 * analyzer.EntityTotalCount(player, EntityType.Medic);
-            value += 20 * analyzer.EntityTotalCount(player, EntityType.SiegeEngine);
+            value += 20 * analyzer.EntityTotalCount(player, EntityType.Archery);
+            value += 20 * analyzer.EntityTotalCount(player, EntityType.Stable);
+            value += 20 * analyzer.EntityTotalCount(player, EntityType.Mine);
 
             value += 4 * analyzer.EntityTotalCount(player, EntityType.Archer);
             value += 4 * analyzer.EntityTotalCount(player, EntityType.Cavalry);
-            value += 4 * analyzer.EntityTotalCount(player, EntityType.Infantry);
+            value += 4 * analyzer.EntityTotalCount(player, EntityType.Warrior);
             
             value += 35 * analyzer.EntityTotalCount(player, EntityType.Tower);
-            value += 100 * analyzer.EntityTotalCount(player, EntityType.HQ);
+            value += 100 * analyzer.EntityTotalCount(player, EntityType.Barracks);
 
             //for exploitation, make players with much money look dangerous
             value += (int)(0.6f * game.Level.Resources[player] / 50.0f);
@@ -678,16 +678,16 @@ namespace AI
             Position best = new Position(0, 0);
             bool foundAny = false;
 
-            // The loop stops at the first spot the HQ can be placed, scanning column by column
+            // The loop stops at the first spot a mine can be placed, scanning column by column
             // from x = 0. best always holds the last spot tried, which is the placeable one when
             // foundAny is true.
-            for (int x = 0; x <= game.Level.Playground.XSize - GameParameter.Get.SizeX(EntityType.HQ) && !foundAny; x++)
+            for (int x = 0; x <= game.Level.Playground.XSize - GameParameter.Get.SizeX(EntityType.Mine) && !foundAny; x++)
             {
-                for (int y = 0; y <= game.Level.Playground.YSize - GameParameter.Get.SizeY(EntityType.HQ) && !foundAny; y++)
+                for (int y = 0; y <= game.Level.Playground.YSize - GameParameter.Get.SizeY(EntityType.Mine) && !foundAny; y++)
                 {
                     Position topLeft = new Position(x, y);
 
-                    bool isPlaceable = game.Level.IsPlaceableAtTopLeft(playerIndex, topLeft, EntityType.HQ, true);
+                    bool isPlaceable = game.Level.IsPlaceableAtTopLeft(playerIndex, topLeft, EntityType.Mine, true);
 
                     foundAny = isPlaceable;
                     best = topLeft;
@@ -696,9 +696,9 @@ namespace AI
 
             if (foundAny)
             {
-                // The top-left corner is converted into the HQ's centre, unlike
+                // The top-left corner is converted into the mine's centre, unlike
                 // BestPlaceForBuilding, which returns a top-left corner.
-                return Building.CenterPositionFromTopLeftCorner(EntityType.HQ, best);
+                return Building.CenterPositionFromTopLeftCorner(EntityType.Mine, best);
             }
             else
             {
@@ -765,7 +765,7 @@ namespace AI
                     // but never near a tower
                     if (f.Building != null)
                     {
-                        if (f.Building.Type == EntityType.HQ && type == EntityType.Tower)
+                        if (f.Building.Type == EntityType.Barracks && type == EntityType.Tower)
                         {
                             score += 20;
                         }
@@ -780,7 +780,7 @@ namespace AI
                     }
 
                     // towers on forests are nice, especially in the middle of our area
-                    if (type == EntityType.Tower && f.Surface == FieldSurfaceType.Forest)
+                    if (type == EntityType.Tower && f.Surface == FieldSurfaceType.Ruins)
                         score += 40;
                 }
             );
@@ -800,7 +800,7 @@ namespace AI
                     // on the second border bonus fort towers next to hqs
                     if (f.Building != null)
                     {
-                        if (f.Building.Type == EntityType.HQ && type == EntityType.Tower)
+                        if (f.Building.Type == EntityType.Barracks && type == EntityType.Tower)
                         {
                             score += 40;
                         }

@@ -264,7 +264,7 @@ namespace AI
                         pair.Value.Building.TopLeftCorner.Y - 1,
                         pair.Value.Building.BottomRightCorner.X + 1,
                         pair.Value.Building.BottomRightCorner.Y + 1,
-                        task = delegate(int x, int y, Field f) { if (f.IsFree || (f.Unit != null && f.Unit.PlayerIndex != pair.Value.Building.PlayerIndex)) { isCrowded = false; } });
+                        task = delegate(int x, int y, GameState.Field f) { if (f.IsFree || (f.Unit != null && f.Unit.PlayerIndex != pair.Value.Building.PlayerIndex)) { isCrowded = false; } });
                 }
                 else
                 {
@@ -404,9 +404,9 @@ namespace AI
         public int TotalUnitCount(PlayerIndex playerIndex)
         {
             return
-                entityCount[playerIndex][RTSGameParameter.EntityType.Artillery] +
-                entityCount[playerIndex][RTSGameParameter.EntityType.Chappi] +
-                entityCount[playerIndex][RTSGameParameter.EntityType.SoldierCluster];
+                entityCount[playerIndex][RTSGameParameter.EntityType.Archer] +
+                entityCount[playerIndex][RTSGameParameter.EntityType.Cavalry] +
+                entityCount[playerIndex][RTSGameParameter.EntityType.Warrior];
         }
         
         /// <summary>

@@ -96,9 +96,9 @@ namespace GameState
         /// </summary>
         public Field()
         {
-            // New fields are free grass without blood.
+            // New fields are free, without surface and without blood.
             fieldType = FieldType.Free;
-            fieldSurfaceType = FieldSurfaceType.Grass;
+            fieldSurfaceType = FieldSurfaceType.NoGround;
             blood = false;
         }
         #endregion

@@ -201,7 +201,7 @@ namespace GameState
                     {
                         // Among enemy buildings, only mineshafts add to the count, and every field
                         // of a mineshaft adds one.
-                        if (f.Building.Type == EntityType.Mineshaft)
+                        if (f.Building.Type == EntityType.Mine)
                             countEnemeys += 1;
                     }
                 });

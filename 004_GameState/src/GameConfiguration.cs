@@ -215,7 +215,7 @@ namespace GameState
                 // player1 unit list
                 list = level.Units[PlayerIndex.One].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.HeavyUnit == u.Type)
+                        if (EntityType.Cavalry == u.Type)
                             return true;
                         else
                             return false;
@@ -226,7 +226,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.One].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.LightUnit == u.Type)
+                        if (EntityType.Warrior == u.Type)
                             return true;
                         else
                             return false;
@@ -237,7 +237,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.One].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.RangeUnit == u.Type)
+                        if (EntityType.Archer == u.Type)
                             return true;
                         else
                             return false;
@@ -249,7 +249,7 @@ namespace GameState
                 // player2 unit list
                 list = level.Units[PlayerIndex.Two].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.HeavyUnit == u.Type)
+                        if (EntityType.Cavalry == u.Type)
                             return true;
                         else
                             return false;
@@ -260,7 +260,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Two].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.LightUnit == u.Type)
+                        if (EntityType.Warrior == u.Type)
                             return true;
                         else
                             return false;
@@ -271,7 +271,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Two].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.RangeUnit == u.Type)
+                        if (EntityType.Archer == u.Type)
                             return true;
                         else
                             return false;
@@ -283,7 +283,7 @@ namespace GameState
                 // player3 unit list
                 list = level.Units[PlayerIndex.Three].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.HeavyUnit == u.Type)
+                        if (EntityType.Cavalry == u.Type)
                             return true;
                         else
                             return false;
@@ -294,7 +294,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Three].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.LightUnit == u.Type)
+                        if (EntityType.Warrior == u.Type)
                             return true;
                         else
                             return false;
@@ -305,7 +305,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Three].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.RangeUnit == u.Type)
+                        if (EntityType.Archer == u.Type)
                             return true;
                         else
                             return false;
@@ -317,7 +317,7 @@ namespace GameState
                 // player4 unit list
                 list = level.Units[PlayerIndex.Four].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.HeavyUnit == u.Type)
+                        if (EntityType.Cavalry == u.Type)
                             return true;
                         else
                             return false;
@@ -328,7 +328,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Four].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.LightUnit == u.Type)
+                        if (EntityType.Warrior == u.Type)
                             return true;
                         else
                             return false;
@@ -339,7 +339,7 @@ namespace GameState
                 }
                 list = level.Units[PlayerIndex.Four].FindAll(delegate(Unit u)
                     {
-                        if (EntityType.RangeUnit == u.Type)
+                        if (EntityType.Archer == u.Type)
                             return true;
                         else
                             return false;

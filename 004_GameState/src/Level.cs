@@ -148,12 +148,12 @@ namespace GameState
                     placeable = false;
                 }
 
-                if (entityType == EntityType.Mineshaft && f.Surface != FieldSurfaceType.Mountain)
+                if (entityType == EntityType.Mine && f.Surface != FieldSurfaceType.Resource)
                 {
                     placeable = false;
                 }
 
-                if (entityType != EntityType.Mineshaft && f.Surface == FieldSurfaceType.Mountain)
+                if (entityType != EntityType.Mine && f.Surface == FieldSurfaceType.Resource)
                 {
                     placeable = false;
                 }
@@ -205,7 +205,7 @@ namespace GameState
             // A mineshaft that misses its spot is retried at every offset from -2 to 2 in both
             // axes, in column-major order, and the first fitting position is kept, so mines snap
             // onto nearby mountain.
-            if (entityType == EntityType.Mineshaft && !isPlaceable)
+            if (entityType == EntityType.Mine && !isPlaceable)
             {
                 Vector2 placePosition = new Vector2();
                 for (int i = -2; i <= 2; i++)
@@ -266,7 +266,7 @@ namespace GameState
         /// </summary>
         public bool CheckMinePlacable(PlayerIndex playerIndex, Vector2 position, bool checkInfluence)
         {
-            Boolean placable = IsPlaceable(playerIndex, position, EntityType.Mineshaft, checkInfluence);
+            Boolean placable = IsPlaceable(playerIndex, position, EntityType.Mine, checkInfluence);
             if (!placable)
             {
                 Vector2 placePosition = new Vector2();
@@ -275,7 +275,7 @@ namespace GameState
                     for (int j = -2; j <= 2; j++)
                     {
                         placePosition = position + new Vector2(i, j);
-                        placable = IsPlaceable(playerIndex, placePosition, EntityType.Mineshaft, checkInfluence);
+                        placable = IsPlaceable(playerIndex, placePosition, EntityType.Mine, checkInfluence);
                         if (placable)
                             break;
                     }

@@ -62,10 +62,10 @@ namespace GameState
         /// </summary>
         public void Revenge(Entity attacker, Unit victim, GameTime gameTime)
         {
-            if ((attacker.Type == EntityType.TowerHouse ||
+            if ((attacker.Type == EntityType.Tower ||
                 attacker.Type == EntityType.Archer) &&
-                (victim.Type == EntityType.Melee ||
-                victim.Type == EntityType.Heavy))
+                (victim.Type == EntityType.Warrior ||
+                victim.Type == EntityType.Cavalry))
             {
                 if (victim.TargetPath == null)
                 {
@@ -448,7 +448,7 @@ namespace GameState
                         // Once a tower has been chosen, a later non-tower only replaces it through
                         // the distance branch below. That means a closer ordinary building can
                         // still displace a tower.
-                        if (nextBuilding.Type != EntityType.TowerHouse && b.Type == EntityType.TowerHouse)
+                        if (nextBuilding.Type != EntityType.Tower && b.Type == EntityType.Tower)
                         {
                             if (!this.IsThereWall(new Vector2(xPos, yPos), b.CenterPosition))
                             {
@@ -515,8 +515,8 @@ namespace GameState
                 List<Unit> toHitUnits = new List<Unit>();
                 List<Building> toHitBuildings = new List<Building>();
 
-                if (u.Type == EntityType.Melee ||    // Nahkämpfer
-                    u.Type == EntityType.Heavy)      // schwere Einheit
+                if (u.Type == EntityType.Warrior ||    // Nahkämpfer
+                    u.Type == EntityType.Cavalry)      // schwere Einheit
                 {
                     this.level.ApplyOnRectangle((int) u.Position.X - 1, (int) u.Position.Y - 1, (int) u.Position.X + 1, (int) u.Position.Y + 1,
                         delegate(int x, int y, Field f)
@@ -624,8 +624,8 @@ namespace GameState
 
                         switch (u.Type)
                         {
-                            case EntityType.Melee:
-                            case EntityType.Heavy:
+                            case EntityType.Warrior:
+                            case EntityType.Cavalry:
                                 this.sound.NearAttack();
                                 break;
                             case EntityType.Archer:
@@ -654,12 +654,12 @@ namespace GameState
                             {
                                 // Tower houses are always preferred. Otherwise the lowest
                                 // remaining health fraction wins, as with units.
-                                if (buildingTarget.Type != EntityType.TowerHouse && possibleTarget.Type == EntityType.TowerHouse)
+                                if (buildingTarget.Type != EntityType.Tower && possibleTarget.Type == EntityType.Tower)
                                 {
                                     buildingTarget = possibleTarget;
                                 }
-                                else if (buildingTarget.Type == EntityType.TowerHouse && possibleTarget.Type == EntityType.TowerHouse
-                                        || buildingTarget.Type != EntityType.TowerHouse && possibleTarget.Type != EntityType.TowerHouse
+                                else if (buildingTarget.Type == EntityType.Tower && possibleTarget.Type == EntityType.Tower
+                                        || buildingTarget.Type != EntityType.Tower && possibleTarget.Type != EntityType.Tower
                                     )
                                 {
                                     if ((buildingTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, buildingTarget.Type, this.unitOnSurface(u), this.unitOnSurface(buildingTarget))) / buildingTarget.HealthMax
@@ -679,8 +679,8 @@ namespace GameState
 
                         switch (u.Type)
                         {
-                            case EntityType.Melee:
-                            case EntityType.Heavy:
+                            case EntityType.Warrior:
+                            case EntityType.Cavalry:
                                 this.sound.NearAttack();
                                 break;
                             case EntityType.Archer:
@@ -710,7 +710,7 @@ namespace GameState
 
                 // Only finished tower houses shoot. Other buildings still have their cooldown
                 // scheduled above but never hit anything.
-                if (b.Type == EntityType.TowerHouse && b.IsConstructed)
+                if (b.Type == EntityType.Tower && b.IsConstructed)
                 {
                     this.level.ApplyOnRectangle((int) b.CenterPosition.X - GameParameter.Get.TowerArrowDistance, (int) b.CenterPosition.Y - GameParameter.Get.TowerArrowDistance, (int) b.CenterPosition.X + GameParameter.Get.TowerArrowDistance, (int) b.CenterPosition.Y + GameParameter.Get.TowerArrowDistance,
                     delegate(int x, int y, Field f)
@@ -860,8 +860,8 @@ namespace GameState
         }
 
         /// <summary>
-        /// Frees every cell of the building's footprint. The surface resets to ground, except where
-        /// it is a fountain, which stays as it is.
+        /// Frees every cell of the building's footprint. The surface becomes ruins, except where it
+        /// is a resource field, which stays as it is.
         /// </summary>
         public void DeleteBuilding(Building b)
         {
@@ -875,9 +875,9 @@ namespace GameState
                {
                    f.Type = Field.FieldType.Free;
                    f.Building = null;
-                   if (f.Surface != FieldSurfaceType.Fountain)
+                   if (f.Surface != FieldSurfaceType.Resource)
                    {
-                       f.Surface = FieldSurfaceType.Ground;
+                       f.Surface = FieldSurfaceType.Ruins;
                    }
                });
 
@@ -972,7 +972,7 @@ namespace GameState
         /// </summary>
         private void updateResource(PlayerIndex playerIndex, GameTime gameTime)
         {
-            int countMiners = level.Buildings[playerIndex].FindAll(b => b.PlayerIndex == playerIndex && b.Type == EntityType.MineHouse).Count;
+            int countMiners = level.Buildings[playerIndex].FindAll(b => b.PlayerIndex == playerIndex && b.Type == EntityType.Mine).Count;
 
             resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.ResourcePerMine * countMiners * gameTime.ElapsedGameTime.Milliseconds;
             resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.RessoureRatio * gameTime.ElapsedGameTime.Milliseconds;
@@ -996,7 +996,7 @@ namespace GameState
 
                     if (order == null)
                     {
-                        EntityType type = b.Type.TheUnitFromTheHouse();
+                        EntityType type = EntityTypeHelper.TheUnitFromTheHouse(b.Type);
                         int cost = GameParameter.Get.EntityCost(type);
                         if (this.level.Resources[playerIndex] >= cost)
                         {
@@ -1241,7 +1241,7 @@ namespace GameState
 
                 float addHealth = (building.HealingSpeed * (float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f);
 
-                float resourceNeededForHealing = GameParameter.Get.EntityCost(building.Type.TheUnitFromTheHouse());
+                float resourceNeededForHealing = GameParameter.Get.EntityCost(EntityTypeHelper.TheUnitFromTheHouse(building.Type));
                 float payPerHealth = (addHealth * resourceNeededForHealing) / building.HealthMax;
                 if (payPerHealth >= level.Resources[playerIndex])
                 {

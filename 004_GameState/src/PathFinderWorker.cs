@@ -48,22 +48,22 @@ namespace GameState
                         // Every cell gets a new field, so nothing carries over from an earlier
                         // Init.
                         aStar.PlayGround[x, y] = new PathFinder.Field(new Position(x,y));
-                        if (f.Type == RTSGameParameter.FieldType.Land)
+                        if (f.Type == Field.FieldType.Free)
                         {
-                            aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Route;
+                            aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Free;
                             switch (f.Surface)
                             {
-                                case FieldSurfaceType.Water: aStar.PlayGround[x, y].Factor = 15; break;
+                                case FieldSurfaceType.Mud: aStar.PlayGround[x, y].Factor = 15; break;
                                 case FieldSurfaceType.Sand: aStar.PlayGround[x, y].Factor = 5; break;
-                                case FieldSurfaceType.Forest: aStar.PlayGround[x, y].Factor = 3; break;
-                                case FieldSurfaceType.Grass: aStar.PlayGround[x, y].Factor = 1; break;
+                                case FieldSurfaceType.Ruins: aStar.PlayGround[x, y].Factor = 3; break;
+                                case FieldSurfaceType.NoGround: aStar.PlayGround[x, y].Factor = 1; break;
                                 default: aStar.PlayGround[x, y].Factor = 2; break;
                             }
                         }
                         else
                         {
                             // Any non-land cell is impassable regardless of surface.
-                            aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Blocked;
+                            aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Busy;
                         }
                         // An occupied cell is marked as a unit even if it is land or blocked,
                         // overriding the type set above.

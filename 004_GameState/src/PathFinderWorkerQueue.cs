@@ -89,21 +89,21 @@ namespace GameState
             level.ApplyOnAllFields(delegate(int x, int y, Field f)
             {
                 aStar.PlayGround[x, y] = new PathFinder.Field(new Utilities.Position(x, y));
-                if (f.Type == FieldType.Grass)
+                if (f.Type == Field.FieldType.Free)
                 {
-                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Grass;
+                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Free;
                     // These factors are move costs. A street costs 1, grass 3, a hill 5 and a
                     // mountain 15, and any other surface costs 2. Crossing one mountain costs as
                     // much as fifteen street fields.
                     switch (f.Surface)
                     {
-                        case (FieldSurfaceType.Grass):
+                        case (FieldSurfaceType.NoGround):
                             aStar.PlayGround[x, y].Factor = 3f;
                             break;
-                        case (FieldSurfaceType.Hill):
+                        case (FieldSurfaceType.Sand):
                             aStar.PlayGround[x, y].Factor = 5f;
                             break;
-                        case (FieldSurfaceType.Mountain):
+                        case (FieldSurfaceType.Resource):
                             aStar.PlayGround[x, y].Factor = 15f;
                             break;
                         case (FieldSurfaceType.Street):
@@ -116,7 +116,7 @@ namespace GameState
                 }
                 else
                 {
-                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Rock;
+                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Busy;
                 }
 
                 // An occupied field is set to Block after its type is chosen, so a unit overrides
@@ -124,7 +124,7 @@ namespace GameState
                 // positions at that time.
                 if (f.Unit != null)
                 {
-                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Block;
+                    aStar.PlayGround[x, y].Type = PathFinder.Field.FieldType.Unit;
                 }
              
             });

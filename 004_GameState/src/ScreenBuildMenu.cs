@@ -105,7 +105,7 @@ namespace GameState
         {
             // Scales the unit direction by the pop-up progress, so at factor 0.5 and angle 270 the
             // result is about (0, -0.5).
-            get { return popUpFactor * directionVectors[EntityType.Barrack]; }
+            get { return popUpFactor * directionVectors[EntityType.Barracks]; }
         }
         /// <summary>
         /// Postion für die Einheit archery
@@ -175,9 +175,9 @@ namespace GameState
             // i.e. 72 degrees apart.
             directionVectors[EntityType.Mine] = getDirectionVector(60);
             directionVectors[EntityType.Tower] = getDirectionVector(120);
-            directionVectors[EntityType.Barrack] = getDirectionVector(180);
+            directionVectors[EntityType.Barracks] = getDirectionVector(180);
             directionVectors[EntityType.Stable] = getDirectionVector(270);
-            directionVectors[EntityType.Barrack] = getDirectionVector(270);
+            directionVectors[EntityType.Barracks] = getDirectionVector(270);
             directionVectors[EntityType.Archery] = getDirectionVector(342);
             directionVectors[EntityType.Mine] = getDirectionVector(414);
             directionVectors[EntityType.Tower] = getDirectionVector(486);

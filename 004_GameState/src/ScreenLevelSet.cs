@@ -17,8 +17,8 @@ namespace GameState
         #region Member
         #region Finale Auswahl
         /// <summary>
-        /// Setup steps run nothing, choosePlayer, then chooseAI when AI players remain, ending in
-        /// chooseLevel which returns to the main menu.
+        /// Setup steps run chooseLevel, choosePlayer, then chooseAI when AI players remain; a
+        /// finished pass returns to the main menu and back to chooseLevel for the next visit.
         /// </summary>
         private SettingNow toSet;
         /// <summary>
@@ -108,7 +108,7 @@ namespace GameState
             // Accepted is set on every confirm, so a single key press moves only one step this
             // frame even though several branches test it.
             if (!screenLogic.Accepted && newKeyboardState.IsKeyDown(Keys.Enter) &&
-                oldKeyboardState.IsKeyUp(Keys.Enter) && toSet == SettingNow.nothing)
+                oldKeyboardState.IsKeyUp(Keys.Enter) && toSet == SettingNow.chooseLevel)
             {
                 toSet = SettingNow.choosePlayer;
                 screenLogic.Accepted = true;
@@ -146,7 +146,7 @@ namespace GameState
 
             if (newKeyboardState.IsKeyDown(Keys.Down) && oldKeyboardState.IsKeyUp(Keys.Down))
             {
-                if (toSet == SettingNow.nothing)
+                if (toSet == SettingNow.chooseLevel)
                 {
                     levelDown();
                 }
@@ -159,7 +159,7 @@ namespace GameState
 
             if (newKeyboardState.IsKeyDown(Keys.Up) && oldKeyboardState.IsKeyUp(Keys.Up))
             {
-                if (toSet == SettingNow.nothing)
+                if (toSet == SettingNow.chooseLevel)
                 {
                     levelUp();
                 }
@@ -188,7 +188,7 @@ namespace GameState
                         toSet = SettingNow.chooseLevel;
                         screenLogic.GetSound.Select();
                     } break;
-                // chooseLevel here is the finished state, so going back from it leaves the screen.
+                // chooseLevel is the first step, so going back from it leaves the screen.
                 case SettingNow.chooseLevel:
                     {
                         screenLogic.Accepted = true;
@@ -319,9 +319,9 @@ namespace GameState
             #region Navigation im Setup Menu
             // Start and X both confirm; unlike the keyboard path the first step plays no sound.
             if (!screenLogic.Accepted && newGamepadState.IsButtonDown(Buttons.Start) &&
-                oldGamepadState.IsButtonUp(Buttons.Start) && toSet == SettingNow.nothing ||
+                oldGamepadState.IsButtonUp(Buttons.Start) && toSet == SettingNow.chooseLevel ||
                 !screenLogic.Accepted && newGamepadState.IsButtonDown(Buttons.X) &&
-                oldGamepadState.IsButtonUp(Buttons.X) && toSet == SettingNow.nothing)
+                oldGamepadState.IsButtonUp(Buttons.X) && toSet == SettingNow.chooseLevel)
             {
                 toSet = SettingNow.choosePlayer;
                 screenLogic.Accepted = true;
@@ -370,7 +370,7 @@ namespace GameState
                 if (gamePadThumbSticks.Left.Y < -screenLogic.ThumAccept ||
                     newGamepadState.IsButtonDown(Buttons.DPadDown))
                 {
-                    if (toSet == SettingNow.nothing)
+                    if (toSet == SettingNow.chooseLevel)
                     {
                         levelDown();
                         // The timestamp is reset only when something actually changed.
@@ -386,7 +386,7 @@ namespace GameState
                 if (newGamepadState.ThumbSticks.Left.Y > screenLogic.ThumAccept ||
                     newGamepadState.IsButtonDown(Buttons.DPadUp))
                 {
-                    if (toSet == SettingNow.nothing)
+                    if (toSet == SettingNow.chooseLevel)
                     {
                         levelUp();
                         screenLogic.GamePadUpdateTime = gameTime.TotalGameTime;
