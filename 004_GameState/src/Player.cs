@@ -48,7 +48,7 @@ namespace GameState
         }
 
         /// <summary>
-        /// Selektieren des PlayModes: WeaponsMode/ArmyMode
+        /// Selektieren des PlayModes: BuildMode/ArmyMode
         /// </summary>
         public PlayModeType PlayMode
         {

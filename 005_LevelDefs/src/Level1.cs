@@ -57,19 +57,19 @@ namespace LevelDefs
         private static GameState.Level.FieldAction action3 =
             (int x, int y, GameState.Field f) =>
             {
-                f.Type = GameState.Field.FieldType.Obstacle;
+                f.Type = GameState.Field.FieldType.Wall;
             };
 
         private static GameState.Level.FieldAction action4 =
             (int x, int y, GameState.Field f) =>
             {
-                f.Surface = RTSGameParameter.FieldSurfaceType.Grass;
+                f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
             };
 
         private static GameState.Level.FieldAction action5 =
             (int x, int y, GameState.Field f) =>
             {
-                f.Type = GameState.Field.FieldType.Obstacle;
+                f.Type = GameState.Field.FieldType.Wall;
             };
 
         private static GameState.Level.FieldAction action7 =
@@ -151,17 +151,17 @@ namespace LevelDefs
             #region objects in the level
             #region start buildings for the players
             // Both loops run exactly once (i = j = 0), so every player gets a single
-            // MainBuilding_level1. With 106 x 66 fields the buildings sit 5.5 fields in from each
+            // Barracks. With 106 x 66 fields the buildings sit 5.5 fields in from each
             // corner, e.g. player Four at (100.5, 60.5). playerCount finishes at 2.
             int playerCount = 1;
             for (int i = 0; i < 1; i++)
             {
                 for (int j = 0; j < 1; j++)
                 {
-                    level.AddNewBuilding(PlayerIndex.Three, new Vector2((5.5f + 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
-                    level.AddNewBuilding(PlayerIndex.Four, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
-                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
+                    level.AddNewBuilding(PlayerIndex.Three, new Vector2((5.5f + 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Four, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
 
                     playerCount++;
                 }
@@ -222,13 +222,13 @@ namespace LevelDefs
             {
                 for (int j = -1; j <= 1; ++j)
                 {
-                    // 3x3 wood patches mirrored into all four quadrants. XSize - 5 + i reaches
+                    // 3x3 resource patches mirrored into all four quadrants. XSize - 5 + i reaches
                     // index 102 at most, which is still inside the 106 columns.
-                    level.Playground[5 + i, 13 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
-                    level.Playground[level.Playground.XSize - 5 + i, level.Playground.YSize - 13 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
+                    level.Playground[5 + i, 13 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
+                    level.Playground[level.Playground.XSize - 5 + i, level.Playground.YSize - 13 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
 
-                    level.Playground[5 + i, level.Playground.YSize - 13 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
-                    level.Playground[level.Playground.XSize - 5 + i, 13 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
+                    level.Playground[5 + i, level.Playground.YSize - 13 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
+                    level.Playground[level.Playground.XSize - 5 + i, 13 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 }
             }
 
@@ -236,13 +236,13 @@ namespace LevelDefs
             {
                 for (int j = -1; j <= 1; ++j)
                 {
-                    // A second set of 3x3 wood patches close to the centre: (50, 29) and its
+                    // A second set of 3x3 resource patches close to the centre: (50, 29) and its
                     // mirrors (56, 37), (50, 37) and (56, 29).
-                    level.Playground[50 + i, 29 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
-                    level.Playground[level.Playground.XSize - 50 + i, level.Playground.YSize - 29 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
+                    level.Playground[50 + i, 29 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
+                    level.Playground[level.Playground.XSize - 50 + i, level.Playground.YSize - 29 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
 
-                    level.Playground[50 + i, level.Playground.YSize - 29 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
-                    level.Playground[level.Playground.XSize - 50 + i, 29 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
+                    level.Playground[50 + i, level.Playground.YSize - 29 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
+                    level.Playground[level.Playground.XSize - 50 + i, 29 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 }
             }
             #endregion

@@ -51,11 +51,11 @@ namespace LevelDefs
                     // write changes only that cell. This loop must finish before any of the lists
                     // below touch the playground.
                     level.Playground[y, x] = new Field();
-                    // Normal is the baseline for every cell. The later loops only ever write
-                    // Closed into Type, so any cell left out of the hill, closedMap and building
-                    // lists stays Normal. Surface is not set here. A cell in none of the surface
+                    // Free is the baseline for every cell. The later loops only ever write
+                    // Wall into Type, so any cell left out of the hill, closedMap and building
+                    // lists stays Free. Surface is not set here. A cell in none of the surface
                     // lists keeps whatever Surface a new Field starts with.
-                    level.Playground[y, x].Type = Field.FieldType.Normal;
+                    level.Playground[y, x].Type = Field.FieldType.Free;
                 }
             }
 
@@ -84,7 +84,7 @@ namespace LevelDefs
 
             // Only Type is changed here. The Surface of the hill cells is not set by this loop.
             foreach (Position pos in hill)
-                level.Playground[pos].Type = Field.FieldType.Closed;
+                level.Playground[pos].Type = Field.FieldType.Wall;
 
             #endregion
 
@@ -2268,10 +2268,10 @@ namespace LevelDefs
                 new Position(104,64),
             };
             #endregion
-            // A cell listed more than once, or also listed in the hill, is simply set to Closed
-            // again. Nothing later in this method sets Type back to Normal, so Closed is final.
+            // A cell listed more than once, or also listed in the hill, is simply set to Wall
+            // again. Nothing later in this method sets Type back to Free, so Wall is final.
             foreach (Position pos in closedMap)
-                level.Playground[pos].Type = Field.FieldType.Closed;
+                level.Playground[pos].Type = Field.FieldType.Wall;
 
             // The tree groups are mirrored in the same way as closedMap. For example, (4, 12..18)
             // goes with (4, 46..52), (100, 12..18) and (100, 46..52).
@@ -2472,11 +2472,11 @@ namespace LevelDefs
             };
 
             // Surface is independent of Type. Setting a tree here does not close a cell, and a
-            // Closed cell can still carry a tree surface. Each later Surface loop overwrites this
+            // Wall cell can still carry a tree surface. Each later Surface loop overwrites this
             // one, so for a cell listed more than once the last list wins, in the order trees,
             // bushes, cave, Teer.
             foreach (Position pos in trees)
-                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Trees;
+                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Ruins;
 
             // The bushes sit next to tree groups, as in (4, 19) beside the tree run (4, 12..18).
             // They are mirrored in the same way as the other lists.
@@ -2580,9 +2580,9 @@ namespace LevelDefs
                 new Position(100,45),
             };
             // This loop runs after the trees, so a cell listed both here and in the tree list ends
-            // up with Bush.
+            // up with the bush surface.
             foreach (Position pos in bushes)
-                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Bush;
+                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Ruins;
 
             // Along the outer rows and columns, cave fills exactly the cells that closedMap leaves
             // open. For example, row 0 has closedMap at 0 to 20, 32 and 44 to 64, and this list
@@ -5523,7 +5523,7 @@ namespace LevelDefs
             // Cave is written after trees and bushes. On a cell that appears in more than one of
             // these lists, the cave surface replaces the earlier one.
             foreach (Position pos in cave)
-                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Cave;
+                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Street;
 
             // Each group here is a 3 by 3 block. For example, (3..5, 26..28) is mirrored by (3..5,
             // 36..38), (99..101, 26..28) and (99..101, 36..38). Changing a block by one row or
@@ -5752,9 +5752,9 @@ namespace LevelDefs
             // This is the last Surface loop, so Teer wins over trees, bushes or cave on any cell
             // shared with those lists.
             foreach (Position pos in teer)
-                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Teer;
+                level.Playground[pos].Surface = RTSGameParameter.FieldSurfaceType.Resource;
 
-            // These cells are set to Closed. No building entity is created for them. Together with
+            // These cells are set to Wall. No building entity is created for them. Together with
             // the hill, they join wall pieces from closedMap into unbroken lines. Along second
             // coordinate 32, closedMap stops at (45, 32) and starts again at (59, 32). Cells 46 to
             // 50 from this list, 51 to 53 from the hill and 54 to 58 from this list fill that run.
@@ -5789,11 +5789,11 @@ namespace LevelDefs
                 new Position(87, 61)
             };
 
-            // This loop only ever writes Closed, so its order relative to the hill and closedMap
+            // This loop only ever writes Wall, so its order relative to the hill and closedMap
             // loops does not matter. It runs after all Surface loops, and because Type and Surface
             // are separate, these cells keep whatever surface they already had.
             foreach (Position pos in building)
-                level.Playground[pos].Type = Field.FieldType.Closed;
+                level.Playground[pos].Type = Field.FieldType.Wall;
 
             #region buildingBigBrown
 
@@ -5801,7 +5801,7 @@ namespace LevelDefs
             // Nothing after this call writes to the playground, so the lists above cannot
             // overwrite what the call does. The position is passed as float values with a half
             // step.
-            AddBuildingSym(35.5f, 24.5f, RTSGameParameter.EntityType.BuildingBigBrown, level);
+            AddBuildingSym(35.5f, 24.5f, RTSGameParameter.EntityType.Barracks, level);
 
             #endregion
 

@@ -46,7 +46,7 @@ namespace LevelDefs
                 {
                     // Every index must lie inside Playground, so the centre must be at least one
                     // tile away from each edge.
-                    level.Playground[y, x].Surface = FieldSurfaceType.SURFACE_RESOURCE;
+                    level.Playground[y, x].Surface = FieldSurfaceType.Resource;
                 }
             }
         }

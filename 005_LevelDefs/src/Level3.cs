@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework;
 namespace LevelDefs
 {
     /// <summary>
-    /// Two-player map. The terrain is painted in layers over an all-lawn grid, so later calls
+    /// Two-player map. The terrain is painted in layers over an all-water grid, so later calls
     /// overwrite earlier ones where they overlap.
     /// </summary>
     public class Level3
@@ -53,7 +53,7 @@ namespace LevelDefs
                 for (int i = 0; i < levelSizeX; i++)
                 {
                     level.Playground[i, j] = new Field();
-                    level.Playground[i, j].Type = Field.FieldType.LAWN;
+                    level.Playground[i, j].Type = Field.FieldType.Water;
                 }
             }
             List<PlayerIndex> players1 = new List<PlayerIndex>();
@@ -66,77 +66,77 @@ namespace LevelDefs
             // with the circle at x = 5, this clears the two base areas.
             level.ApplyOnCircle((int)(level.Playground.XSize - 5.5f), (int)level.Playground.YSize / 2, 25, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnCircle(5, (int)level.Playground.YSize / 2, 25, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnCircle((int)level.Playground.XSize / 2, (int)level.Playground.YSize / 2, 12, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnCircle((int)level.Playground.XSize / 2, 5, 15, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnCircle((int)level.Playground.XSize / 2, (int)(level.Playground.YSize - 5), 15, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             // Horizontal band through the middle, rows 28 to 42 with YSize 70. Only columns 16 to
-            // 74 get marble, which keeps the ends near the bases free of it.
+            // 74 get street surface, which keeps the ends near the bases free of it.
             level.ApplyOnRectangle(0, -7 + (int)level.Playground.YSize / 2, level.Playground.XSize, 7 + (int)level.Playground.YSize / 2, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
                 if (x > 15 && x < level.Playground.XSize - 15)
                 {
-                    field.Surface = FieldSurfaceType.MARBLE;
+                    field.Surface = FieldSurfaceType.Street;
                 }
             });
             level.ApplyOnRectangle(2, 2, level.Playground.XSize - 2, 10, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnRectangle(2, level.Playground.YSize - 10, level.Playground.XSize - 2, level.Playground.YSize - 2, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnRectangle(2, 2, 7, level.Playground.YSize - 2, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             level.ApplyOnRectangle(level.Playground.XSize - 5, 5, level.Playground.XSize - 2, level.Playground.YSize - 2, (x, y, field) =>
             {
-                field.Type = Field.FieldType.DIRT;
+                field.Type = Field.FieldType.Free;
             });
             // Each gold field is a 3x3 patch around its centre. Here the centre is (67, 35), using
             // integer division of 3 * 90 / 4.
             level.ApplyOnRectangle(3 * level.Playground.XSize / 4 - 1, level.Playground.YSize / 2 - 1, 3 * level.Playground.XSize / 4 + 1, level.Playground.YSize / 2 + 1, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
             // Mirror of the previous patch, centred at (22, 35).
             level.ApplyOnRectangle(level.Playground.XSize / 4 - 1, level.Playground.YSize / 2 - 1, level.Playground.XSize / 4 + 1, level.Playground.YSize / 2 + 1, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
             // Gold near the right-side corners at x = 84, mirrored on the left at x = 6 below.
             level.ApplyOnRectangle(level.Playground.XSize - 6 - 1, 4, level.Playground.XSize - 6 + 1, 6, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
             level.ApplyOnRectangle(level.Playground.XSize - 6 - 1, level.Playground.YSize - 5 - 1, level.Playground.XSize - 6 + 1, level.Playground.YSize - 5 + 1, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
             level.ApplyOnRectangle(5, 4, 7, 6, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
             level.ApplyOnRectangle(5, level.Playground.YSize - 5 - 1, 7, level.Playground.YSize - 5 + 1, (x, y, field) =>
             {
-                field.Surface = FieldSurfaceType.FIELD_GOLD;
+                field.Surface = FieldSurfaceType.Resource;
             });
 
 
@@ -146,7 +146,7 @@ namespace LevelDefs
             level.Resources.Add(PlayerIndex.Two, 5000);
             level.Resources.Add(PlayerIndex.Three, 0);
             level.Resources.Add(PlayerIndex.Four, 0);
-            EntityType etype = EntityType.CASTLE;
+            EntityType etype = EntityType.Barracks;
             // Castles are centred at x = 84.5 and x = 5.5. These x values match the centres of the
             // dirt circles painted above.
             level.AddNewBuilding(PlayerIndex.Two, new Vector2(level.Playground.XSize - 5.5f, level.Playground.YSize / 2f), new GameTime(), etype, false);

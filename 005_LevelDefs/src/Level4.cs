@@ -6,7 +6,7 @@ namespace LevelDefs
 {
     /// <summary>
     /// Three-player map of 144 by 90 fields: three bases at the corners of a triangle, joined by
-    /// diagonal corridors around a fogged, contested center.
+    /// diagonal corridors around a ruined, contested center.
     /// </summary>
     public class Level4
     {   
@@ -61,14 +61,14 @@ namespace LevelDefs
             level.EventDispatcher = eventDispatcher;
             level.Playground = new GameState.Playground(levelSizeX, levelSizeY);
 
-            // Every field starts as Block, and the steps below only carve Free space out of it, so
+            // Every field starts as Wall, and the steps below only carve Free space out of it, so
             // anything left untouched stays impassable.
             for (int y = 0; y < levelSizeY; y++)
             {
                 for (int x = 0; x < levelSizeX; x++)
                 {
                     level.Playground[x, y] = new GameState.Field();
-                    level.Playground[x, y].Type = GameState.Field.FieldType.Block;
+                    level.Playground[x, y].Type = GameState.Field.FieldType.Wall;
                 }
             }
             int Breal = 27;
@@ -120,16 +120,16 @@ namespace LevelDefs
                     field.Type = GameState.Field.FieldType.Free;
                 }
             });
-            // These overlapping circles form the central zone where Metropoles cannot be placed.
-            level.ApplyOnCircle(72, 40, 8, (x, y, field) => field.Type = GameState.Field.FieldType.BlockBuildingMetropole);
-            level.ApplyOnCircle(72, 35, 8, (x, y, field) => field.Type = GameState.Field.FieldType.BlockBuildingMetropole);
-            level.ApplyOnCircle(72, 35, 16, (x, y, field) => field.Surface = RTSGameParameter.FieldSurfaceType.Fog);
+            // These overlapping circles wall in the central zone, where nothing can walk or be built.
+            level.ApplyOnCircle(72, 40, 8, (x, y, field) => field.Type = GameState.Field.FieldType.Wall);
+            level.ApplyOnCircle(72, 35, 8, (x, y, field) => field.Type = GameState.Field.FieldType.Wall);
+            level.ApplyOnCircle(72, 35, 16, (x, y, field) => field.Surface = RTSGameParameter.FieldSurfaceType.Ruins);
             // Resolves to corners (71, 78) and (73, 80), a resource patch near the base at (72,
             // 64).
             level.ApplyOnRectangle(level.Playground.XSize / 2 - 1, level.Playground.YSize - 11 - 1, level.Playground.XSize / 2 + 1, level.Playground.YSize - 11 + 1, (x, y, field) => field.Surface = RTSGameParameter.FieldSurfaceType.Resource);
             level.ApplyOnRectangle(36, 13, 38, 15, (x, y, field) => field.Surface = RTSGameParameter.FieldSurfaceType.Resource);
             level.ApplyOnRectangle(106, 13, 108, 15, (x, y, field) => field.Surface = RTSGameParameter.FieldSurfaceType.Resource);
-            // This must come after the Metropole block above, which it partly overwrites by
+            // This must come after the wall circles above, which it partly overwrites by
             // setting the center patch back to Free.
             level.ApplyOnRectangle(71, 34, 73, 36, (x, y, field) => { field.Type = GameState.Field.FieldType.Free; field.Surface = RTSGameParameter.FieldSurfaceType.Resource; });
             
@@ -145,7 +145,7 @@ namespace LevelDefs
             // PlayerIndex.Four is given 0 resources and no headquarters.
             level.Resources.Add(PlayerIndex.Four, 0);
             
-            RTSGameParameter.EntityType type = RTSGameParameter.EntityType.Metropole;
+            RTSGameParameter.EntityType type = RTSGameParameter.EntityType.Barracks;
             // The +0.5 places each headquarters at the middle of its field, at the center of one
             // of the carved base circles.
             level.AddNewBuilding(PlayerIndex.One, new Vector2(72+0.5f, 64+0.5f), new GameTime(), type, false);

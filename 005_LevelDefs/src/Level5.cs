@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using GameState;
 using Utilities;
-using GameParameter;
+using RTSGameParameter;
 
 namespace LevelDefs
 {
@@ -87,7 +87,7 @@ namespace LevelDefs
 					// Units can still pass between them, which makes the ground slow.
 					if (x % 3 == 0 && y % 3 == 0)
 					{
-						level.Playground[x, y].Type = Field.FieldType.nopassable;
+						level.Playground[x, y].Type = Field.FieldType.Wall;
 					}
 				});
 			// Same lattice around (79, 33), the mirror of (26, 33).
@@ -97,7 +97,7 @@ namespace LevelDefs
 				{
 					if (x % 3 == 0 && y % 3 == 0)
 					{
-						level.Playground[x, y].Type = Field.FieldType.nopassable;
+						level.Playground[x, y].Type = Field.FieldType.Wall;
 					}
 				});
 
@@ -107,7 +107,7 @@ namespace LevelDefs
 				(int)(levelSizeY * 0.5f), 35,
 				delegate(int x, int y, GameState.Field f)
 				{
-					level.Playground[x, y].Type = Field.FieldType.nopassable;
+					level.Playground[x, y].Type = Field.FieldType.Wall;
 				});
 
 			// Mirror cap centred at x = 132, blocking from about x = 97 at mid height.
@@ -115,10 +115,10 @@ namespace LevelDefs
 				(int)(levelSizeY * 0.5f), 35,
 				delegate(int x, int y, GameState.Field f)
 				{
-					level.Playground[x, y].Type = Field.FieldType.nopassable;
+					level.Playground[x, y].Type = Field.FieldType.Wall;
 				});
 
-			// Fuel circles at x = 0, 26, 53, 79, 106 on the centre line, radius 10, 15, 20, 15,
+			// NoGround circles at x = 0, 26, 53, 79, 106 on the centre line, radius 10, 15, 20, 15,
 			// 10. The largest sits at the middle.
 			for (int i = 0; i <= 4; i++)
 			{
@@ -128,7 +128,7 @@ namespace LevelDefs
 					20 - 5 * Math.Abs(2 - i),
 					delegate(int x, int y, GameState.Field f)
 					{
-						level.Playground[x, y].Surface = RTSGameParameter.FieldSurfaceType.fuel;
+						level.Playground[x, y].Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 					});
 			}
 
@@ -142,7 +142,7 @@ namespace LevelDefs
 					4,
 					delegate(int x, int y, GameState.Field f)
 					{
-						level.Playground[x, y].Type = Field.FieldType.nopassable;
+						level.Playground[x, y].Type = Field.FieldType.Wall;
 					});
 				level.ApplyOnCircle(
 					(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111),
@@ -150,7 +150,7 @@ namespace LevelDefs
 					4,
 					delegate(int x, int y, GameState.Field f)
 					{
-						level.Playground[x, y].Type = Field.FieldType.nopassable;
+						level.Playground[x, y].Type = Field.FieldType.Wall;
 					});
 
 				// Only i = 3..7 get an inner row at y = 12 and y = 54. Here the x term subtracts
@@ -163,7 +163,7 @@ namespace LevelDefs
 						4,
 						delegate(int x, int y, GameState.Field f)
 						{
-							level.Playground[x, y].Type = Field.FieldType.nopassable;
+							level.Playground[x, y].Type = Field.FieldType.Wall;
 						});
 					level.ApplyOnCircle(
 						(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111 - 5.0),
@@ -171,7 +171,7 @@ namespace LevelDefs
 						4,
 						delegate(int x, int y, GameState.Field f)
 						{
-							level.Playground[x, y].Type = Field.FieldType.nopassable;
+							level.Playground[x, y].Type = Field.FieldType.Wall;
 						});
 				}
 			}
@@ -180,93 +180,93 @@ namespace LevelDefs
 				for (int j = -1; j <= 1; ++j)
 				{
 					level.Playground[5 + i, 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						5 + i, level.Playground.YSize - 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[5 + i,
 						level.Playground.YSize - 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						5 + i, 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 
 					// Patches around x = 25 and x = 30 at y = 31 and 35 sit inside the grid
-					// circles, so their Type is reset to passable below. Moving that reset above
+					// circles, so their Type is reset to Free below. Moving that reset above
 					// the lattice circles would let pillars cover them again.
 					level.Playground[25 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						25 + i, level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[25 + i,
 						level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						25 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 
 					level.Playground[30 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						30 + i, level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[30 + i,
 						level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						30 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 
 					level.Playground[25 + i, 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[level.Playground.XSize -
 						25 + i, level.Playground.YSize - 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[25 + i,
 						level.Playground.YSize - 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[level.Playground.XSize -
 						25 + i, 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 
 					level.Playground[30 + i, 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[level.Playground.XSize -
 						30 + i, level.Playground.YSize - 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[30 + i,
 						level.Playground.YSize - 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 					level.Playground[level.Playground.XSize -
 						30 + i, 31 + j].Type =
-						GameState.Field.FieldType.passable;
+						GameState.Field.FieldType.Free;
 
 					// Patches around x = 46 and 53 and their mirrors near the centre are not reset
-					// to passable.
+					// to Free.
 					level.Playground[46 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						46 + i, level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[46 + i,
 						level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						46 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 
 					level.Playground[53 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						53 + i, level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[53 + i,
 						level.Playground.YSize - 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						53 + i, 31 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 				}
 
 			#endregion

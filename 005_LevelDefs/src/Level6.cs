@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using GameState;
 using Utilities;
-using GameParameter;
+using RTSGameParameter;
 
 namespace LevelDefs
 {
@@ -127,7 +127,7 @@ namespace LevelDefs
 			float scale = 0.5f;
 
 			// Five circle pairs along the top edge, centred at x = 16, 28, 40, 52, 64 and y = 2 *
-			// i * i (8, 2, 0, 2, 8). Banned cores have radius 1.5 to 3.5, fuel rings 4 to 6.
+			// i * i (8, 2, 0, 2, 8). Wall cores have radius 1.5 to 3.5, NoGround rings 4 to 6.
 			for (int i = -2; i <= 2; ++i)
 			{
 				level.ApplyOnCircle(
@@ -136,16 +136,16 @@ namespace LevelDefs
 						scale * (3 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Type = Field.FieldType.banned;
+							f.Type = Field.FieldType.Wall;
 						});
-				// Fuel only changes Surface, so the banned Type from the smaller circle stays.
+				// NoGround only changes Surface, so the Wall Type from the smaller circle stays.
 				level.ApplyOnCircle(
 						(int)(levelSizeX * 0.5f + i * 12),
 						(int)(2 * i * i),
 						scale * (8 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Surface = RTSGameParameter.FieldSurfaceType.fuel;
+							f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 						});
 				// little southern\northern line                
 				level.ApplyOnCircle(
@@ -154,7 +154,7 @@ namespace LevelDefs
 						scale * (3 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Type = Field.FieldType.banned;
+							f.Type = Field.FieldType.Wall;
 						});
 
 				level.ApplyOnCircle(
@@ -163,7 +163,7 @@ namespace LevelDefs
 						scale * (8 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Surface = RTSGameParameter.FieldSurfaceType.fuel;
+							f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 						});
 			}
 
@@ -174,7 +174,7 @@ namespace LevelDefs
 					scale * 18,
 					delegate(int x, int y, GameState.Field f)
 					{
-						f.Surface = RTSGameParameter.FieldSurfaceType.fuel;
+						f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 					});
 
 			level.ApplyOnCircle(
@@ -183,7 +183,7 @@ namespace LevelDefs
 					scale * 10,
 					delegate(int x, int y, GameState.Field f)
 					{
-						f.Surface = RTSGameParameter.FieldSurfaceType.ravine;
+						f.Surface = RTSGameParameter.FieldSurfaceType.Sand;
 					});
 
 			// make 3 little lines 
@@ -195,7 +195,7 @@ namespace LevelDefs
 						scale * (8 - i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Surface = RTSGameParameter.FieldSurfaceType.fuel;
+							f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 						});
 
 				level.ApplyOnCircle(
@@ -204,7 +204,7 @@ namespace LevelDefs
 						scale * (8 - i),
 						delegate(int x, int y, GameState.Field f)
 						{
-							f.Surface = RTSGameParameter.FieldSurfaceType.fuel;
+							f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
 						});
 			}
 
@@ -215,7 +215,7 @@ namespace LevelDefs
 					scale * 4,
 					delegate(int x, int y, GameState.Field f)
 					{
-						f.Type = Field.FieldType.banned;
+						f.Type = Field.FieldType.Wall;
 					});
 
 			level.ApplyOnCircle(
@@ -224,43 +224,43 @@ namespace LevelDefs
 					scale * 4,
 					delegate(int x, int y, GameState.Field f)
 					{
-						f.Type = Field.FieldType.banned;
+						f.Type = Field.FieldType.Wall;
 					});
 
 			for (int i = -1; i <= 1; ++i)
 				for (int j = -1; j <= 1; ++j)
 				{
-					// The 3x3 star patches near each corner around (5, 13), mirrored on both axes;
+					// The 3x3 resource patches near each corner around (5, 13), mirrored on both axes;
 					// XSize - 5 + i gives x = 74..76.
 					level.Playground[5 + i, 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						5 + i, level.Playground.YSize - 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[5 + i,
 						level.Playground.YSize - 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						5 + i, 13 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 				}
 
 			for (int i = -1; i <= 1; ++i)
 				for (int j = -1; j <= 1; ++j)
 				{
-					// Inner star patches around (50, 29), (30, 21), (50, 21) and (30, 29): mirrors
+					// Inner resource patches around (50, 29), (30, 21), (50, 21) and (30, 29): mirrors
 					// of the same offsets.
 					level.Playground[50 + i, 29 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						50 + i, level.Playground.YSize - 29 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[50 + i,
 						level.Playground.YSize - 29 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 					level.Playground[level.Playground.XSize -
 						50 + i, 29 + j].Surface =
-						RTSGameParameter.FieldSurfaceType.star;
+						RTSGameParameter.FieldSurfaceType.Resource;
 				}
 			#endregion
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using GameState;
 using Utilities;
-using GameParameter;
+using RTSGameParameter;
 
 namespace LevelDefs
 {
@@ -68,17 +68,17 @@ namespace LevelDefs
                     // Every field must exist before ApplyOnCircle and the wall loop below write to
                     // it.
                     level.Playground[x, y] = new Field();
-                    // Start fully banned so that only what the circle below opens is playable.
-                    level.Playground[x, y].Type = Field.FieldType.banned;
+                    // Start fully walled so that only what the circle below opens is playable.
+                    level.Playground[x, y].Type = Field.FieldType.Wall;
                 }
             }
 
             // Radius 35 around (35, 35) opens a disc that touches the map edges; corners stay
-            // banned.
+            // walled.
             level.ApplyOnCircle(levelSizeX/2, levelSizeY/2, levelSizeX/2f,
                 delegate(int x, int y, GameState.Field field)
                 {
-                    field.Type = GameState.Field.FieldType.passable;
+                    field.Type = GameState.Field.FieldType.Free;
                 });
 
             List<PlayerIndex> players = new List<PlayerIndex>();
@@ -95,8 +95,8 @@ namespace LevelDefs
             for (int n = -27; n <= 27; ++n)
             {
                 // Vertical arm of the cross; both arms share the centre field.
-                level.Playground[levelSizeX / 2, levelSizeY / 2 + n].Type = Field.FieldType.nopassable;
-                level.Playground[levelSizeX / 2 + n, levelSizeY / 2].Type = Field.FieldType.nopassable;
+                level.Playground[levelSizeX / 2, levelSizeY / 2 + n].Type = Field.FieldType.Wall;
+                level.Playground[levelSizeX / 2 + n, levelSizeY / 2].Type = Field.FieldType.Wall;
             }
 
             level.Resources.Add((PlayerIndex)0, 5000);
@@ -105,7 +105,7 @@ namespace LevelDefs
             level.Resources.Add((PlayerIndex)3, 5000);
 
             RTSGameParameter.EntityType castleKind =
-                RTSGameParameter.EntityType.Castle;
+                RTSGameParameter.EntityType.Barracks;
             // Castles sit 3.5 off the centre diagonally, one per quarter, so every player starts
             // next to the others across the wall.
             level.AddNewBuilding((PlayerIndex)0, new Vector2(
@@ -125,35 +125,35 @@ namespace LevelDefs
                     level.Playground.YSize / 2 - 3.5f),
                     new GameTime(), castleKind, false);
 
-            // Star patches are 3x3 around (23, 23), (46, 23), (23, 46) and (46, 46), one per
+            // Resource patches are 3x3 around (23, 23), (46, 23), (23, 46) and (46, 46), one per
             // quarter; 70 / 3 = 23 by integer division.
             level.ApplyOnRectangle(
                 level.Playground.XSize / 3 - 1, level.Playground.YSize / 3 - 1,
                 level.Playground.XSize / 3 + 1, level.Playground.YSize / 3 + 1,
                 delegate(int x, int y, GameState.Field field)
                 {
-                    field.Surface = RTSGameParameter.FieldSurfaceType.star;
+                    field.Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 });
             level.ApplyOnRectangle(
                 2 * level.Playground.XSize / 3 - 1, level.Playground.YSize / 3 - 1,
                 2 * level.Playground.XSize / 3 + 1, level.Playground.YSize / 3 + 1,
                 delegate(int x, int y, GameState.Field field)
                 {
-                    field.Surface = RTSGameParameter.FieldSurfaceType.star;
+                    field.Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 });
             level.ApplyOnRectangle(
                 level.Playground.XSize / 3 - 1, 2 * level.Playground.YSize / 3 - 1,
                 level.Playground.XSize / 3 + 1, 2 * level.Playground.YSize / 3 + 1,
                 delegate(int x, int y, GameState.Field field)
                 {
-                    field.Surface = RTSGameParameter.FieldSurfaceType.star;
+                    field.Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 });
             level.ApplyOnRectangle(
                 2 * level.Playground.XSize / 3 - 1, 2 * level.Playground.YSize / 3 - 1,
                 2 * level.Playground.XSize / 3 + 1, 2 * level.Playground.YSize / 3 + 1,
                 delegate(int x, int y, GameState.Field field)
                 {
-                    field.Surface = RTSGameParameter.FieldSurfaceType.star;
+                    field.Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 });
 
             // set the units

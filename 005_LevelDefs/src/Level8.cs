@@ -182,14 +182,14 @@ namespace LevelDefs {
             level.InfluenceArea = new InfluenceArea(sizeX, sizeY);
             
             int y, x;
-            // Every cell starts as Plain, and later passes overwrite only the listed cells. A cell
-            // that no list mentions stays Plain, with whatever default surface a new Field has.
+            // Every cell starts as Free, and later passes overwrite only the listed cells. A cell
+            // that no list mentions stays Free, with whatever default surface a new Field has.
             for (y = 0; y < sizeY; y++) {
                 for (x = 0; x < sizeX; x++) {
                     // Each cell gets its own Field instance, so changing one cell never changes
                     // another.
                     playground[x, y] = new Field();
-                    playground[x, y].Type = Field.FieldType.Plain;
+                    playground[x, y].Type = Field.FieldType.Free;
                 }
             }
 
@@ -528,7 +528,7 @@ namespace LevelDefs {
                 }) {
                 // Only Type is set here. The street, border and resource passes below change
                 // Surface on many of the same cells without undoing this.
-                playground[p].Type = Field.FieldType.Highway;
+                playground[p].Type = Field.FieldType.Free;
             }
 
             //streets
@@ -603,7 +603,7 @@ namespace LevelDefs {
                 }) {
                 // Road Type marks the inner street grid. It is written after the highway pass, so
                 // on any cell listed in both, Road is the result.
-                playground[p].Type = Field.FieldType.Road;
+                playground[p].Type = Field.FieldType.Free;
             }
 
             //street surface
@@ -1639,7 +1639,7 @@ namespace LevelDefs {
                 }) {
                 // Street border comes after the street pass, so on shared cells the border wins.
                 // The area border and resource passes below can still overwrite it.
-                playground[p].Surface = FieldSurfaceType.StreetBorder;
+                playground[p].Surface = FieldSurfaceType.Sand;
             }
 
            //area border
@@ -1893,9 +1893,13 @@ namespace LevelDefs {
                 }) {
                 // Area border is written after both street passes, so it takes precedence over
                 // them on shared cells. Resource blocks placed afterwards overwrite it in turn.
-                playground[p].Surface = FieldSurfaceType.AreaBorder;
+                playground[p].Surface = FieldSurfaceType.Ruins;
             }
             
+            //buildings
+            // Placed before the resources: the (10, 10) blocks lie under them, and AddNewBuilding
+            // refuses a Barracks on Resource.
+            AddBuildingSym(10.5f, 10.5f, EntityType.Barracks, level);
             // Resources are placed last among the terrain passes, so their 3 x 3 blocks replace
             // whatever surface was set earlier, including street cells around (12, 32). Each
             // centre produces four mirrored blocks; for example, (40, 25) also yields (64, 25),
@@ -1910,8 +1914,6 @@ namespace LevelDefs {
             PlaceResourcesSym(12, 32, level);
 
 
-            //buildings
-            AddBuildingSym(10.5f, 10.5f, EntityType.UnitMaker, level);
             // The returned level has its terrain, funds and one mirrored building per player. The
             // rules come separately from Rules().
             return level;

@@ -185,7 +185,7 @@ namespace LevelDefs
         }
 
         /// <summary>
-        /// Builds the complete map. The steps are: grid and influence area, a Plain field in every
+        /// Builds the complete map. The steps are: grid and influence area, a Free field in every
         /// cell, starting resources, street types, surfaces, and then the two headquarters. Field
         /// objects must exist before any list indexes into the Playground, so the fill loop has to
         /// run first.
@@ -207,7 +207,7 @@ namespace LevelDefs
             level.Playground = new Playground(Level9.sizeX, Level9.sizeY);
             level.InfluenceArea = new InfluenceArea(Level9.sizeX, Level9.sizeY);
 
-            // Every cell gets its own new Field with type Plain. Later steps change Type or
+            // Every cell gets its own new Field with type Free. Later steps change Type or
             // Surface on these same objects, so skipping this loop would leave cells with no Field
             // for the lists to modify.
             for (int y = 0; y < Level9.sizeY; y++)
@@ -215,7 +215,7 @@ namespace LevelDefs
                 for (int x = 0; x < Level9.sizeX; x++)
                 {
                     level.Playground[x, y] = new Field();
-                    level.Playground[x, y].Type = Field.FieldType.Plain;
+                    level.Playground[x, y].Type = Field.FieldType.Free;
                 }
             }
 
@@ -227,7 +227,7 @@ namespace LevelDefs
             level.Resources.Add(PlayerIndex.Three, 9000);
             level.Resources.Add(PlayerIndex.Four, 9000);
 
-            // These cells become Street2. The list only changes Type, so each cell keeps the
+            // These cells become Free. The list only changes Type, so each cell keeps the
             // surface later assigned by the surface lists. Coordinates are (x, y) pairs, and each
             // must lie inside the 105x65 grid.
             List<Position> positions = new List<Position>
@@ -529,7 +529,7 @@ namespace LevelDefs
             while (positionEnum.MoveNext())
             {
                 Position position = positionEnum.Current;
-                level.Playground[position].Type = Field.FieldType.Street2;
+                level.Playground[position].Type = Field.FieldType.Free;
             }
 
             // The surface loops run in a fixed order: forest, sand, water, then resource. Changing
@@ -538,7 +538,7 @@ namespace LevelDefs
             while (positionEnum2.MoveNext())
             {
                 Position position = positionEnum2.Current;
-                level.Playground[position].Surface = FieldSurfaceType.Forest;
+                level.Playground[position].Surface = FieldSurfaceType.Ruins;
             }
 
             List<Position>.Enumerator positionEnum3 = surface_sand.GetEnumerator();
@@ -552,7 +552,7 @@ namespace LevelDefs
             while (positionEnum4.MoveNext())
             {
                 Position position = positionEnum4.Current;
-                level.Playground[position].Surface = FieldSurfaceType.Water;
+                level.Playground[position].Surface = FieldSurfaceType.Mud;
             }
 
             List<Position>.Enumerator positionEnum5 = surface_resource.GetEnumerator();
@@ -569,8 +569,8 @@ namespace LevelDefs
             // The offset here is size - 10.5, not the size - c - 1 rule that AddBuildingSym uses.
             // They are added after all terrain is set, so the terrain is already finished when
             // they are placed.
-            level.AddNewBuilding(PlayerIndex.One, new Vector2(10.5f, Level9.sizeY - 10.5f), new GameTime(), EntityType.HQ, false);
-            level.AddNewBuilding(PlayerIndex.Two, new Vector2(Level9.sizeX - 10.5f, 10.5f), new GameTime(), EntityType.HQ, false);
+            level.AddNewBuilding(PlayerIndex.One, new Vector2(10.5f, Level9.sizeY - 10.5f), new GameTime(), EntityType.Barracks, false);
+            level.AddNewBuilding(PlayerIndex.Two, new Vector2(Level9.sizeX - 10.5f, 10.5f), new GameTime(), EntityType.Barracks, false);
 
             return level;
         }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using RTSGameParameter;
 using GameState;
-using RTSUtilities;
+using Utilities;
 using Microsoft.Xna.Framework;
 
 namespace LevelDefs
@@ -71,7 +71,7 @@ namespace LevelDefs
                 {
                     float jFloat = j;
                     float iFloat = i;
-                    EntityType currentEntityType = EntityType.NexusGreen;
+                    EntityType currentEntityType = EntityType.Barracks;
 
                     // With i and j both 0, the buildings sit 5.5 units in from each edge: on the
                     // 48 by 30 grid, player Four gets (5.5, 24.5), Three (42.5, 24.5), Two (42.5,

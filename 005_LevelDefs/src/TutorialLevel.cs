@@ -8,7 +8,7 @@ namespace LevelDefs
 {
     /// <summary>
     /// Two-player tutorial map on a fixed 32 x 32 grid. Player One starts with resources; player
-    /// Two starts with none but holds two Resource_1 buildings and units.
+    /// Two starts with none but holds two mines and units.
     /// </summary>
     public class TutorialLevel
     {
@@ -51,7 +51,7 @@ namespace LevelDefs
             {
                 if (f.Type == GameState.Field.FieldType.Free)
                 {
-                    f.Type = GameState.Field.FieldType.Obstacle;
+                    f.Type = GameState.Field.FieldType.Wall;
                 }
             };
 
@@ -69,7 +69,7 @@ namespace LevelDefs
             {
                 if (f.Type == GameState.Field.FieldType.Free)
                 {
-                    f.Surface = RTSGameParameter.FieldSurfaceType.Grass;
+                    f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
                 }
             };
 
@@ -78,7 +78,7 @@ namespace LevelDefs
             {
                 if (f.Type == GameState.Field.FieldType.Free)
                 {
-                    f.Surface = RTSGameParameter.FieldSurfaceType.Dirt;
+                    f.Surface = RTSGameParameter.FieldSurfaceType.Mud;
                 }
             };
 
@@ -157,12 +157,12 @@ namespace LevelDefs
             {
                 for (int j = 0; j < 1; j++)
                 {
-                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.MainBuilding_level1), false);
-                    // Two Resource_1 buildings for Player Two, next to its main building at (26.5,
+                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    // Two mines for Player Two, next to its main building at (26.5,
                     // 26.5): one at (29.5, 22.5) and one at (21.5, 29.5).
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 2.5f - 6.0f * (float)j), (level.Playground.YSize - 9.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Resource_1), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 10.5f - 6.0f * (float)j), (level.Playground.YSize - 2.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Resource_1), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 2.5f - 6.0f * (float)j), (level.Playground.YSize - 9.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 10.5f - 6.0f * (float)j), (level.Playground.YSize - 2.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
 
                     // Three units for Player Two. AddNewUnit receives 1 as its second argument,
                     // just as in Level1.
@@ -194,9 +194,9 @@ namespace LevelDefs
             {
                 for (int j = -1; j <= 1; ++j)
                 {
-                    // A 3x3 wood patch centred on (16, 3). These direct writes bypass the Free
+                    // A 3x3 resource patch centred on (16, 3). These direct writes bypass the Free
                     // check and are applied whatever the field type is.
-                    level.Playground[(level.Playground.XSize / 2) + i, 3 + j].Surface = RTSGameParameter.FieldSurfaceType.WoodRoad;
+                    level.Playground[(level.Playground.XSize / 2) + i, 3 + j].Surface = RTSGameParameter.FieldSurfaceType.Resource;
                 }
             }
 

@@ -5,7 +5,6 @@ using GameState;
 using AI;
 using PathFinder;
 using Utilities;
-using RTSGameParameter = GameParameter.RTSGameParameter;
 
 namespace RealTimeStrategy
 {
@@ -34,10 +33,10 @@ namespace RealTimeStrategy
         {
             switch (playerindex)
             {
-                case PlayerIndex.One: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildMenuPlayerOne);
-                case PlayerIndex.Two: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildMenuPlayerTwo);
-                case PlayerIndex.Three: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildMenuPlayerThree);
-                case PlayerIndex.Four: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildMenuPlayerFour);
+                case PlayerIndex.One: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildScreenOne);
+                case PlayerIndex.Two: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildScreenTwo);
+                case PlayerIndex.Three: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildScreenThree);
+                case PlayerIndex.Four: return (ScreenBuildMenu)game.ScreenLogic.FindScreen(ScreenName.BuildScreenFour);
                 default: return null;
             }
         }
@@ -179,7 +178,7 @@ namespace RealTimeStrategy
         public void PlaceWood() 
         {
             if (game.Level.GameOver[playerIndex]) return;
-            game.Level.Playground[game.Level.Cursors[playerIndex].Position].Type = Field.FieldType.Wood;
+            game.Level.Playground[game.Level.Cursors[playerIndex].Position].Type = GameState.Field.FieldType.Wall;
         }
 
         private Building getBuildingByGroup(PlayerIndex playerIndex, int group)
@@ -255,10 +254,10 @@ namespace RealTimeStrategy
         {
             switch (game.Player[playerIndex].PlayMode)
             {
-                case PlayModeType.Building:
+                case PlayModeType.BuildMode:
                     AddBuilding();
                     break;
-                case PlayModeType.Entities:
+                case PlayModeType.ArmyMode:
                     AddUnit();
                     break;
                 default:
@@ -268,34 +267,34 @@ namespace RealTimeStrategy
 
         public void AddBuildingBarracks()
         {
-            AddSpecialBuilding(RTSGameParameter.EntityType.Building_Barracks);
+            AddSpecialBuilding(RTSGameParameter.EntityType.Barracks);
         }
 
         public void AddBuildingArchery() 
         {
-            AddSpecialBuilding(RTSGameParameter.EntityType.Building_Archery);
+            AddSpecialBuilding(RTSGameParameter.EntityType.Archery);
         }
 
         public void AddBuildingStable() 
         {
-            AddSpecialBuilding(RTSGameParameter.EntityType.Building_Stable);
+            AddSpecialBuilding(RTSGameParameter.EntityType.Stable);
         }
 
         public void AddBuildingTower() 
         {
-            AddSpecialBuilding(RTSGameParameter.EntityType.Building_Watchtower);
+            AddSpecialBuilding(RTSGameParameter.EntityType.Tower);
         }
 
         public void AddBuildingMine() 
         {
-            AddSpecialBuilding(RTSGameParameter.EntityType.Building_Mine);
+            AddSpecialBuilding(RTSGameParameter.EntityType.Mine);
         }
 
         private void AddSpecialBuilding(RTSGameParameter.EntityType buildingType)
         {
-            if (game.ScreenLogic.TutorialState == 0 || game.ScreenLogic.TutorialState > 14 || (game.ScreenLogic.TutorialState == 8 && buildingType == RTSGameParameter.EntityType.Building_Watchtower ||
-                (game.ScreenLogic.TutorialState == 10 && buildingType == RTSGameParameter.EntityType.Building_Mine) ||
-                (game.ScreenLogic.TutorialState == 12 && (buildingType == RTSGameParameter.EntityType.Building_Archery || buildingType == RTSGameParameter.EntityType.Building_Stable))))
+            if (game.ScreenLogic.TutorialState == 0 || game.ScreenLogic.TutorialState > 14 || (game.ScreenLogic.TutorialState == 8 && buildingType == RTSGameParameter.EntityType.Tower ||
+                (game.ScreenLogic.TutorialState == 10 && buildingType == RTSGameParameter.EntityType.Mine) ||
+                (game.ScreenLogic.TutorialState == 12 && (buildingType == RTSGameParameter.EntityType.Archery || buildingType == RTSGameParameter.EntityType.Stable))))
             {
                 if (game.Level.GameOver[playerIndex]) return;
                 if (game.Level.Resources[playerIndex] < RTSGameParameter.GameParameter.Get.EntityCost(buildingType)) return;
@@ -306,15 +305,15 @@ namespace RealTimeStrategy
                     game.Level.Resources[playerIndex] -= RTSGameParameter.GameParameter.Get.EntityCost(buildingType);
                     sound.AddBuilding();
                 }
-                if (buildingType == RTSGameParameter.EntityType.Building_Watchtower && game.ScreenLogic.TutorialState == 8)
+                if (buildingType == RTSGameParameter.EntityType.Tower && game.ScreenLogic.TutorialState == 8)
                 {
                     game.ScreenLogic.TutorialState = 9;
                 }
-                if (buildingType == RTSGameParameter.EntityType.Building_Mine && game.ScreenLogic.TutorialState == 10)
+                if (buildingType == RTSGameParameter.EntityType.Mine && game.ScreenLogic.TutorialState == 10)
                 {
                     game.ScreenLogic.TutorialState = 11;
                 }
-                if (buildingType == RTSGameParameter.EntityType.Building_Archery || buildingType == RTSGameParameter.EntityType.Building_Stable)
+                if (buildingType == RTSGameParameter.EntityType.Archery || buildingType == RTSGameParameter.EntityType.Stable)
                 {
                     if (game.ScreenLogic.TutorialState == 12)
                     {
@@ -457,8 +456,8 @@ namespace RealTimeStrategy
         
         public void SetBuildMode()
         {
-            if (game.Player[playerIndex].PlayMode == PlayModeType.Entities) sound.PopUp(); 
-            game.Player[playerIndex].PlayMode = PlayModeType.Building;
+            if (game.Player[playerIndex].PlayMode == PlayModeType.ArmyMode) sound.PopUp(); 
+            game.Player[playerIndex].PlayMode = PlayModeType.BuildMode;
             buildMenu(playerIndex).PopUp = true;
             buildMenu(playerIndex).Visible = true;
             buildMenu(playerIndex).Active = true;
@@ -466,7 +465,7 @@ namespace RealTimeStrategy
         
         public void SetArmyMode() 
         {
-            game.Player[playerIndex].PlayMode = PlayModeType.Entities;
+            game.Player[playerIndex].PlayMode = PlayModeType.ArmyMode;
             buildMenu(playerIndex).PopUp = false;
             buildMenu(playerIndex).Visible = false;
             buildMenu(playerIndex).Active = false;
@@ -476,11 +475,11 @@ namespace RealTimeStrategy
         {
             switch (game.Player[playerIndex].PlayMode)
             {
-                case PlayModeType.Building:
-                    game.Player[playerIndex].PlayMode = PlayModeType.Entities;
+                case PlayModeType.BuildMode:
+                    game.Player[playerIndex].PlayMode = PlayModeType.ArmyMode;
                     break;
-                case PlayModeType.Entities:
-                    game.Player[playerIndex].PlayMode = PlayModeType.Building;
+                case PlayModeType.ArmyMode:
+                    game.Player[playerIndex].PlayMode = PlayModeType.BuildMode;
                     break;
                 default:
                     break;
@@ -489,13 +488,13 @@ namespace RealTimeStrategy
         
         public void PreviousBuildingToBuild() 
         {
-            if (game.Player[playerIndex].PlayMode != PlayModeType.Building) return;
+            if (game.Player[playerIndex].PlayMode != PlayModeType.BuildMode) return;
             game.Player[playerIndex].BuildingToBuild.Decrement();
         }
         
         public void NextBuildingToBuild() 
         {
-            if (game.Player[playerIndex].PlayMode != PlayModeType.Building) return;
+            if (game.Player[playerIndex].PlayMode != PlayModeType.BuildMode) return;
             game.Player[playerIndex].BuildingToBuild.Increment();
         }
 
@@ -513,34 +512,34 @@ namespace RealTimeStrategy
             {
                 switch (action.type)
                 {
-                    case ActionType.MoveTo:
+                    case ActionType.MoveCursor:
                         if (MoveTo(new Vector2(action.x, action.y)))
                         {
                             aiPlayer.ActionQueue.RemoveFirstAction();
                         }
                         break;
-                    case ActionType.SetArmyCommand:
+                    case ActionType.SetTarget:
                         SetTarget();
                         aiPlayer.ActionQueue.RemoveFirstAction();
                         break;
-                    case ActionType.AddEntity:
+                    case ActionType.Build:
                         AddEntity();
                         SetArmyMode();
                         aiPlayer.ActionQueue.RemoveFirstAction();
                         break;
-                    case ActionType.SetArmyMode:
+                    case ActionType.ArmyMode:
                         SetArmyMode();
                         aiPlayer.ActionQueue.RemoveFirstAction();
                         break;
-                    case ActionType.SetBuildMode:
+                    case ActionType.BuildMode:
                         SetBuildMode();
                         aiPlayer.ActionQueue.RemoveFirstAction();
                         break;
-                    case ActionType.SelectBuilding:
+                    case ActionType.ChangeBuilding:
                         SelectBuilding(action.targetBuilding);
                         aiPlayer.ActionQueue.RemoveFirstAction();
                         break;
-                    case ActionType.SelectGroup:
+                    case ActionType.ChangeGroup:
                         Group currentGroup = game.Player[playerIndex].GroupManager.CurrentGroup;
                         bool targetGroupExists = game.Player[playerIndex].GroupManager.GroupEntries.ContainsKey(action.targetGroup);
                         if(currentGroup != null)

@@ -22,7 +22,7 @@ namespace RealTimeStrategy
         /// <summary>
         /// This is it: the game state or, more precisely, the entire domain model
         /// </summary>
-        private Game game;
+        private GameState.Game game;
         private ScreenLogic screenLogic;
         private Dictionary<PlayerIndex, GamePadEventEmitter> gamePads = new Dictionary<PlayerIndex, GamePadEventEmitter>();
         private Dictionary<PlayerIndex, Control> controls = new Dictionary<PlayerIndex, Control>();
@@ -44,7 +44,7 @@ namespace RealTimeStrategy
         {
             this.windowed = windowed;
             this.graphics = new GraphicsDeviceManager(this);
-            this.content = new ContentManager(Services);
+            this.content = new ContentManager(Services, "Content");
 
             graphics.PreparingDeviceSettings += 
                 new EventHandler<PreparingDeviceSettingsEventArgs>(prepareGraphicsDeviceSettings);
@@ -74,12 +74,11 @@ namespace RealTimeStrategy
         private void prepareGraphicsDeviceSettings(
             Object sender, PreparingDeviceSettingsEventArgs e)
         {
-            // Full screen and a 60 Hz refresh apply only when not windowed; the 1280x800 back
-            // buffer applies in both modes.
+            // Full screen applies only when not windowed; the 1280x800 back buffer applies in
+            // both modes.
             if (!this.windowed)
             {
                 e.GraphicsDeviceInformation.PresentationParameters.IsFullScreen = true; 
-                e.GraphicsDeviceInformation.PresentationParameters.FullScreenRefreshRateInHz = 60; 
             }
             e.GraphicsDeviceInformation.PresentationParameters.BackBufferHeight = 
                 800;
@@ -300,16 +299,16 @@ namespace RealTimeStrategy
             ScreenLevelSet level = new ScreenLevelSet(screenLogic);
             level.Layer = 1;
 
-            ScreenBuildMenu robot = new ScreenBuildMenu(screenLogic, ScreenName.robotmenu);
+            ScreenBuildMenu robot = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenOne);
             robot.Layer = 0;
-            ScreenBuildMenu tank = new ScreenBuildMenu(screenLogic, ScreenName.tankmenu);
+            ScreenBuildMenu tank = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenTwo);
             tank.Layer = 0;
-            ScreenBuildMenu miner = new ScreenBuildMenu(screenLogic, ScreenName.minermenu);
+            ScreenBuildMenu miner = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenThree);
             miner.Layer = 0;
-            ScreenBuildMenu planetmaker = new ScreenBuildMenu(screenLogic, ScreenName.planetmakermenu);
+            ScreenBuildMenu planetmaker = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenFour);
             planetmaker.Layer = 0;
 
-            CreditsScreen credits = new CreditsScreen(screenLogic, ScreenName.credits);
+            CreditsScreen credits = new CreditsScreen(screenLogic, ScreenName.InfoScreen);
             credits.Layer = -1;
 
             ScreenKeyboard keyboards = new ScreenKeyboard(screenLogic);
@@ -331,21 +330,21 @@ namespace RealTimeStrategy
         /// </summary>
         protected override void Update(GameTime gameTime)
         {
-            if (((ScreenMain)screenLogic.FindScreen(ScreenName.mainmenu)).WantExit == true)
+            if (((ScreenMain)screenLogic.FindScreen(ScreenName.MainMenu)).WantExit == true)
             {
                 base.Exit();
             }
 
-            if (screenLogic.State == GameStateType.Reset)
+            if (screenLogic.State == GameStateType.NeedReset)
             {
                 // The tutorial flag is cleared after the reset so a later reset starts a normal
                 // level.
                 Reset(gameTime, screenLogic.Tutorial);
-                screenLogic.State = GameStateType.GameActive;
+                screenLogic.State = GameStateType.On;
                 screenLogic.Tutorial = false;
                 return;
             }
-            if (screenLogic.State == GameStateType.GameActive)
+            if (screenLogic.State == GameStateType.On)
             {
                 this.sound.SetGameMode(true);
 
@@ -359,7 +358,7 @@ namespace RealTimeStrategy
                 foreach (var controlsAI in aiPlayers)
                     this.controls[controlsAI.Key].UpdateAI(controlsAI.Value, gameTime);
             }
-            if (screenLogic.State == GameStateType.MainMenu)
+            if (screenLogic.State == GameStateType.Off)
             {
                 this.sound.SetGameMode(false);
             }
@@ -386,24 +385,24 @@ namespace RealTimeStrategy
         {
             // Resume reuses the running match only when one exists; otherwise it falls through and
             // builds a fresh game as for a new start.
-            if (((ScreenMain)screenLogic.FindScreen(ScreenName.mainmenu)).MenuSelection == MenuMain.Resume
+            if (((ScreenMain)screenLogic.FindScreen(ScreenName.MainMenu)).MenuSelection == MenuMain.Continue
                 && game != null)
             {
                 game.SetContinue(gameTime);
-                screenLogic.FindScreen(ScreenName.gamescreen).Active = true;
-                screenLogic.FindScreen(ScreenName.gamescreen).Visible = true;
-                screenLogic.FindScreen(ScreenName.mainmenu).Active = false;
-                screenLogic.FindScreen(ScreenName.mainmenu).Visible = false;
+                screenLogic.FindScreen(ScreenName.Game).Active = true;
+                screenLogic.FindScreen(ScreenName.Game).Visible = true;
+                screenLogic.FindScreen(ScreenName.MainMenu).Active = false;
+                screenLogic.FindScreen(ScreenName.MainMenu).Visible = false;
                 return;
             }
 
             // The old game screen is removed before the new Game is made, since the new Game is
             // added to the screen list again and sorted by Layer below.
-            screenLogic.ScreenList.Remove(screenLogic.FindScreen(ScreenName.gamescreen));
+            screenLogic.ScreenList.Remove(screenLogic.FindScreen(ScreenName.Game));
             // The renderer stays bound to the old dispatcher until it is unbound here; skipping
             // this would leave it receiving events from a discarded match.
             if (game != null) renderDevice.Unbind(game.EventDispatcher);
-            game = new Game(screenLogic, this.sound);
+            game = new GameState.Game(screenLogic, this.sound);
             game.Layer = 4;
             screenLogic.ScreenList.Sort();
             // Fresh dictionaries and emitter drop every handler of the previous match; BindPlayer
@@ -415,7 +414,7 @@ namespace RealTimeStrategy
             // two key handlers to it.
             keyboardEventEmitter = new KeyboardEventEmitter();
 
-            ScreenLevelSet levelset = (ScreenLevelSet)screenLogic.FindScreen(ScreenName.levelscreen);
+            ScreenLevelSet levelset = (ScreenLevelSet)screenLogic.FindScreen(ScreenName.LevelSetup);
 
             if (tutorial == true)
             {
@@ -525,10 +524,10 @@ namespace RealTimeStrategy
                     IsBot = false;
                 BindPlayer(PlayerIndex.Four, new Color(255, 255, 0), "yellow", IsBot, !IsBot, gameTime);
             }
-            screenLogic.FindScreen(ScreenName.gamescreen).Active = true;
-            screenLogic.FindScreen(ScreenName.gamescreen).Visible = true;
-            screenLogic.FindScreen(ScreenName.mainmenu).Active = false;
-            screenLogic.FindScreen(ScreenName.mainmenu).Visible = false;
+            screenLogic.FindScreen(ScreenName.Game).Active = true;
+            screenLogic.FindScreen(ScreenName.Game).Visible = true;
+            screenLogic.FindScreen(ScreenName.MainMenu).Active = false;
+            screenLogic.FindScreen(ScreenName.MainMenu).Visible = false;
             // Binding comes last, once the level and all seats are configured.
             renderDevice.Bind(game.EventDispatcher);
         }

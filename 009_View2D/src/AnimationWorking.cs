@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LevelDefs;
 
@@ -58,7 +59,7 @@ namespace View2D
                         }
 
                         Texture2D tex = new Texture2D(item.GraphicsDevice, item.Width, item.Height,
-                            item.LevelCount, item.TextureUsage, item.Format);
+                            item.LevelCount > 1, item.Format);
                         tex.SetData(colorTmpArray);
 
                         ret.Add(tex);
@@ -92,7 +93,7 @@ namespace View2D
                         }
 
                         Texture2D tex = new Texture2D(ret[0].GraphicsDevice, ret[0].Width, ret[0].Height,
-                            ret[0].LevelCount, ret[0].TextureUsage, ret[0].Format);
+                            ret[0].LevelCount > 1, ret[0].Format);
                         tex.SetData(colorTmpArray);
 
                         ret.Add(tex);

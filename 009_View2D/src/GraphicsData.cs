@@ -343,6 +343,7 @@ namespace View2D
             instruction9d        = contentManager.Load<Texture2D>(@"Textures\Tutorial\Instruction9d");
             instruction10        = contentManager.Load<Texture2D>(@"Textures\Tutorial\Instruction10");
             instruction11        = contentManager.Load<Texture2D>(@"Textures\Tutorial\Instruction11");
+            instruction12        = contentManager.Load<Texture2D>(@"Textures\Tutorial\Instruction12");
             // The main menu instruction field is filled from the MenuPad asset, not from the
             // Tutorial folder.
             mainMenuInstruction  = contentManager.Load<Texture2D>(@"Textures\MenuPad");

@@ -311,7 +311,7 @@ namespace View2D
                 Texture2D buildingTexture;
 				switch (building.Type)
 				{
-					case EntityType.Barrack:
+					case EntityType.Barracks:
                         buildingTexture = graphicsData.Barracks(gameTime.TotalGameTime.TotalSeconds);
 						break;
 					case EntityType.Archery:
@@ -469,7 +469,7 @@ namespace View2D
         {
             int scores = 0;
             string status;
-            ScreenLevelSet levelScreen = (ScreenLevelSet)game.ScreenLogic.FindScreen(ScreenName.LevelScreen);
+            ScreenLevelSet levelScreen = (ScreenLevelSet)game.ScreenLogic.FindScreen(ScreenName.LevelSetup);
             // Players numbered above the human count are shown with the CPU label, which is why
             // these checks compare p with the player number.
             int p = levelScreen.HumanPlayers;
@@ -706,9 +706,9 @@ namespace View2D
 
         public void DrawCursor(PlayerIndex playerIndex,Game game, GameTime gameTime)
         {
-            // Only local players who are still in the game get a cursor, building fields and a
-            // status line.
-            if (!game.Level.GameOver[playerIndex] && game.Player[playerIndex].PlayMode == PlayModeType.Local)
+            // Only players who are still in the game and not in the build menu get a cursor,
+            // building fields and a status line.
+            if (!game.Level.GameOver[playerIndex] && game.Player[playerIndex].PlayMode == PlayModeType.ArmyMode)
             {
                 if (!game.Level.GameOver[playerIndex])
                 {
@@ -786,7 +786,7 @@ namespace View2D
             bool needsResource = game.Level.IsPlaceable(playerIndex, cursor.Position, EntityType.Mine, true) ||
                 game.Level.IsPlaceable(playerIndex, cursor.Position, EntityType.Tower, true) ||
                 game.Level.CheckMinePlacable(playerIndex, cursor.Position,true);
-            bool freeOfResource = game.Level.IsPlaceable(playerIndex,cursor.Position,EntityType.Barrack,true);
+            bool freeOfResource = game.Level.IsPlaceable(playerIndex,cursor.Position,EntityType.Barracks,true);
             if (!needsResource && !freeOfResource)
             // no building allowed at any point
             {
@@ -795,7 +795,7 @@ namespace View2D
 
             if (freeOfResource)
             {
-                drawConcreteBuildingFields(EntityType.Barrack, cursor.Position);
+                drawConcreteBuildingFields(EntityType.Barracks, cursor.Position);
             }
 
             // Mine and tower placements are both previewed with the tower footprint.
@@ -815,7 +815,7 @@ namespace View2D
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             foreach (Screen screen in screenLogic.ScreenList)
             {
-                if (screen.ScreenName == ScreenName.DrawingScreen && screen.Visible)
+                if (screen.ScreenName == ScreenName.Game && screen.Visible)
                 {
                     DrawGameField(game,gameTime);
                 }
@@ -825,28 +825,28 @@ namespace View2D
                     DrawMainMenu(game, gameTime, screen);
                 }
 
-                if (screen.ScreenName == ScreenName.LevelScreen && screen.Visible)
+                if (screen.ScreenName == ScreenName.LevelSetup && screen.Visible)
                 {
                     DrawLevelSetup(game, gameTime, screen);
                 }
 
-                if (screen.ScreenName== ScreenName.PlayersMenuScreen0 ||
-                    screen.ScreenName == ScreenName.PlayersMenuScreen1 ||
-                    screen.ScreenName == ScreenName.PlayersMenuScreen2 ||
-                    screen.ScreenName == ScreenName.PlayersMenuScreen3)
+                if (screen.ScreenName== ScreenName.BuildScreenOne ||
+                    screen.ScreenName == ScreenName.BuildScreenTwo ||
+                    screen.ScreenName == ScreenName.BuildScreenThree ||
+                    screen.ScreenName == ScreenName.BuildScreenFour)
                 {
                     if (screen.Visible)
                     {
                         DrawBuildingScreen(game, gameTime, screen);
                     }
                 }
-                if (screen.ScreenName == ScreenName.CreditsScreen && screen.Visible)
+                if (screen.ScreenName == ScreenName.InfoScreen && screen.Visible)
                 {
                     spriteBatch.Draw(graphicsData.CreditsBackground, new Rectangle(0, 0, graphicsDevice.Viewport.Width, graphicsDevice.Viewport.Height),
                         Color.White);
                 }
                 
-                if (screen.ScreenName == ScreenName.KeyboardScreen && screen.Visible)
+                if (screen.ScreenName == ScreenName.Keyboard && screen.Visible)
                 {
                     spriteBatch.Draw(graphicsData.KeyboardScreen, new Rectangle(0, 0, graphicsDevice.Viewport.Width, graphicsDevice.Viewport.Height),
                         Color.White);
@@ -928,10 +928,10 @@ namespace View2D
             PlayerIndex playerIndex = PlayerIndex.One;
             switch (actScreen.ScreenName)
             {
-                case ScreenName.PlayersMenuScreen0: playerIndex = PlayerIndex.One; break;
-                case ScreenName.PlayersMenuScreen1: playerIndex = PlayerIndex.Two; break;
-                case ScreenName.PlayersMenuScreen2: playerIndex = PlayerIndex.Three; break;
-                case ScreenName.PlayersMenuScreen3: playerIndex = PlayerIndex.Four; break;
+                case ScreenName.BuildScreenOne: playerIndex = PlayerIndex.One; break;
+                case ScreenName.BuildScreenTwo: playerIndex = PlayerIndex.Two; break;
+                case ScreenName.BuildScreenThree: playerIndex = PlayerIndex.Three; break;
+                case ScreenName.BuildScreenFour: playerIndex = PlayerIndex.Four; break;
                 default: break;
             }
             Cursor c = game.Level.Cursors[playerIndex];
@@ -939,9 +939,9 @@ namespace View2D
 
             // Menu symbols are arranged around the cursor's screen position.
             Vector2 pos = new Vector2(xOffset + c.Position.X*xSizeField, yOffset + c.Position.Y*ySizeField);
-            DrawMenuSymbol(playerIndex, game, pos, actScreen.GetEntityPositionFactor(EntityType.Barrack),
-                actScreen.IsSelected(EntityType.Barrack),
-                graphicsData.BarracksSymbolAlpha, EntityType.Barrack);
+            DrawMenuSymbol(playerIndex, game, pos, actScreen.GetEntityPositionFactor(EntityType.Barracks),
+                actScreen.IsSelected(EntityType.Barracks),
+                graphicsData.BarracksSymbolAlpha, EntityType.Barracks);
             DrawMenuSymbol(playerIndex, game, pos, actScreen.GetEntityPositionFactor(EntityType.Archery),
                 actScreen.IsSelected(EntityType.Archery),
                 graphicsData.ArcherySymbolAlpha, EntityType.Archery);
@@ -977,7 +977,7 @@ namespace View2D
                 new Vector2((int)screen.Position.X+380, (int)screen.Position.Y+20),
                 Color.Black);
             string status="";
-            if (actScreen.SettingWhat == SettingNow.Level)
+            if (actScreen.SettingWhat == SettingNow.chooseLevel)
             {
                 DrawFontWithBorder(Color.White,
                 graphicsData.LevelSetFont,
@@ -987,36 +987,36 @@ namespace View2D
             // higher count would repeat the last name set.
             int maxLevel=screen.ScreenLogic.MaxPlayerPerLevel.Count;
             Color MyC;
-            if (actScreen.SettingWhat == SettingNow.Level)
+            if (actScreen.SettingWhat == SettingNow.chooseLevel)
             {
                 for (int c = 1; c <= maxLevel; c++)
                 {
                     bool isIt = false;
                     switch (c)
                     {
-                        case 1: if (actScreen.Level == Levels.Level1) { isIt = true; }
+                        case 1: if (actScreen.Level == Levels.level1) { isIt = true; }
                             status = Level1.Name; break;
-                        case 2: if (actScreen.Level == Levels.Level2) { isIt = true; }
+                        case 2: if (actScreen.Level == Levels.level2) { isIt = true; }
                             status = Level2.Name; break;
-                        case 3: if (actScreen.Level == Levels.Level3) { isIt = true; }
+                        case 3: if (actScreen.Level == Levels.level3) { isIt = true; }
                             status = Level3.Name; break;
-                        case 4: if (actScreen.Level == Levels.Level4) { isIt = true; }
+                        case 4: if (actScreen.Level == Levels.level4) { isIt = true; }
                             status = Level4.Name; break;
-                        case 5: if (actScreen.Level == Levels.Level5) { isIt = true; }
+                        case 5: if (actScreen.Level == Levels.level5) { isIt = true; }
                             status = Level5.Name; break;
-                        case 6: if (actScreen.Level == Levels.Level6) { isIt = true; }
+                        case 6: if (actScreen.Level == Levels.level6) { isIt = true; }
                             status = Level6.Name; break;
-                        case 7: if (actScreen.Level == Levels.Level7) { isIt = true; }
+                        case 7: if (actScreen.Level == Levels.level7) { isIt = true; }
                             status = Level7.Name; break;
-                        case 8: if (actScreen.Level == Levels.Level8) { isIt = true; }
+                        case 8: if (actScreen.Level == Levels.level8) { isIt = true; }
                             status = Level8.Name; break;
-                        case 9: if (actScreen.Level == Levels.Level9) { isIt = true; }
+                        case 9: if (actScreen.Level == Levels.level9) { isIt = true; }
                             status = Level9.Name; break;
-                        case 10: if (actScreen.Level == Levels.Level10) { isIt = true; }
+                        case 10: if (actScreen.Level == Levels.level10) { isIt = true; }
                             status = Level10.Name; break;
-                        case 11: if (actScreen.Level == Levels.Level11) { isIt = true; }
+                        case 11: if (actScreen.Level == Levels.level11) { isIt = true; }
                             status = Level11.Name; break;
-                        case 12: if (actScreen.Level == Levels.Level12) { isIt = true; }
+                        case 12: if (actScreen.Level == Levels.level12) { isIt = true; }
                             status = Level12.Name; break;
                         default: break;
                     }
@@ -1035,7 +1035,7 @@ namespace View2D
                 }
             }
 
-            if (actScreen.SettingWhat == SettingNow.Players)
+            if (actScreen.SettingWhat == SettingNow.choosePlayer)
             {
                 DrawFontWithBorder(Color.White, graphicsData.LevelSetFont,
                       "Choose the Players", new Vector2(320, 320), Color.Black);
@@ -1097,7 +1097,7 @@ namespace View2D
                 }
 
             }
-            if(actScreen.SettingWhat == SettingNow.HumanCPU)
+            if(actScreen.SettingWhat == SettingNow.chooseAI)
             {
                 DrawFontWithBorder(Color.White, graphicsData.LevelSetFont,
                      "Human/CPU Players", new Vector2(320, 320), Color.Black);
@@ -1154,7 +1154,7 @@ namespace View2D
             int xpos = 40;
             int ypos = 300;
 
-            if (ms.MenuSelection == MenuMain.Play)
+            if (ms.MenuSelection == MenuMain.Levelsettings)
             {
                 spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
             }
@@ -1164,7 +1164,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Option)
+            if (ms.MenuSelection == MenuMain.Start)
             {
                 spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
             }
@@ -1174,7 +1174,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Cont)
+            if (ms.MenuSelection == MenuMain.Continue)
             {
                 MyC = Color.White;
                 spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
@@ -1197,7 +1197,7 @@ namespace View2D
             pos++;
             
 
-            if (ms.MenuSelection == MenuMain.Keys)
+            if (ms.MenuSelection == MenuMain.Keyboard)
             {
                 MyC = Color.White;
                 spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
@@ -1220,7 +1220,7 @@ namespace View2D
             pos++;
             
 
-            if (ms.MenuSelection == MenuMain.Quit)
+            if (ms.MenuSelection == MenuMain.Exit)
             {
                 spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
             }
@@ -1317,9 +1317,9 @@ namespace View2D
 				{
                     Texture2D texture = null;
                     Texture2D textureetc=null;
-					// Only free and street fields choose a texture by surface. Any other surface
+					// Only free and building fields choose a texture by surface. Any other surface
 					// falls back to FreeField.
-					if (game.Level.Playground[x, y].Type == Field.FieldType.Free || game.Level.Playground[x, y].Type == Field.FieldType.Street)
+					if (game.Level.Playground[x, y].Type == Field.FieldType.Free || game.Level.Playground[x, y].Type == Field.FieldType.Building)
 					{
 						switch (game.Level.Playground[x, y].Surface)
 						{
@@ -1332,7 +1332,7 @@ namespace View2D
 							case FieldSurfaceType.Ruins:
 								texture = graphicsData.Ruins;
 								break;
-							case FieldSurfaceType.Stone:
+							case FieldSurfaceType.Street:
 								texture = graphicsData.Street;
 								break;
                             case FieldSurfaceType.Resource:
@@ -1349,7 +1349,7 @@ namespace View2D
 						{
 							texture = graphicsData.Water(gameTime.TotalGameTime.TotalSeconds);
 						}
-						else if (game.Level.Playground[x, y].Type == Field.FieldType.Wood)
+						else if (game.Level.Playground[x, y].Type == Field.FieldType.Wall)
 						{
 							texture = graphicsData.Wood;
 						}
