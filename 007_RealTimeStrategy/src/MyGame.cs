@@ -501,28 +501,28 @@ namespace RealTimeStrategy
                 // the level's player limit. Example: 2 humans, limit 3 gives seats 1-2 human, seat
                 // 3 bot, seat 4 neither. Seats past the limit are still bound, just with no input
                 // and no AI.
-                BindPlayer(PlayerIndex.One, new Color(255, 127, 127), "red", IsBot, !IsBot, gameTime);
+                BindPlayer(PlayerIndex.One, new Color(255, 127, 127), "red", IsBot, playerIndex <= numberOfHuman, gameTime);
                 playerIndex++;
                 //Player 2
                 if (playerIndex > numberOfHuman && playerIndex <= maxPlayer)
                     IsBot = true;
                 else
                     IsBot = false;
-                BindPlayer(PlayerIndex.Two, new Color(0, 255, 255), "blue", IsBot, !IsBot, gameTime);
+                BindPlayer(PlayerIndex.Two, new Color(0, 255, 255), "blue", IsBot, playerIndex <= numberOfHuman, gameTime);
                 playerIndex++;
                 //Player 3
                 if (playerIndex > numberOfHuman && playerIndex <= maxPlayer)
                     IsBot = true;
                 else
                     IsBot = false;
-                BindPlayer(PlayerIndex.Three, new Color(127, 255, 127), "green", IsBot, !IsBot, gameTime);
+                BindPlayer(PlayerIndex.Three, new Color(127, 255, 127), "green", IsBot, playerIndex <= numberOfHuman, gameTime);
                 playerIndex++;
                 //Player 4
                 if (playerIndex > numberOfHuman && playerIndex <= maxPlayer)
                     IsBot = true;
                 else
                     IsBot = false;
-                BindPlayer(PlayerIndex.Four, new Color(255, 255, 0), "yellow", IsBot, !IsBot, gameTime);
+                BindPlayer(PlayerIndex.Four, new Color(255, 255, 0), "yellow", IsBot, playerIndex <= numberOfHuman, gameTime);
             }
             screenLogic.FindScreen(ScreenName.Game).Active = true;
             screenLogic.FindScreen(ScreenName.Game).Visible = true;
