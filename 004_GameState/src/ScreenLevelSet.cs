@@ -141,6 +141,7 @@ namespace GameState
                 active = false;
                 visible = false;
                 screenLogic.FindScreen(ScreenName.MainMenu).Active = true;
+                screenLogic.Accepted = true;
                 screenLogic.GetSound.Select();
             }
 
@@ -354,6 +355,7 @@ namespace GameState
                 active = false;
                 visible = false;
                 screenLogic.FindScreen(ScreenName.MainMenu).Active = true;
+                screenLogic.Accepted = true;
                 screenLogic.GetSound.Select();
             }
 
