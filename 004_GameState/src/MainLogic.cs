@@ -617,7 +617,7 @@ namespace GameState
                         toHitUnits.Remove(unitTarget);
                         unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(u.Type, unitTarget.Type, this.unitOnSurface(u), this.unitOnSurface(unitTarget));
                         unitTarget.Opponent = playerIndex;
-                        u.LastAttacked.Add(unitTarget.CenterPosition);
+                        u.LastAttacked.Add(unitTarget.Position);
                         u.AttackLeft--;
 
                         this.Revenge(u, unitTarget, gameTime);
@@ -765,7 +765,7 @@ namespace GameState
                         toHitUnits.Remove(unitTarget);
                         unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(b.Type, unitTarget.Type, this.unitOnSurface(b), this.unitOnSurface(unitTarget));
                         unitTarget.Opponent = playerIndex;
-                        b.LastAttacked.Add(unitTarget.CenterPosition);
+                        b.LastAttacked.Add(unitTarget.Position);
 
                         this.Revenge(b, unitTarget, gameTime);
 
@@ -928,7 +928,7 @@ namespace GameState
                 {
                     if (building != null)
                     {
-                        building.RequestedBuildUnits--;
+                        building.RequestedBuildUnits = Math.Max(0, building.RequestedBuildUnits - 1);
                         this.sound.AddUnit();
                     }
                 }
