@@ -30,6 +30,9 @@ public class SoundTests
 
     private static Sound.Sound Started()
     {
+        // Other tests play cues without a game loop; this returns their finished instances to
+        // MonoGame's pool, as every frame of the game does.
+        FrameworkDispatcher.Update();
         var sound = new Sound.Sound();
         sound.Initialize();
         typeof(Sound.Sound).GetField("randObj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sound, new InTurn());
