@@ -238,4 +238,25 @@ public class MyGameTests
         Assert.All(units, u => Assert.Contains(u, game.Level.Units[u.PlayerIndex]));
         h.RunFrames(3);
     }
+
+    [Fact]
+    public void MatchOver_ShowsRankingUntilAKeyReturnsToTheMenu()
+    {
+        using var h = Start();
+        StartMatch(h);
+        h.RunFrames(3);
+        var game = h.Field<GameState.Game>("game");
+        foreach (PlayerIndex seat in new[] { PlayerIndex.Two, PlayerIndex.Three, PlayerIndex.Four })
+            game.Level.GameOver[seat] = true;
+
+        h.RunFrames(3);
+        Assert.True(Shown(Find(h, ScreenName.RankingScreen)));
+        Assert.True(NonBlack(h.DrawAndReadBackBuffer()) > 0);
+
+        h.Press(Keys.Enter, framesAfter: 2);
+        Assert.False(Find(h, ScreenName.RankingScreen).Active);
+        Assert.False(Find(h, ScreenName.Game).Visible);
+        Assert.True(Shown(Menu(h)));
+        Assert.Equal(GameStateType.Off, Logic(h).State);
+    }
 }
