@@ -32,8 +32,6 @@ public class AITests
 
     static Sound.Sound StartSound()
     {
-        lock (typeof(PlayerIndexHelper)) // Init throws when called twice
-            if (PlayerIndexHelper.PlayerIndexToPlayer.Count == 0) PlayerIndexHelper.Init();
         var s = new Sound.Sound();
         s.Initialize();
         return s;
@@ -49,12 +47,9 @@ public class AITests
     // building, an AIPlayer on each of the level's seats. One world step then spreads influence.
     static (Game game, Level L, List<AIPlayer> ais) Match(int level)
     {
-        var def = typeof(LevelDefs.Level1).Assembly.GetType("LevelDefs.Level" + level);
-        var player = (MemberInfo)def.GetProperty("Player") ?? def.GetField("Player"); // levels have either
-        int players = (int)(player is PropertyInfo pi ? pi.GetValue(null) : ((FieldInfo)player).GetValue(null));
+        var (create, rules, players) = MatchHarness.Def("Level" + level);
         var game = new Game(new ScreenLogic(new Dictionary<Levels, int>(), Snd.Value), Snd.Value);
-        game.Configure(def.GetMethod("CreateLevel").CreateDelegate<Game.CreateLevelDelegate>(), T(0),
-            (GameConfigurationInput)def.GetMethod("Rules").Invoke(null, null));
+        game.Configure(create, T(0), rules);
         var L = game.Level;
         foreach (var p in Seats)
         {

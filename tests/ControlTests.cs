@@ -14,7 +14,6 @@ using Xunit;
 // window; 16 ms frames run as in MyGame.Update, ScreenLogic.Update running the Game and MainLogic.
 public class ControlTests
 {
-    private static readonly object initLock = new object();
     private const PlayerIndex One = PlayerIndex.One, Two = PlayerIndex.Two;
 
     private sealed class Match
@@ -28,8 +27,6 @@ public class ControlTests
         // Seats after the first `humans` are computer seats.
         public Match(int humans = 4)
         {
-            lock (initLock)
-                if (PlayerIndexHelper.PlayerIndexToPlayer.Count == 0) PlayerIndexHelper.Init();
             var sound = new Sound.Sound();
             sound.Initialize();
             Screens = new ScreenLogic(new Dictionary<Levels, int> { { Levels.level1, LevelDefs.Level1.Player } }, sound);

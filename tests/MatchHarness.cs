@@ -29,8 +29,7 @@ internal sealed class MatchHarness
     public TimeSpan Now = TimeSpan.FromSeconds(1);
 
     // MyGame.Initialize calls PlayerIndexHelper.Init before anything else; a second call throws.
-    // Done at module load, before any test class runs, so test classes running in parallel that
-    // guard their own call with Count == 0 cannot race into a second Init.
+    // Done once at module load, before any test class runs, for every test class.
     [ModuleInitializer]
     internal static void InitPlayerIndices()
     {
