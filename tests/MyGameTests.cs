@@ -240,6 +240,43 @@ public class MyGameTests
     }
 
     [Fact]
+    public void Tutorial_PagesTurnWithSpaceAndTheMarkedSpotOpensTheNextPage()
+    {
+        using var h = Start();
+        Select(h, MenuMain.Tutorial);
+        h.Press(Keys.Enter, framesAfter: 3);
+        Assert.Equal(1, Logic(h).TutorialState);
+        var game = h.Field<GameState.Game>("game");
+        var controls = h.Field<Dictionary<PlayerIndex, Control>>("controls");
+        var keyboard = h.Field<InputDevices.KeyboardEventEmitter>("keyboardEventEmitter");
+        Assert.Equal(new[] { PlayerIndex.One }, h.Field<Dictionary<PlayerIndex, InputDevices.GamePadEventEmitter>>("gamePads").Keys);
+        Assert.Equal(new object[] { controls[PlayerIndex.One] },
+            GameWindowHarness.Field<Delegate>(keyboard, "BeforeKeys").GetInvocationList().Select(d => d.Target));
+        Assert.Empty(h.Field<Dictionary<PlayerIndex, AI.AIPlayer>>("aiPlayers"));
+
+        var cursor = game.Level.Cursors[PlayerIndex.One];
+        Vector2 start = cursor.Position;
+        h.Hold(Keys.D);
+        h.RunFrames(5);
+        h.Release(Keys.D);
+        Assert.Equal(start, cursor.Position);
+
+        // SetTarget turns a page only 100 ms after the last one.
+        h.Press(Keys.Space, framesAfter: 8);
+        h.Press(Keys.Space, framesAfter: 8);
+        Assert.Equal(3, Logic(h).TutorialState);
+
+        h.Hold(Keys.D);
+        for (int i = 0; i < 120 && Logic(h).TutorialState == 3; i++)
+            h.RunFrames(1);
+        h.Release(Keys.D);
+        Assert.NotEqual(start, cursor.Position);
+        Assert.InRange(cursor.Position.X, 14, 18);
+        Assert.InRange(cursor.Position.Y, 2, 6);
+        Assert.Equal(4, Logic(h).TutorialState);
+    }
+
+    [Fact]
     public void MatchOver_ShowsRankingUntilAKeyReturnsToTheMenu()
     {
         using var h = Start();
