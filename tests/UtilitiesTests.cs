@@ -63,9 +63,9 @@ public class UtilitiesTests
         Vector2 p1 = new Vector2(1, 1), p2 = new Vector2(3, 5);
         Assert.Equal(new Vector2(2, 3), MyMath.interpolateStraightLineX(p1, p2, 2));
         Assert.Equal(new Vector2(2.5f, 4), MyMath.interpolateStraightLineY(p1, p2, 4));
-        // A vertical line has no slope: both give the midpoint.
+        // A vertical line has no slope: along X it gives the midpoint, along Y the asked height.
         Assert.Equal(new Vector2(1, 3), MyMath.interpolateStraightLineX(p1, new Vector2(1, 5), 9));
-        Assert.Equal(new Vector2(1, 3), MyMath.interpolateStraightLineY(p1, new Vector2(1, 5), 9));
+        Assert.Equal(new Vector2(1, 9), MyMath.interpolateStraightLineY(p1, new Vector2(1, 5), 9));
     }
 
     [Fact]

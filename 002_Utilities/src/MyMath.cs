@@ -64,8 +64,9 @@ namespace Utilities
 
         public static Vector2 interpolateStraightLineY(Vector2 p1, Vector2 p2, float axisY)
         {
+            // A vertical line has the same X at every height.
             if (p1.X == p2.X)
-                return new Vector2(p1.X, (p1.Y + p2.Y) / 2);
+                return new Vector2(p1.X, axisY);
 
             var k = (p2.Y - p1.Y) / (p2.X - p1.X);
             var d = p1.Y - p1.X * k;
