@@ -197,6 +197,24 @@ public class MatchTests
     }
 
     [Fact]
+    public void AFinishedBuildingSpreadsInfluenceWhileOneListedBeforeItIsStillBeingBuilt()
+    {
+        var m = new MatchHarness("TutorialLevel");
+        m.Run(11); // seat One's influence has ramped up around its Barracks
+        int before = m.Level.InfluenceArea.Count(One);
+        // A Tower (about 19 s to build) in nobody's ground, then a Mine (a few seconds) at the edge
+        // of seat One's ground: the Mine is finished while the Tower before it in the list is not.
+        Assert.True(m.Level.AddNewBuilding(One, new Vector2(10.5f, 24.5f), m.Time(), EntityType.Tower, false));
+        Building tower = m.Level.Buildings[One].Last();
+        Assert.True(m.Level.AddNewBuilding(One, new Vector2(16.5f, 3.5f), m.Time(), EntityType.Mine, true));
+        Building mine = m.Level.Buildings[One].Last();
+        Assert.True(m.RunUntil(() => mine.IsConstructed, 10));
+        m.Run(5);
+        Assert.False(tower.IsConstructed);
+        Assert.True(m.Level.InfluenceArea.Count(One) > before, before + " fields before the Mine");
+    }
+
+    [Fact]
     public void ABuildingInEnemyTerritoryChangesOwnerAfterTheCaptureTime()
     {
         var m = new MatchHarness("TutorialLevel");

@@ -1023,9 +1023,7 @@ namespace GameState
             {
                 if (!building.IsConstructed)
                 {
-                    // This is break, not continue. The first unfinished building in the list ends
-                    // the loop, so finished buildings after it add no influence this round.
-                    break;
+                    continue;
                 }
                 TimeSpan deltaBuildTime = gameTime.TotalGameTime - building.BuildTime;
 
