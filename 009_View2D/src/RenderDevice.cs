@@ -222,7 +222,8 @@ namespace View2D
                         }
 
 						Color unitColor = game.Level.Cursors[unit.PlayerIndex].Color;
-						spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+						// Immediate draws the sprite at once, while the effect's pass is applied.
+						spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                         Effect effect = graphicsData.SelectionEffect;
                         if (unit.IsSelected)
                         {
@@ -333,7 +334,7 @@ namespace View2D
                 Position pos = (Position)building.Position;
 				// This follows the same per-sprite Begin/End pattern as the units, so the
 				// selection effect applies to this building only.
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                 Effect effect = graphicsData.SelectionEffect;
                 if (building.IsSelected)
                 {
@@ -1353,10 +1354,10 @@ namespace View2D
 						{
 							texture = graphicsData.Wood;
 						}
-						if (game.Level.Playground[x,y].Blood)
-						{
-							textureetc=graphicsData.Blood;
-						}
+					}
+					if (game.Level.Playground[x,y].Blood)
+					{
+						textureetc=graphicsData.Blood;
 					}
 
 					// A field type matching none of the branches leaves texture null and is
