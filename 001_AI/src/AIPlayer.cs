@@ -811,10 +811,10 @@ namespace AI
 				stateHandlers[newState++].Invoke();
 				if (newState >= stateHandlers.Count) { newState = 0; }
 			} while (!actionQueue.AreThereActions && newState != state);
-			// The loop only returns to the starting index after a full round in which no handler
-			// queued anything, so the wait keeps the AI from re-running every handler on each
-			// update.
-			if (state == newState) {
+			// The loop returns to the starting index after a full round in which no handler
+			// queued anything, or when the last handler of the round did; only the first gets the
+			// wait, which keeps the AI from re-running every handler on each update.
+			if (state == newState && !actionQueue.AreThereActions) {
 				actionQueue.EnqueueWait(1000);
 			}
 			state = newState;

@@ -356,9 +356,7 @@ namespace GameState
 
             for (int y = yMin; y <= yMax; y++)
             {
-                // The x bound is exclusive while the y bound is inclusive, so the column at xMax
-                // is never examined.
-                for (int x = xMin; x < xMax; x++)
+                for (int x = xMin; x <= xMax; x++)
                 {
                     // potenzziel angreifbare einheit gefunden ?
                     if (this.level.Playground[x, y].Unit != null && this.level.Playground[x, y].Unit.PlayerIndex != playerIndex)
@@ -445,9 +443,7 @@ namespace GameState
                     }
                     else
                     {
-                        // Once a tower has been chosen, a later non-tower only replaces it through
-                        // the distance branch below. That means a closer ordinary building can
-                        // still displace a tower.
+                        // Once a tower has been chosen, only a closer tower replaces it.
                         if (nextBuilding.Type != EntityType.Tower && b.Type == EntityType.Tower)
                         {
                             if (!this.IsThereWall(new Vector2(xPos, yPos), b.CenterPosition))
@@ -456,7 +452,7 @@ namespace GameState
                                 minDist = dist;
                             }
                         }
-                        else
+                        else if (nextBuilding.Type != EntityType.Tower || b.Type == EntityType.Tower)
                         {
                             if (dist < minDist)
                             {
@@ -724,8 +720,9 @@ namespace GameState
                         if (f.Building != null && f.Building.PlayerIndex != playerIndex
                             && !this.IsThereWall(b.Position, f.Building.CenterPosition))  // keine mauer dazwischen
                         {
-                            // Unlike the unit branch, buildings are not deduplicated here, so a
-                            // multi-cell building may appear several times in this list.
+                            // Remove followed by Add keeps each building in the list once, as in
+                            // the unit branch.
+                            toHitBuildings.Remove(f.Building);
                             toHitBuildings.Add(f.Building);
                         }
                     });

@@ -234,13 +234,17 @@ namespace GameState
             // We had to do a commit
             Queue r = Queue.Synchronized(doneJobs);
             // This runs on the calling thread and applies each finished path to its unit. Jobs the
-            // worker is still finishing wait for a later Commit.
-            while (r.Count > 0)
+            // worker is still finishing wait for a later Commit; the lock keeps the worker from
+            // adding one between the loop and Clear.
+            lock (r.SyncRoot)
             {
-                Job curJob = (Job)r.Dequeue();
-                curJob.Commit();
+                while (r.Count > 0)
+                {
+                    Job curJob = (Job)r.Dequeue();
+                    curJob.Commit();
+                }
+                r.Clear();
             }
-            r.Clear();
 
         }
     }

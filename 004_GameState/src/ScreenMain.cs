@@ -102,9 +102,9 @@ namespace GameState
                 screenLogic.State = GameStateType.NeedReset;
             }
 
-            // Unlike the other entries this needs no fresh press and ignores Accepted, so holding
-            // Enter onto Exit quits.
-            if (keybState.IsKeyDown(Keys.Enter)
+            if (!screenLogic.Accepted
+                && keybState.IsKeyDown(Keys.Enter)
+                && oldKeybState.IsKeyUp(Keys.Enter)
                 && this.menu == MenuMain.Exit)
             {
                 wantExit = true;
@@ -192,10 +192,13 @@ namespace GameState
                 screenLogic.State = GameStateType.NeedReset;
             }
 
-            // Holding Start or X counts here too, with no edge or Accepted check.
-            if (gpState.IsButtonDown(Buttons.Start)
+            if (!screenLogic.Accepted
+                && gpState.IsButtonDown(Buttons.Start)
+                && oldGPState.IsButtonUp(Buttons.Start)
                 && this.menu == MenuMain.Exit
-                || gpState.IsButtonDown(Buttons.X)
+                || !screenLogic.Accepted
+                && gpState.IsButtonDown(Buttons.X)
+                && oldGPState.IsButtonUp(Buttons.X)
                 && this.menu == MenuMain.Exit)
             {
                 wantExit = true;

@@ -307,11 +307,10 @@ namespace GameState
                 }
             }
 
-            //Get the first game pad
-            oldGamePadState = GamePad.GetState(PlayerIndex.One);
+            //Keep this frame's states, so a change during the update counts next frame
+            oldGamePadState = this.gamePadState;
             
-            //Get the keyboardState of the actual keyboard
-            oldKeyboardState = Keyboard.GetState();
+            oldKeyboardState = this.keyboardState;
 
             //After the update action, we have to set acceptButtonUsed to false
             this.acceptButtonUsedThisFrame = false;

@@ -72,7 +72,7 @@ namespace RealTimeStrategy
                 if (kiPopup && buildMenu(playerIndex).PopUp) return;
                 if(!buildMenu(playerIndex).PopUp)
                 {
-                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(-keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
+                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(-2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
                     else game.Level.Cursors[playerIndex].Position += new Vector2(-keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);    
                     moveSpeedup = false;
                 }
@@ -90,7 +90,7 @@ namespace RealTimeStrategy
                 if (kiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
-                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
+                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
                     else game.Level.Cursors[playerIndex].Position += new Vector2(keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
                     moveSpeedup = false;
                 }
@@ -108,7 +108,7 @@ namespace RealTimeStrategy
                 if (kiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
-                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, -keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
+                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, -2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
                     else game.Level.Cursors[playerIndex].Position += new Vector2(0, -keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
                     moveSpeedup = false;
                 }
@@ -126,7 +126,7 @@ namespace RealTimeStrategy
                 if (kiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
-                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
+                    if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, 2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
                     else game.Level.Cursors[playerIndex].Position += new Vector2(0, keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
                     moveSpeedup = false;
                 }
@@ -356,7 +356,7 @@ namespace RealTimeStrategy
             {
                 float temp = (float)unit.Health / (float)unit.HealthMax;
                 game.MainLogic.GiveResource(unit.PlayerIndex,
-                    (float)RTSGameParameter.GameParameter.Get.EntityCost(unit.Type));
+                    temp * RTSGameParameter.GameParameter.Get.EntityCost(unit.Type));
 
                 game.MainLogic.DeleteUnit(unit);
             }

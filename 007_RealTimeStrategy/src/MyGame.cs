@@ -312,7 +312,7 @@ namespace RealTimeStrategy
             credits.Layer = -1;
 
             ScreenKeyboard keyboards = new ScreenKeyboard(screenLogic);
-            credits.Layer = -1;
+            keyboards.Layer = -1;
 
             //Sort the list
             screenLogic.ScreenList.Sort();

@@ -162,6 +162,7 @@ namespace View2D
                         break;
                 }
             }
+            reader.Close();
         }
 
         /// <summary>
