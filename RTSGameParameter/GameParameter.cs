@@ -498,20 +498,20 @@ namespace RTSGameParameter
         {
             // attackSurfaceBonus always returns 0 here, so every surface-scaled term below adds
             // nothing and the base value stands; a bonus of 10 would raise 200 to 220.
-            float surfaceSpeed = attackSurfaceBonus(attackerSurface, defenderSurface);
+            float surfaceBonus = attackSurfaceBonus(attackerSurface, defenderSurface);
             // Pairs are checked in order and only the first match counts; a Mine, or any building
             // other than the Tower, as attacker falls through to 0 damage.
             if ((attacker == EntityType.Warrior && victim == EntityType.Warrior))
             {
-                return (int)(200.0f + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200.0f + 200.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Warrior && victim == EntityType.Archer))
             {
-                return (int)(200.0f + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200.0f + 200.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Warrior && victim == EntityType.Cavalry))
             {
-                return (int)(300 + 300.0f * surfaceSpeed / 100.0f);
+                return (int)(300 + 300.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Warrior && victim == EntityType.Barracks))
             {
@@ -535,16 +535,16 @@ namespace RTSGameParameter
             }
             else if ((attacker == EntityType.Archer && victim == EntityType.Warrior))
             {
-                return (int)(400 + 400.0f * surfaceSpeed / 100.0f);
+                return (int)(400 + 400.0f * surfaceBonus / 100.0f);
 
             }
             else if ((attacker == EntityType.Archer && victim == EntityType.Archer))
             {
-                return (int)(200 + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200 + 200.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Archer && victim == EntityType.Cavalry))
             {
-                return (int)(200 + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200 + 200.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Archer && victim == EntityType.Barracks))
             {
@@ -568,16 +568,16 @@ namespace RTSGameParameter
             }
             else if ((attacker == EntityType.Cavalry && victim == EntityType.Warrior))
             {
-                return (int)(200 + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200 + 200.0f * surfaceBonus / 100.0f);
 
             }
             else if ((attacker == EntityType.Cavalry && victim == EntityType.Archer))
             {
-                return (int)(300 + 300.0f * surfaceSpeed / 100.0f);
+                return (int)(300 + 300.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Cavalry && victim == EntityType.Cavalry))
             {
-                return (int)(200 + 200.0f * surfaceSpeed / 100.0f);
+                return (int)(200 + 200.0f * surfaceBonus / 100.0f);
             }
             else if ((attacker == EntityType.Cavalry && victim == EntityType.Barracks))
             {
@@ -603,16 +603,16 @@ namespace RTSGameParameter
             {
                 // The Tower's per-hit base is tripled, giving 40 * 3 = 120 against Warrior or
                 // Cavalry and 50 * 3 = 150 against Archer when the bonus is 0.
-                return (int)((40.0f + 40.0f * surfaceSpeed / 100.0f) * 3.0f);
+                return (int)((40.0f + 40.0f * surfaceBonus / 100.0f) * 3.0f);
 
             }
             else if ((attacker == EntityType.Tower && victim == EntityType.Archer))
             {
-                return (int)((50.0f + 50.0f * surfaceSpeed / 100.0f) * 3.0f);
+                return (int)((50.0f + 50.0f * surfaceBonus / 100.0f) * 3.0f);
             }
             else if ((attacker == EntityType.Tower && victim == EntityType.Cavalry))
             {
-                return (int)((40.0f + 40.0f * surfaceSpeed / 100.0f) * 3.0f);
+                return (int)((40.0f + 40.0f * surfaceBonus / 100.0f) * 3.0f);
             }
             else if ((attacker == EntityType.Tower && victim == EntityType.Barracks))
             {
