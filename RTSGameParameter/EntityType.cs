@@ -33,15 +33,15 @@ namespace RTSGameParameter
         /// Non-production types come back unchanged, so a Tower maps to Tower and a Warrior to
         /// Warrior.
         /// </summary>
-        public static EntityType TheUnitFromTheHouse(EntityType u)
+        public static EntityType TheUnitFromTheHouse(EntityType house)
         {
-            if (u == EntityType.Barracks)
+            if (house == EntityType.Barracks)
                 return EntityType.Warrior;
-            if (u == EntityType.Archery)
+            if (house == EntityType.Archery)
                 return EntityType.Archer;
-            if (u == EntityType.Stable)
+            if (house == EntityType.Stable)
                 return EntityType.Cavalry;
-            return u;
+            return house;
         }
         /// <summary>
         /// Non-unit types come back unchanged, so a Mine maps to Mine.
