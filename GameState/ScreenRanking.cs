@@ -14,7 +14,7 @@ namespace GameState
         /// <summary>
         /// Time the ranking was first shown; the screen closes 10000 ms later or on a key press.
         /// </summary>
-        private TimeSpan lastRankingUpdate;
+        private TimeSpan rankingShownTime;
         private bool timeInit;
 
         public ScreenRanking(ScreenLogic sL)
@@ -58,13 +58,13 @@ namespace GameState
             if (!timeInit)
             {
                 timeInit = true;
-                lastRankingUpdate = gameTime.TotalGameTime;
+                rankingShownTime = gameTime.TotalGameTime;
             }
             else
             {
-                TimeSpan t = gameTime.TotalGameTime - lastRankingUpdate;
+                TimeSpan shownFor = gameTime.TotalGameTime - rankingShownTime;
                 // Closes after more than 10 seconds, or at once on a qualifying press.
-                if (t.TotalMilliseconds > 10000 || keyPressed)
+                if (shownFor.TotalMilliseconds > 10000 || keyPressed)
                 {            
                     screenLogic.Accepted = true;
                     active = false;
