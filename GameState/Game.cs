@@ -208,8 +208,7 @@ namespace GameState
 
             // Float division: with no enemies in range, the result is positive infinity rather
             // than an exception.
-            float battleChance = countUnits / countEnemeys;
-            return battleChance;
+            return countUnits / countEnemeys;
         }
 
         /// <summary>

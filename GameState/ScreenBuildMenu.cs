@@ -205,13 +205,12 @@ namespace GameState
                 //Richtungsvektoren durchlaufen
                 foreach (KeyValuePair<EntityType, Vector2> pair in directionVectors)
                 {
-                    EntityType buildType = pair.Key;
                     //Winkel ausrechnen
                     float result = Vector2.Dot(menuPos, pair.Value);
                     if (result > value)
                     {
                         value = result;
-                        selectedTyp = buildType;
+                        selectedTyp = pair.Key;
                     }
                 }
             }

@@ -368,8 +368,7 @@ namespace GameState
             //Während des SetUps dürfen auch durch GamePadInput Eingaben getroffen werden
             if ((gameTime.TotalGameTime - screenLogic.GamePadUpdateTime).TotalMilliseconds > screenLogic.InputWait)
             {
-                GamePadThumbSticks gamePadThumbSticks = newGamepadState.ThumbSticks;
-                if (gamePadThumbSticks.Left.Y < -screenLogic.ThumAccept ||
+                if (newGamepadState.ThumbSticks.Left.Y < -screenLogic.ThumAccept ||
                     newGamepadState.IsButtonDown(Buttons.DPadDown))
                 {
                     if (toSet == SettingNow.chooseLevel)

@@ -272,13 +272,12 @@ namespace GameState
         public Screen FindScreen(ScreenName name)
         {
             // This returns the first screen with that name, or null when there is none.
-            Screen screen = this.ScreenList.Find(
+            return this.ScreenList.Find(
                 delegate(Screen s)
                 {
                     return s.ScreenName == name;
                 }
                 );
-            return screen;
         }
 
         
