@@ -172,7 +172,7 @@ namespace GameState
             // The whole group is judged by its first unit's type.
             EntityType entityType = units[0].Type;
 
-            int r = 1 + (int)Math.Sqrt((double)countUnits);
+            int r = 1 + (int)Math.Sqrt(countUnits);
 
             // Subtracting 0.5 before truncating maps the cursor's field-centered position to its
             // field index.

@@ -42,7 +42,7 @@ namespace GameState
         {
             if (selectedTyp != null)
             {
-                return (EntityType)selectedTyp == entityType;
+                return selectedTyp == entityType;
             }
 
             return false;
