@@ -201,15 +201,15 @@ namespace GameState
             //Wenn die Menüauswahl weit genug ausgelenkt ist
             if (menuPos.Length() > 0.5f)
             {
-                float value = float.MinValue;
+                float bestDot = float.MinValue;
                 //Richtungsvektoren durchlaufen
                 foreach (KeyValuePair<EntityType, Vector2> pair in directionVectors)
                 {
                     //Winkel ausrechnen
-                    float result = Vector2.Dot(menuPos, pair.Value);
-                    if (result > value)
+                    float dot = Vector2.Dot(menuPos, pair.Value);
+                    if (dot > bestDot)
                     {
-                        value = result;
+                        bestDot = dot;
                         selectedTyp = pair.Key;
                     }
                 }
