@@ -149,10 +149,8 @@ namespace AI
         {
             groupInfo[playerIndex].Clear();
 
-            foreach (var unitAsEnumerable in game.Level.Units[playerIndex])
+            foreach (Unit unit in game.Level.Units[playerIndex])
             {
-                Unit unit = unitAsEnumerable;
-
                 if (groupInfo[playerIndex].ContainsKey(unit.Group))
                 {
                     groupInfo[playerIndex][unit.Group].UnitCount++;
@@ -194,10 +192,8 @@ namespace AI
                 }
             }
 
-            foreach (var buildingAsEnumerable in game.Level.Buildings[playerIndex])
+            foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                Building building = buildingAsEnumerable;
-
                 if (RTSGameParameter.EntityTypeHelper.BuildsUnit(building.Type))
                 {
                     if (!groupInfo[playerIndex].ContainsKey(building.Group))
@@ -224,10 +220,8 @@ namespace AI
                 }
             }
 
-            foreach (var unitBuildOrderAsEnumerable in game.Level.UnitBuildOrders[playerIndex])
+            foreach (UnitBuildOrder unitBuildOrder in game.Level.UnitBuildOrders[playerIndex])
             {
-                UnitBuildOrder unitBuildOrder = unitBuildOrderAsEnumerable;
-
                 // Build orders for groups with neither a unit nor a unit-producing building are
                 // ignored here. They are still counted in entityConstructionCount.
                 if (groupInfo[playerIndex].ContainsKey(unitBuildOrder.Group))
@@ -239,7 +233,6 @@ namespace AI
 
             foreach (var pair in groupInfo[playerIndex])
             {
-                Level.FieldAction task = null;
                 // A group counts as crowded until the search finds room. Any free field, or a
                 // field holding another player's unit, on the one-field border around the building
                 // clears it. Groups without a building are never crowded.
@@ -264,7 +257,7 @@ namespace AI
                         pair.Value.Building.TopLeftCorner.Y - 1,
                         pair.Value.Building.BottomRightCorner.X + 1,
                         pair.Value.Building.BottomRightCorner.Y + 1,
-                        task = delegate(int x, int y, GameState.Field f) { if (f.IsFree || (f.Unit != null && f.Unit.PlayerIndex != pair.Value.Building.PlayerIndex)) { isCrowded = false; } });
+                        delegate(int x, int y, GameState.Field f) { if (f.IsFree || (f.Unit != null && f.Unit.PlayerIndex != pair.Value.Building.PlayerIndex)) { isCrowded = false; } });
                 }
                 else
                 {
@@ -276,10 +269,8 @@ namespace AI
 
             // This pass must run after the centre division above. Otherwise each distance would be
             // measured against the summed positions.
-            foreach (var unitAsEnumerable in game.Level.Units[playerIndex])
+            foreach (Unit unit in game.Level.Units[playerIndex])
             {
-                Unit unit = unitAsEnumerable;
-
                 // The indexer cannot miss here: the first unit loop created an entry for every
                 // group that any of this player's units belongs to.
                 GroupInformation groupInformation = groupInfo[playerIndex][unit.Group];
@@ -313,11 +304,8 @@ namespace AI
             baseCenter[playerIndex] = new Vector2(0, 0);
             baseRadius[playerIndex] = 0;
 
-            Building building;
-
-            foreach (var buildingAsEnumerable in game.Level.Buildings[playerIndex])
+            foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                building = buildingAsEnumerable;
                 if (building.IsConstructed)
                 {
                     entityCount[playerIndex][building.Type]++;
@@ -349,10 +337,8 @@ namespace AI
             float radius = 0;
             Vector2 helper;
 
-            foreach (var buildingAsEnumerable in game.Level.Buildings[playerIndex])
+            foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                building = buildingAsEnumerable;
-
                 helper = building.CenterPosition - baseCenter[playerIndex];
 
                 if (helper.Length() > radius)
@@ -364,16 +350,13 @@ namespace AI
             // es muss nur der größte Abstand vom Mittelpunkt bis zum weitesten Gebäude berechnet werden
             baseRadius[playerIndex] = radius;
 
-            foreach (var unitAsEnumerable in game.Level.Units[playerIndex])
+            foreach (Unit unit in game.Level.Units[playerIndex])
             {
-                Unit unit = unitAsEnumerable;
-
                 entityCount[playerIndex][unit.Type]++;
             }
 
-            foreach (var unitBuildOrderAsEnumerable in game.Level.UnitBuildOrders[playerIndex])
+            foreach (UnitBuildOrder unitBuildOrder in game.Level.UnitBuildOrders[playerIndex])
             {
-                UnitBuildOrder unitBuildOrder = unitBuildOrderAsEnumerable;
                 entityConstructionCount[playerIndex][unitBuildOrder.Type]++;
             }
         }
@@ -500,10 +483,8 @@ namespace AI
             Building retBulding = null;
             Vector2 helper;
 
-            foreach (var buildingAsEnumerable in game.Level.Buildings[playerIndex])
+            foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                Building building = buildingAsEnumerable;
-
                 helper = building.CenterPosition - position;
 
                 if (helper.Length() < distance)
@@ -537,10 +518,8 @@ namespace AI
             Building retBulding = null;
             Vector2 helper;
 
-            foreach (var buildingAsEnumerable in allEnemyBuildings)
+            foreach (Building building in allEnemyBuildings)
             {
-                Building building = buildingAsEnumerable;
-
                 helper = building.CenterPosition - position;
 
                 if (helper.Length() < distance)
