@@ -335,15 +335,15 @@ namespace AI
             }
             
             float radius = 0;
-            Vector2 helper;
+            Vector2 offset;
 
             foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                helper = building.CenterPosition - baseCenter[playerIndex];
+                offset = building.CenterPosition - baseCenter[playerIndex];
 
-                if (helper.Length() > radius)
+                if (offset.Length() > radius)
                 {
-                    radius = helper.Length();
+                    radius = offset.Length();
                 }
             }
 
@@ -481,16 +481,16 @@ namespace AI
         {
             float distance = float.MaxValue;
             Building retBulding = null;
-            Vector2 helper;
+            Vector2 offset;
 
             foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                helper = building.CenterPosition - position;
+                offset = building.CenterPosition - position;
 
-                if (helper.Length() < distance)
+                if (offset.Length() < distance)
                 {
                     retBulding = building;
-                    distance = helper.Length();
+                    distance = offset.Length();
                 }
             }
 
@@ -516,16 +516,16 @@ namespace AI
 
             float distance = float.MaxValue;
             Building retBulding = null;
-            Vector2 helper;
+            Vector2 offset;
 
             foreach (Building building in allEnemyBuildings)
             {
-                helper = building.CenterPosition - position;
+                offset = building.CenterPosition - position;
 
-                if (helper.Length() < distance)
+                if (offset.Length() < distance)
                 {
                     retBulding = building;
-                    distance = helper.Length();
+                    distance = offset.Length();
                 }
             }
 
