@@ -562,12 +562,12 @@ namespace AI
             // A weighted draw: with cavalry 3, infantry 1 and archers 2, values 0-2 pick the
             // counter to cavalry, 3 picks the counter to infantry, and 4-5 pick the counter to
             // archers.
-            int bestType = random.Next(0, totalOverall);
+            int draw = random.Next(0, totalOverall);
 
             // bound the value back to 
-            if (bestType < totalCavalry)
+            if (draw < totalCavalry)
                 return EntityTypeHelper.StrongUnitAgainst(EntityType.Cavalry);
-            if (bestType < totalCavalry + totalInfantry)
+            if (draw < totalCavalry + totalInfantry)
                 return EntityTypeHelper.StrongUnitAgainst(EntityType.Warrior);
             return EntityTypeHelper.StrongUnitAgainst(EntityType.Archer);
         }
@@ -901,32 +901,32 @@ namespace AI
 
             // now try to place towers in the line between the bases. however
             // do not hit any other players buldings
-            float lastLineInterpolatedX = 0.0f;
+            float lineCoordinate = 0.0f;
 
             
-            float distance1 = Math.Abs(myCenter.X - oppCenter.X);
-            float distance2 = Math.Abs(myCenter.Y - oppCenter.Y);
+            float distanceX = Math.Abs(myCenter.X - oppCenter.X);
+            float distanceY = Math.Abs(myCenter.Y - oppCenter.Y);
 
             bool isMaxX;
             bool isHigherAfter;
 
             // The line is walked along its longer axis, so each step moves at most one field on
             // the other axis.
-            if (distance1 > distance2)
+            if (distanceX > distanceY)
             {
                 // we use interpolation on the x axis
                 isMaxX = true;
                 isHigherAfter = oppCenter.X < myCenter.X;
                 // The walk starts at the opponent's centre and steps towards ours, so the first
                 // placeable spot closest to the enemy wins.
-                lastLineInterpolatedX = oppCenter.X;
+                lineCoordinate = oppCenter.X;
             }
             else
             {
                 // we use interpolation on the y axis
                 isMaxX = false;
                 isHigherAfter = oppCenter.Y < myCenter.Y;
-                lastLineInterpolatedX = oppCenter.Y;
+                lineCoordinate = oppCenter.Y;
             }
 
 
@@ -937,11 +937,11 @@ namespace AI
             {
                 if (isMaxX)
                 {
-                    betterPlaceForTower = MyMath.interpolateStraightLineX(myCenter, oppCenter, lastLineInterpolatedX);
+                    betterPlaceForTower = MyMath.interpolateStraightLineX(myCenter, oppCenter, lineCoordinate);
                 }
                 else
                 {
-                    betterPlaceForTower = MyMath.interpolateStraightLineY(myCenter, oppCenter, lastLineInterpolatedX);
+                    betterPlaceForTower = MyMath.interpolateStraightLineY(myCenter, oppCenter, lineCoordinate);
                 }
 
                 if (betterPlaceForTower.HasValue)
@@ -959,13 +959,13 @@ namespace AI
                                                                   EntityType.Tower, true);
 
                 if (isHigherAfter)
-                    lastLineInterpolatedX++;
+                    lineCoordinate++;
                 else
-                    lastLineInterpolatedX--;
+                    lineCoordinate--;
 
                 // if we look outside the level no better place is found
-                if (lastLineInterpolatedX > Math.Max(game.Level.Playground.XSize, game.Level.Playground.YSize) ||
-                    lastLineInterpolatedX < 0)
+                if (lineCoordinate > Math.Max(game.Level.Playground.XSize, game.Level.Playground.YSize) ||
+                    lineCoordinate < 0)
                 {
                     betterPlaceForTower = null;
                     foundBetterPlaceForTower = true;
