@@ -311,10 +311,8 @@ namespace AI
 
             // Left only not targest which are not already targets
             // of our units
-            foreach (PlayersGroup pg in analyzer.ApprochingEnemyGroups(playerIndex))
+            foreach (PlayersGroup pGroup in analyzer.ApprochingEnemyGroups(playerIndex))
             {
-                PlayersGroup pGroup = pg;
-
                 if (pGroup.PlayerIndex == opponent)
                 {
                     targets.Remove(pGroup.Group);
@@ -346,9 +344,8 @@ namespace AI
 
             mostUrgentDefenceTarget = null;
             int maxThreat = Int32.MinValue;
-            foreach (PlayersGroup pg in analyzer.ApprochingEnemyGroups(playerIndex))
+            foreach (PlayersGroup pGroup in analyzer.ApprochingEnemyGroups(playerIndex))
             {
-                PlayersGroup pGroup = pg;
                 GroupInformation group = analyzer.GroupInfo[pGroup.PlayerIndex][pGroup.Group];
                 // Threat is tripled so that approaching groups usually outrank plain attack
                 // targets, which score 0.
@@ -687,9 +684,7 @@ namespace AI
                 {
                     Position topLeft = new Position(x, y);
 
-                    bool isPlaceable = game.Level.IsPlaceableAtTopLeft(playerIndex, topLeft, EntityType.Mine, true);
-
-                    foundAny = isPlaceable;
+                    foundAny = game.Level.IsPlaceableAtTopLeft(playerIndex, topLeft, EntityType.Mine, true);
                     best = topLeft;
                 }
             }
