@@ -322,16 +322,16 @@ namespace AI
 			if (unassignedResources >= 3000)
 			{
 				ActionQueue.EnqueueArmyMode();
-				foreach (KeyValuePair<int, GroupInformation> building in analyzer.GroupInfo[playerIndex])
+				foreach (KeyValuePair<int, GroupInformation> group in analyzer.GroupInfo[playerIndex])
 				{
-					if (building.Value.IsThereABuilding)
+					if (group.Value.IsThereABuilding)
 					{
-						ActionQueue.EnqueueChangeGroup(building.Key);
+						ActionQueue.EnqueueChangeGroup(group.Key);
 						for (int i = 0; i < massProduceUnitCount; ++i)
 						{
-							if (GameParameter.Get.EntityCost(building.Value.Type) <= unassignedResources)
+							if (GameParameter.Get.EntityCost(group.Value.Type) <= unassignedResources)
 							{
-								unassignedResources -= GameParameter.Get.EntityCost(building.Value.Type);
+								unassignedResources -= GameParameter.Get.EntityCost(group.Value.Type);
 								ActionQueue.EnqueueBuild();
 							}
 						}
@@ -394,9 +394,9 @@ namespace AI
 		//an einen zufälligen Platz in der eigenen Basis.
 		private void freeProductionBuildings()
 		{
-			foreach (var building in analyzer.GroupInfo[playerIndex])
+			foreach (var group in analyzer.GroupInfo[playerIndex])
 			{
-				if (building.Value.IsThereABuilding && building.Value.IsCrowded)
+				if (group.Value.IsThereABuilding && group.Value.IsCrowded)
 				{
 					ActionQueue.EnqueueArmyMode();
 					Vector2? pos = heuristics.RandomPlaceInMyBase();
@@ -404,7 +404,7 @@ namespace AI
 					{
 						Vector2 position = pos.GetValueOrDefault();
 						ActionQueue.EnqueueMoveCursor(position.X, position.Y);
-						ActionQueue.EnqueueChangeGroup(building.Key);
+						ActionQueue.EnqueueChangeGroup(group.Key);
 						ActionQueue.EnqueueSetTarget();
 					}
 				}
@@ -560,7 +560,7 @@ namespace AI
 			radiusOfBase = analyzer.BaseRadius(this.playerIndex);
 
 			//1.Überprüfung: nötige Reperaturen
-			Vector2 toRepair = this.action();
+			Vector2 toRepair = this.findBuildingToRepair();
 
 			//2.Überprüfung: Baue das nächste Gebäude aus der Warteschlange
 			if (this.buildingsQueue.Count > 0)
@@ -753,7 +753,7 @@ namespace AI
 		}
 
 		//Reparateurfunktion geht durch alle Gebäude des Spielers falls ein gebäude weniger als Max Leben hat wird Position zurück gegeben
-		private Vector2 action()
+		private Vector2 findBuildingToRepair()
 		{
 			// The first damaged building in list order is returned. (-1, -1) means nothing needs
 			// repair.
