@@ -515,7 +515,7 @@ namespace AI
 					// not known, they aim at the enemy group's center.
 					atkPos = analyzer.GroupInfo[currTarget.PlayerIndex.Value][currTarget.Group].UnitTarget;
 					if (atkPos == null) {
-						atkPos = (Utilities.Position)analyzer.GroupInfo[currTarget.PlayerIndex.Value][currTarget.Group].GroupCenter;
+						atkPos = analyzer.GroupInfo[currTarget.PlayerIndex.Value][currTarget.Group].GroupCenter;
 					}
 					ActionQueue.EnqueueMoveCursor(atkPos.X, atkPos.Y);
 				}
@@ -796,7 +796,7 @@ namespace AI
 			// remain to spend.
 			if (saveResourcesForMine)
 			{
-				float reserve = Math.Min((float)GameParameter.Get.EntityCost(EntityType.Mine), unassignedResources);
+				float reserve = Math.Min(GameParameter.Get.EntityCost(EntityType.Mine), unassignedResources);
 				unassignedResources -= reserve;
 				reservedResources += reserve;
 			}
