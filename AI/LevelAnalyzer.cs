@@ -275,11 +275,11 @@ namespace AI
                 // group that any of this player's units belongs to.
                 GroupInformation groupInformation = groupInfo[playerIndex][unit.Group];
 
-                Vector2 pos = groupInformation.GroupCenter - unit.Position;
+                Vector2 offset = groupInformation.GroupCenter - unit.Position;
 
                 // This sums the distances. They become a mean only in the loop below, where groups
                 // with no units are set to 0.
-                groupInformation.AverageDistanceToCenter = groupInformation.AverageDistanceToCenter + pos.Length();
+                groupInformation.AverageDistanceToCenter = groupInformation.AverageDistanceToCenter + offset.Length();
             }
 
             foreach (var pair in groupInfo[playerIndex])
