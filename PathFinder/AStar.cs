@@ -51,9 +51,7 @@ namespace PathFinder
 		/// Returns pathCost unchanged; both positions are ignored.
 		/// </summary>
 		public float calculateScore(float pathCost, Position currentPosition, Position nextPosition) {
-			float betterPath = pathCost;
-			
-			return betterPath;
+			return pathCost;
 		}
 		
 		
