@@ -177,7 +177,7 @@ namespace PathFinder
 			 * Temporarily clear start so that path calculation won't be aborted
 			 * immediately.
 			 */			
-			Field.FieldType temp = startField.Type;
+			Field.FieldType startType = startField.Type;
 			// Without this a blocked start is never expanded and the search ends at once.
 			startField.Type = Field.FieldType.Free;
 			
@@ -189,7 +189,7 @@ namespace PathFinder
 			/*
 			 * Restore original contents of start position
 			 */			
-			startField.Type = temp;
+			startField.Type = startType;
 			
 			/*
 			 * If no path to the goal was found, traverse the explored nodes until the
