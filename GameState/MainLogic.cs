@@ -206,13 +206,13 @@ namespace GameState
                 float unitSpeed = GameParameter.Get.UnitSpeed(unit.Type);
                 float factor = GameParameter.Get.GroundSpeedFactor(this.level.Playground[roundedPosition].Surface);
                 movingDistance = movingDistance * unitSpeed * factor;
-                bool countedWaypoint = (unit.TargetPath.Index == unit.TargetPath.WayPoints.Count);
+                bool pathCompleted = (unit.TargetPath.Index == unit.TargetPath.WayPoints.Count);
                 Position nextWayPoint = unit.TargetPath.CurrentWayPoint;
 
                 // Movement stops at the first waypoint that is occupied or not Free. The distance
                 // left over in that case is discarded for this frame.
                 while ((movingDistance != 0) &&
-                       (!countedWaypoint) &&
+                       (!pathCompleted) &&
                        (this.level.Playground[nextWayPoint].Unit == null) &&
                        (this.level.Playground[nextWayPoint].Type == Field.FieldType.Free)
                        )
@@ -251,15 +251,15 @@ namespace GameState
                         pos = nextVectorWayPoint;
                         movingDistance = movingDistance - distance;
                         unit.TargetPath.Index++;
-                        countedWaypoint = (unit.TargetPath.Index == unit.TargetPath.WayPoints.Count);
-                        if (!countedWaypoint)
+                        pathCompleted = (unit.TargetPath.Index == unit.TargetPath.WayPoints.Count);
+                        if (!pathCompleted)
                             nextWayPoint = unit.TargetPath.CurrentWayPoint;
                     }
                 }
                 // falls der Einheit noch bewegt Restdistanz im Buffer ist, dann pruefen ob sie mit naechsten Weg im nächsten Field agieren muss...
                 roundedPosition = (Position) pos;
 
-                Position szenarioPos = null;
+                Position snapCell = null;
 
                 // If the unit ends up in a cell that is neither the last reached waypoint nor the
                 // next one (for example when cutting a corner diagonally), it is snapped into
@@ -267,54 +267,54 @@ namespace GameState
                 // the path.
                 if (unit.TargetPath.Index > 0 && unit.TargetPath.Index < unit.TargetPath.WayPoints.Count)
                 {
-                    Position bufferOld = unit.TargetPath.WayPoints[unit.TargetPath.Index - 1];
-                    Position bufferCurrent = unit.TargetPath.WayPoints[unit.TargetPath.Index];
+                    Position previousWayPoint = unit.TargetPath.WayPoints[unit.TargetPath.Index - 1];
+                    Position currentWayPoint = unit.TargetPath.WayPoints[unit.TargetPath.Index];
 
-                    if ((roundedPosition.X != bufferOld.X || roundedPosition.Y != bufferOld.Y)
-                        && (roundedPosition.X != bufferCurrent.X || roundedPosition.Y != bufferCurrent.Y))
+                    if ((roundedPosition.X != previousWayPoint.X || roundedPosition.Y != previousWayPoint.Y)
+                        && (roundedPosition.X != currentWayPoint.X || roundedPosition.Y != currentWayPoint.Y))
                     {
-                        float distxOld = (bufferOld.X + 0.5f) - pos.X;
-                        float distyOld = (bufferOld.Y + 0.5f) - pos.Y;
+                        float distxOld = (previousWayPoint.X + 0.5f) - pos.X;
+                        float distyOld = (previousWayPoint.Y + 0.5f) - pos.Y;
 
                         float oldDist = distxOld * distxOld + distyOld * distyOld;
 
-                        float distxNew = (bufferCurrent.X + 0.5f) - pos.X;
-                        float distyNew = (bufferCurrent.Y + 0.5f) - pos.Y;
+                        float distxNew = (currentWayPoint.X + 0.5f) - pos.X;
+                        float distyNew = (currentWayPoint.Y + 0.5f) - pos.Y;
 
                         float newDist = distxNew * distxNew + distyNew * distyNew;
 
                         if (oldDist < newDist)
                         {
-                            szenarioPos = bufferOld;
+                            snapCell = previousWayPoint;
                         }
                         else
                         {
-                            szenarioPos = bufferCurrent;
+                            snapCell = currentWayPoint;
                         }
                     }
                 }
                 else if (unit.TargetPath.Index == 0)
                 {
-                    Position bufferStart = unit.TargetPath.WayPoints[unit.TargetPath.Index];
-                    if (roundedPosition.X != bufferStart.X || roundedPosition.Y != bufferStart.Y)
+                    Position startWayPoint = unit.TargetPath.WayPoints[unit.TargetPath.Index];
+                    if (roundedPosition.X != startWayPoint.X || roundedPosition.Y != startWayPoint.Y)
                     {
-                        szenarioPos = bufferStart;
+                        snapCell = startWayPoint;
                     }
                 }
 
-                if (szenarioPos != null)
+                if (snapCell != null)
                 {
                     // The clamp keeps the position strictly inside the chosen cell, between
                     // +0.0001 and +0.9999, so that rounding to Position lands on that cell.
-                    if (pos.X < szenarioPos.X + 0.0001f)
-                        pos.X = szenarioPos.X + 0.0001f;
-                    if (pos.X >= szenarioPos.X + 0.9999f)
-                        pos.X = szenarioPos.X + 0.9999f;
+                    if (pos.X < snapCell.X + 0.0001f)
+                        pos.X = snapCell.X + 0.0001f;
+                    if (pos.X >= snapCell.X + 0.9999f)
+                        pos.X = snapCell.X + 0.9999f;
 
-                    if (pos.Y < szenarioPos.Y + 0.0001f)
-                        pos.Y = szenarioPos.Y + 0.0001f;
-                    if (pos.Y >= szenarioPos.Y + 0.9999f)
-                        pos.Y = szenarioPos.Y + 0.9999f;
+                    if (pos.Y < snapCell.Y + 0.0001f)
+                        pos.Y = snapCell.Y + 0.0001f;
+                    if (pos.Y >= snapCell.Y + 0.9999f)
+                        pos.Y = snapCell.Y + 0.9999f;
 
                     roundedPosition = (Position) pos;
                 }
@@ -894,13 +894,13 @@ namespace GameState
                     // The value is truncated to an integer each frame. Example: 0.5 × 10 hp/s × 16
                     // ms / 1000 = 0.08, which becomes 0. Small rates in short frames therefore add
                     // nothing.
-                    int addHTime = (int) (GameParameter.Get.BuildTimeFactor(b.Type) * b.HealthPerSecond * gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f);
-                    if (addHTime > b.AddHealth)
+                    int healthGain = (int) (GameParameter.Get.BuildTimeFactor(b.Type) * b.HealthPerSecond * gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f);
+                    if (healthGain > b.AddHealth)
                     {
-                        addHTime = b.AddHealth;
+                        healthGain = b.AddHealth;
                     }
-                    b.Health += addHTime;
-                    b.AddHealth -= addHTime;
+                    b.Health += healthGain;
+                    b.AddHealth -= healthGain;
                     if (b.AddHealth == 0)
                     {
                         b.BuildTime = gameTime.TotalGameTime;
@@ -969,9 +969,9 @@ namespace GameState
         /// </summary>
         private void updateResource(PlayerIndex playerIndex, GameTime gameTime)
         {
-            int countMiners = level.Buildings[playerIndex].FindAll(b => b.PlayerIndex == playerIndex && b.Type == EntityType.Mine).Count;
+            int mineCount = level.Buildings[playerIndex].FindAll(b => b.PlayerIndex == playerIndex && b.Type == EntityType.Mine).Count;
 
-            resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.ResourcePerMine * countMiners * gameTime.ElapsedGameTime.Milliseconds;
+            resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.ResourcePerMine * mineCount * gameTime.ElapsedGameTime.Milliseconds;
             resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.RessoureRatio * gameTime.ElapsedGameTime.Milliseconds;
 
             resourceBonus[playerIndex] = updateResourceHelp(playerIndex, resourceBonus[playerIndex]);
@@ -1220,7 +1220,7 @@ namespace GameState
         /// price of the unit the house produces, but only a tenth of it is charged. Healing is
         /// skipped when the full price is not below current resources.
         /// </summary>
-        public void healthBuilding(PlayerIndex playerIndex, GameTime gameTime)
+        public void healBuildings(PlayerIndex playerIndex, GameTime gameTime)
         {
             foreach (Building building in this.level.Buildings[playerIndex])
             {
@@ -1474,10 +1474,10 @@ namespace GameState
                 this.gameConfiguration.update(gameTime, level);
             }
 
-            this.healthBuilding(PlayerIndex.One, gameTime);
-            this.healthBuilding(PlayerIndex.Two, gameTime);
-            this.healthBuilding(PlayerIndex.Three, gameTime);
-            this.healthBuilding(PlayerIndex.Four, gameTime);
+            this.healBuildings(PlayerIndex.One, gameTime);
+            this.healBuildings(PlayerIndex.Two, gameTime);
+            this.healBuildings(PlayerIndex.Three, gameTime);
+            this.healBuildings(PlayerIndex.Four, gameTime);
 
             this.updateCounter++;
         }
