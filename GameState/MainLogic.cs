@@ -172,9 +172,7 @@ namespace GameState
                 // number and must be mapped back to a PlayerIndex.
                 if (influencePlayer != -1 && influencePlayer != PlayerIndexHelper.PlayerIndexToPlayer[unit.PlayerIndex])
                 {
-                    float resourceConquer = GameParameter.Get.ResourceConquer;
-
-                    float resources = resourceConquer * gameTime.ElapsedGameTime.Milliseconds;
+                    float resources = GameParameter.Get.ResourceConquer * gameTime.ElapsedGameTime.Milliseconds;
                     // The drain is skipped entirely when it would leave the owner of the ground at
                     // zero or below. Example: 0.01 per ms over a 16 ms frame takes 0.16, but only
                     // if the owner still holds more than 0.16.
@@ -333,9 +331,7 @@ namespace GameState
 
             // ResourcePlunder accumulates the drained total per player for the whole game. It is
             // never reset here.
-            Dictionary<PlayerIndex, float> dict = this.level.ResourcePlunder;
-            dict[playerIndex] = level.ResourcePlunder[playerIndex] + bonus;
-            this.level.ResourcePlunder = dict;
+            this.level.ResourcePlunder[playerIndex] += bonus;
         }
 
         /// <summary>
@@ -1028,11 +1024,11 @@ namespace GameState
 
                 float dbInfluenceRange = this.level.InfluenceMaxRange - this.level.InfluenceMinRange;
 
-                float healthRatio = dbInfluenceRange * building.Health / (float) building.HealthMax;
+                float healthRatio = dbInfluenceRange * building.Health / building.HealthMax;
 
                 float unitCountRatio = dbInfluenceRange * building.NumberUnits / 30.0f;
 
-                float buildRatio = (float) deltaBuildTime.TotalMilliseconds / (float) 10000.0f;
+                float buildRatio = (float) deltaBuildTime.TotalMilliseconds / 10000.0f;
                 if (buildRatio > 1.0f)
                 {
                     buildRatio = 1.0f;
@@ -1045,14 +1041,7 @@ namespace GameState
                     rawValue = this.level.InfluenceMaxRange;
                 }
 
-                float rawValueR = rawValue;
-                
-                int xSize = GameParameter.Get.SizeX(building.Type);
-                int ySize = GameParameter.Get.SizeY(building.Type);
-
-                Vector2 center2 = building.GetRealCenterPosition;
-
-                this.level.InfluenceArea.AddInfluence(playerNumber, center2, BattleSenseRadius, rawValueR);
+                this.level.InfluenceArea.AddInfluence(playerNumber, building.GetRealCenterPosition, BattleSenseRadius, rawValue);
             }
         }
 
