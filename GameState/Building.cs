@@ -151,8 +151,7 @@ namespace GameState
             Vector2 size = GameParameter.Get.Size(type);
             // Inverse of CenterPositionFromTopLeftCorner: centre (3.5,3.5) and size 2 give (3,3).
             // The 0.5 offset compensates the inclusive corners.
-            Vector2 topLeft = center - size/2 + new Vector2(0.5f, 0.5f);
-            return topLeft;
+            return center - size/2 + new Vector2(0.5f, 0.5f);
         }
         public static Position BottomRightCornerFromCenterPosition(EntityType type, Vector2 center)
         {

@@ -161,8 +161,7 @@ namespace GameState
                     {
                         //Einfluss auf das jeweilige Feld der Influnziertenfeldmatrix
                         float subInfluence = (range - result) / range;
-                        float i = intensity * subInfluence;
-                        influenceFieldMatrix[x, y].Add(player, i);
+                        influenceFieldMatrix[x, y].Add(player, intensity * subInfluence);
                     }
                 }
             }

@@ -236,7 +236,7 @@ namespace GameState
             int actualBPS = ActualBuildingHealthPerSecond(position, entityType);
 
             Building building = new Building(
-                (Vector2)Building.TopLeftCornerFromCenterPosition(entityType, position),
+                Building.TopLeftCornerFromCenterPosition(entityType, position),
                 playerIndex, 
                 GameParameter.Get.EntityHealth(entityType), 
                 -1, 

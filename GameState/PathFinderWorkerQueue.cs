@@ -148,7 +148,7 @@ namespace GameState
                     {
                         // The synchronized wrapper is used because work() dequeues from this queue
                         // on the worker thread.
-                        Queue.Synchronized(jobs).Enqueue(new Job((Position)u.Position, u.Target, u));                       
+                        Queue.Synchronized(jobs).Enqueue(new Job(u.Position, u.Target, u));                       
                     }
 
                     // Target and TargetPath are cleared for every unit that had a target, even

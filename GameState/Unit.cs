@@ -77,18 +77,16 @@ namespace GameState
             if (p == null && targetPath != null)
                 p = targetPath.Goal;
 
-            string s = base.ToString() + (p != null ? " to " + p : "");
-            return s;
+            return base.ToString() + (p != null ? " to " + p : "");
         }
         
         public Unit(Vector2 position, PlayerIndex playerIndex, int healthMax, int group, EntityType unitType)
             : base(position, playerIndex, healthMax, group, unitType)
         {
             // Read live values of units
-            int hp = 0;
             // The health passed to the base constructor is overwritten here by the value from the
             // game parameters for this unit type.
-            hp = GameParameter.Get.EntityHealth(unitType);
+            int hp = GameParameter.Get.EntityHealth(unitType);
             // The attack budget is set only here for units, so maxAttacks stays zero for plain
             // entities and HasAttacked is then never true.
             maxAttacks = GameParameter.Get.UnitMaxAttacks(unitType);
