@@ -175,12 +175,12 @@ namespace GameState
         /// <param name="group"></param>
         /// <param name="healthPerSecond"></param>
         /// <param name="healingSpeed"></param>
-        /// <param name="unitType"></param>
+        /// <param name="entityType"></param>
         /// <param name="gameTime"></param>
         public Building(Vector2 position, PlayerIndex playerIndex,
            int healthMax, int group, int healthPerSecond, int healingSpeed,
-            EntityType unitType, GameTime gameTime)
-            : base(position, playerIndex, healthMax, group, unitType)
+            EntityType entityType, GameTime gameTime)
+            : base(position, playerIndex, healthMax, group, entityType)
         {
             //Vorerst nach der Errichtung ist die Health zu 10%
             addHealth = (int)(0.9f * healthMax);
@@ -188,7 +188,7 @@ namespace GameState
 
             this.healthPerSecond = healthPerSecond;
             this.healingSpeed = healingSpeed;
-            int maxAttack = RTSGameParameter.GameParameter.Get.UnitMaxAttacks(unitType);
+            int maxAttack = RTSGameParameter.GameParameter.Get.UnitMaxAttacks(entityType);
             this.maxAttacks = maxAttack;
             this.attackLeft = maxAttack;
             // Bau von neuen Units

@@ -88,7 +88,7 @@ namespace GameState
             return s;
         }
 
-        public Entity(Vector2 position, PlayerIndex playerIndex, int healthMax, int group, EntityType unitKind)
+        public Entity(Vector2 position, PlayerIndex playerIndex, int healthMax, int group, EntityType entityType)
         {
             this.position = position;
             this.playerIndex = playerIndex;
@@ -96,7 +96,7 @@ namespace GameState
             this.health = healthMax;
             this.healthMax = healthMax;
             this.group = group;
-            this.entityType = unitKind;
+            this.entityType = entityType;
             lastAttacked = new List<Vector2>();
             // MaxValue means no attack is scheduled yet, so a time check against it never fires
             // early.

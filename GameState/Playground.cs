@@ -16,14 +16,14 @@ namespace GameState
         /// <summary>
         /// Indexed [x, y] with x below XSize and y below YSize; indexers do not check bounds.
         /// </summary>
-        private Field[,] theArray;
+        private Field[,] fields;
 
         #region Operatoren
 
         public Field this[int x, int y]
         {
-            get { return theArray[x, y]; }
-            set { theArray[x, y] = value; }
+            get { return fields[x, y]; }
+            set { fields[x, y] = value; }
         }
 
         /// <summary>
@@ -34,8 +34,8 @@ namespace GameState
         public Field this[Vector2 v]
         {
             // Coordinates are truncated, so (2.9, 0.5) reads cell (2, 0).
-            get { return theArray[(int)v.X, (int)v.Y]; }
-            set { theArray[(int)v.X, (int)v.Y] = value; }
+            get { return fields[(int)v.X, (int)v.Y]; }
+            set { fields[(int)v.X, (int)v.Y] = value; }
         }
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace GameState
         /// <returns> Feld an der Position p </returns>
         public Field this[Position p]
         {
-            get { return theArray[p.X, p.Y]; }
-            set { theArray[p.X, p.Y] = value; }
+            get { return fields[p.X, p.Y]; }
+            set { fields[p.X, p.Y] = value; }
         }
 
         #endregion
@@ -83,7 +83,7 @@ namespace GameState
             this.ySize = ySize;
 
             // Cells start null until the level fills them.
-            theArray = new Field[this.xSize, this.ySize];
+            fields = new Field[this.xSize, this.ySize];
         }
     }
 }
