@@ -10,7 +10,7 @@ namespace GameState
     /// </summary>
     public class GroupHandler
     {
-        private Dictionary<PlayerIndex, Player> player;
+        private Dictionary<PlayerIndex, Player> players;
 
         public void BuildingCreated(Building building)
         {
@@ -18,11 +18,11 @@ namespace GameState
             // owner.
             if (building.IsUnitBuildableHere)
             {
-                int group = player[building.PlayerIndex].GroupManager.CreateGroup();                         
+                int group = players[building.PlayerIndex].GroupManager.CreateGroup();                         
                 building.Group = group;
-                Group groupEntry = player[building.PlayerIndex].GroupManager.GroupEntries[group];
+                Group groupEntry = players[building.PlayerIndex].GroupManager.GroupEntries[group];
                 groupEntry.BuildingCreated(building);
-                player[building.PlayerIndex].GroupManager.Select(group);
+                players[building.PlayerIndex].GroupManager.Select(group);
             }
         }
 
@@ -32,12 +32,12 @@ namespace GameState
             // -1 means the building has no group, as for buildings that cannot produce units.
             if (group != -1)
             {
-                Group groupEntry = player[building.PlayerIndex].GroupManager.GroupEntries[group];
+                Group groupEntry = players[building.PlayerIndex].GroupManager.GroupEntries[group];
                 groupEntry.BuildingDestroyed(building);
                 // An empty group is removed so the manager keeps no groups without entities.
                 if (!groupEntry.HasEntities)
                 {
-                    player[building.PlayerIndex].GroupManager.RemoveGroup(group);
+                    players[building.PlayerIndex].GroupManager.RemoveGroup(group);
                 }
             }
         }
@@ -46,26 +46,26 @@ namespace GameState
         {
             // The unit must already carry a valid group of its owner; there is no -1 check here.
             int group = unit.Group;
-            Group groupEntry = player[unit.PlayerIndex].GroupManager.GroupEntries[group];
+            Group groupEntry = players[unit.PlayerIndex].GroupManager.GroupEntries[group];
             groupEntry.UnitCreated(unit);            
         }
 
         public void UnitDestroyed(Unit unit)
         {
             int group = unit.Group;
-            Group groupEntry = player[unit.PlayerIndex].GroupManager.GroupEntries[group];
+            Group groupEntry = players[unit.PlayerIndex].GroupManager.GroupEntries[group];
             groupEntry.UnitDestroyed(unit);
             // The group is removed once its last entity is gone.
             if (!groupEntry.HasEntities)
             {
-                player[unit.PlayerIndex].GroupManager.RemoveGroup(group);
+                players[unit.PlayerIndex].GroupManager.RemoveGroup(group);
             }
         }
         
 
-        public GroupHandler(Dictionary<PlayerIndex, Player> player)
+        public GroupHandler(Dictionary<PlayerIndex, Player> players)
         {
-            this.player = player;
+            this.players = players;
         }
     }
 }

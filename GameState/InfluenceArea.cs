@@ -155,12 +155,12 @@ namespace GameState
                     float distX = x + 0.5f - position.X;
                     float distY = y + 0.5f - position.Y;
                     //Äquivalenzabstand ausrechnen
-                    float result = (float)Math.Sqrt(distX * distX + distY * distY);
+                    float distance = (float)Math.Sqrt(distX * distX + distY * distY);
                     //Äquivalenzabstand prüfen
-                    if (result < range)
+                    if (distance < range)
                     {
                         //Einfluss auf das jeweilige Feld der Influnziertenfeldmatrix
-                        float subInfluence = (range - result) / range;
+                        float subInfluence = (range - distance) / range;
                         influenceFieldMatrix[x, y].Add(player, intensity * subInfluence);
                     }
                 }
@@ -202,9 +202,9 @@ namespace GameState
                 {
                     if (j >= 0 && j < ySize && i >= 0 && i < xSize)
                     {
-                        int index2 = this[i, j].MostInfluence;
+                        int neighbourIndex = this[i, j].MostInfluence;
 
-                        if (index != index2)
+                        if (index != neighbourIndex)
                         {
                             return true;
                         }

@@ -637,13 +637,13 @@ namespace GameState
         public bool EnoughMoney(PlayerIndex playerIndex, EntityType building)
         {
             float gebaeudeKosten = GameParameter.Get.EntityCost(building);
-            Boolean geld = true;
+            Boolean enoughMoney = true;
             // Having exactly the cost counts as enough. The funds are not deducted here.
             if (Resources[playerIndex]-gebaeudeKosten < 0)
             {
-                geld = false;
+                enoughMoney = false;
             }
-            return geld;
+            return enoughMoney;
         }
     }
 }

@@ -194,9 +194,9 @@ namespace GameState
             // the first ProcessJobs call.
             thread = new Thread(s); 
         }
-        public void run(PathFinderWorkerQueue PathFinderWorker2)
+        public void run(PathFinderWorkerQueue pathFinderWorkerQueue)
         {
-            PathFinderWorker2.work();
+            pathFinderWorkerQueue.work();
         }
         /// <summary>
         /// Process all jobs inside the queue

@@ -10,14 +10,14 @@ namespace GameState
     /// </summary>
     public class ScoreHandler
     {
-        private Dictionary<PlayerIndex, Player> player;
+        private Dictionary<PlayerIndex, Player> players;
 
         /// <summary>
         /// Builder earns the build score of the type.
         /// </summary>
         public void BuildingCreated(Building building)
         {
-            player[building.PlayerIndex].Score += GameParameter.Get.ScoreBuild(building.Type);
+            players[building.PlayerIndex].Score += GameParameter.Get.ScoreBuild(building.Type);
         }
 
         /// <summary>
@@ -25,12 +25,12 @@ namespace GameState
         /// </summary>
         public void BuildingDestroyed(Building building)
         {
-            player[building.Opponent].Score += GameParameter.Get.ScoreDestroy(building.Type);
+            players[building.Opponent].Score += GameParameter.Get.ScoreDestroy(building.Type);
         }
 
         public void UnitCreated(Unit unit)
         {
-            player[unit.PlayerIndex].Score += GameParameter.Get.ScoreBuild(unit.Type);
+            players[unit.PlayerIndex].Score += GameParameter.Get.ScoreBuild(unit.Type);
         }
 
         /// <summary>
@@ -38,12 +38,12 @@ namespace GameState
         /// </summary>
         public void UnitDestroyed(Unit unit)
         {
-            player[unit.Opponent].Score += GameParameter.Get.ScoreDestroy(unit.Type);
+            players[unit.Opponent].Score += GameParameter.Get.ScoreDestroy(unit.Type);
         }
 
-        public ScoreHandler(Dictionary<PlayerIndex, Player> player)
+        public ScoreHandler(Dictionary<PlayerIndex, Player> players)
         {
-            this.player = player;
+            this.players = players;
         }
     }
 }
