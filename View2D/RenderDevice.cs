@@ -297,14 +297,14 @@ namespace View2D
                 {
                     TimeSpan now = gameTime.TotalGameTime;
                     TimeSpan dif = now - building.EnemyTerritoriumTimeStamp;
-                    // intensive is the fraction of the capture time already elapsed: 0 at the
+                    // captureProgress is the fraction of the capture time already elapsed: 0 at the
                     // start, 1 when the capture time is reached.
-                    double intensive = dif.TotalMilliseconds / (RTSGameParameter.GameParameter.Get.TimeToGainEnemyBuilding);
+                    double captureProgress = dif.TotalMilliseconds / (RTSGameParameter.GameParameter.Get.TimeToGainEnemyBuilding);
                     // Blink period is 300+700*(1-i) ms and the opponent-colour part is
                     // 100+200*(1-i) ms. At i=0 that gives 300 ms out of 1000 ms; at i=1 it gives
                     // 100 ms out of 300 ms. The blinking therefore speeds up as capture
                     // approaches.
-                    if (dif.TotalMilliseconds % (300+700*(1-intensive)) < 100+800*(1-intensive)/4)
+                    if (dif.TotalMilliseconds % (300+700*(1-captureProgress)) < 100+800*(1-captureProgress)/4)
                     {
                         buildingColor = game.Level.Cursors[building.Opponent].Color;
                     }
@@ -468,27 +468,27 @@ namespace View2D
         /// </summary>
         private void drawRankingScreen(Game game)
         {
-            int scores = 0;
+            int firstPlace = 0;
             string status;
             ScreenLevelSet levelScreen = (ScreenLevelSet)game.ScreenLogic.FindScreen(ScreenName.LevelSetup);
             // Players numbered above the human count are shown with the CPU label, which is why
-            // these checks compare p with the player number.
-            int p = levelScreen.HumanPlayers;
+            // these checks compare humanPlayers with the player number.
+            int humanPlayers = levelScreen.HumanPlayers;
             int pos1 = 220;
             int pos2 = 390;
             int pos3 = pos2 + 80;
             int pos4 = pos3 + 80;
 
-            // Later checks overwrite earlier ones, so scores ends up as the highest player still
+            // Later checks overwrite earlier ones, so firstPlace ends up as the highest player still
             // in the game. It stays 0 if every player is out, and then no rows are drawn.
-            if (game.Level.GameOver[PlayerIndex.One] == false) { scores = 1; }
-            if (game.Level.GameOver[PlayerIndex.Two] == false) { scores = 2; }
-            if (game.Level.GameOver[PlayerIndex.Three] == false) { scores = 3; }
-            if (game.Level.GameOver[PlayerIndex.Four] == false) { scores = 4; }
+            if (game.Level.GameOver[PlayerIndex.One] == false) { firstPlace = 1; }
+            if (game.Level.GameOver[PlayerIndex.Two] == false) { firstPlace = 2; }
+            if (game.Level.GameOver[PlayerIndex.Three] == false) { firstPlace = 3; }
+            if (game.Level.GameOver[PlayerIndex.Four] == false) { firstPlace = 4; }
 
             spriteBatch.Draw(graphicsData.Classification, new Rectangle(450, 100, 400, 600), Color.White);
 
-            if (scores == 1)
+            if (firstPlace == 1)
             {
                 spriteBatch.Draw(graphicsData.Player1, new Rectangle(540, pos1, 200, 100), game.Level.Cursors[PlayerIndex.One].Color);
                 status = "      Score ";
@@ -497,7 +497,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Two].Score != 0)
                 {
-                    if (p == 1)
+                    if (humanPlayers == 1)
                     {
                         spriteBatch.Draw(graphicsData.CPU2, new Rectangle(540, pos2, 200, 100), game.Level.Cursors[PlayerIndex.Two].Color);
                     }
@@ -512,7 +512,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Three].Score != 0)
                 {
-                    if (p < 3)
+                    if (humanPlayers < 3)
                     {
                         spriteBatch.Draw(graphicsData.CPU3, new Rectangle(540, pos3, 200, 100), game.Level.Cursors[PlayerIndex.Three].Color);
                     }
@@ -527,7 +527,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Four].Score != 0)
                 {
-                    if (p < 4)
+                    if (humanPlayers < 4)
                     {
                         spriteBatch.Draw(graphicsData.CPU4, new Rectangle(540, pos4, 200, 100), game.Level.Cursors[PlayerIndex.Four].Color);
                     }
@@ -541,9 +541,9 @@ namespace View2D
                 }
             }
 
-            if (scores == 2)
+            if (firstPlace == 2)
             {
-                if (p == 1)
+                if (humanPlayers == 1)
                 {
                     spriteBatch.Draw(graphicsData.CPU2, new Rectangle(540, pos1, 200, 100), game.Level.Cursors[PlayerIndex.Two].Color);
                 }
@@ -566,7 +566,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Three].Score != 0)
                 {
-                    if (p < 3)
+                    if (humanPlayers < 3)
                     {
                         spriteBatch.Draw(graphicsData.CPU3, new Rectangle(540, pos3, 200, 100), game.Level.Cursors[PlayerIndex.Three].Color);
                     }
@@ -581,7 +581,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Four].Score != 0)
                 {
-                    if (p < 4)
+                    if (humanPlayers < 4)
                     {
                         spriteBatch.Draw(graphicsData.CPU4, new Rectangle(540, pos4, 200, 100), game.Level.Cursors[PlayerIndex.Four].Color);
                     }
@@ -595,10 +595,10 @@ namespace View2D
                 }
             }
 
-            if (scores == 3)
+            if (firstPlace == 3)
             {
 
-                if (p < 3)
+                if (humanPlayers < 3)
                 {
                     spriteBatch.Draw(graphicsData.CPU3, new Rectangle(540, pos1, 200, 100), game.Level.Cursors[PlayerIndex.Three].Color);
                 }
@@ -620,7 +620,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Two].Score != 0)
                 {
-                    if (p < 2)
+                    if (humanPlayers < 2)
                     {
                         spriteBatch.Draw(graphicsData.CPU2, new Rectangle(540, pos3, 200, 100), game.Level.Cursors[PlayerIndex.Two].Color);
                     }
@@ -635,7 +635,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Four].Score != 0)
                 {
-                    if (p < 4)
+                    if (humanPlayers < 4)
                     {
                         spriteBatch.Draw(graphicsData.CPU4, new Rectangle(540, pos4, 200, 100), game.Level.Cursors[PlayerIndex.Four].Color);
                     }
@@ -649,10 +649,10 @@ namespace View2D
                 }
             }
 
-            if (scores == 4)
+            if (firstPlace == 4)
             {
 
-                if (p < 4)
+                if (humanPlayers < 4)
                 {
                     spriteBatch.Draw(graphicsData.CPU4, new Rectangle(540, pos1, 200, 100), game.Level.Cursors[PlayerIndex.Four].Color);
                 }
@@ -674,7 +674,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Two].Score != 0)
                 {
-                    if (p < 2)
+                    if (humanPlayers < 2)
                     {
                         spriteBatch.Draw(graphicsData.CPU2, new Rectangle(540, pos3, 200, 100), game.Level.Cursors[PlayerIndex.Two].Color);
                     }
@@ -689,7 +689,7 @@ namespace View2D
 
                 if (game.Player[PlayerIndex.Three].Score != 0)
                 {
-                    if (p < 3)
+                    if (humanPlayers < 3)
                     {
                         spriteBatch.Draw(graphicsData.CPU3, new Rectangle(540, pos4, 200, 100), game.Level.Cursors[PlayerIndex.Three].Color);
                     }
@@ -728,10 +728,10 @@ namespace View2D
 
                 // The status line shows resources and the percentage of fields owned. It uses
                 // integer division, so for example 300 of 2304 fields gives 30000/2304 = 13%.
-                int res = (int)game.Level.Resources[playerIndex];
-                int influ = 100 * game.Level.InfluenceArea.Count(playerIndex);
-                influ /= game.Level.Playground.XSize * game.Level.Playground.YSize;
-                string status = res.ToString()+"/"+influ+"%";
+                int resources = (int)game.Level.Resources[playerIndex];
+                int influencePercent = 100 * game.Level.InfluenceArea.Count(playerIndex);
+                influencePercent /= game.Level.Playground.XSize * game.Level.Playground.YSize;
+                string status = resources.ToString()+"/"+influencePercent+"%";
                 
                 Vector2 fontSize = graphicsData.StatusFont.MeasureString(status);
                 // The text is centred above the cursor, with its bottom edge on the cursor's top
@@ -864,7 +864,7 @@ namespace View2D
             Vector2 centerPos, Vector2 entityFactor, bool selected, Texture2D texture, EntityType entityType)
         {
 
-            Color c=Color.White;
+            Color symbolColor=Color.White;
             Color fontColor = Color.LightGray;
             Vector2 v = centerPos + new Vector2(entityFactor.X * xCenterDistanceMenuSymbolFactor,
                 entityFactor.Y * yCenterDistanceMenuSymbolFactor);
@@ -878,13 +878,13 @@ namespace View2D
                 {
                     if (!game.Level.CheckMinePlacable(playerIndex, game.Level.Cursors[playerIndex].Position, true))
                     {
-                        c = Color.Red;
+                        symbolColor = Color.Red;
                         fontColor = Color.Red;
                     }
                 }
                 else
                 {
-                    c = Color.Red;
+                    symbolColor = Color.Red;
                     fontColor = Color.Red;
                 }
             }
@@ -905,14 +905,14 @@ namespace View2D
                 Vector2 fontSize = graphicsData.StatusFont.MeasureString(cost);
                 // The cost text is scaled to 1.2 field heights. For example, with 20 px fields and
                 // a 16 px font line, the scale is 1.5.
-                float fromFontSize = 1.2f*ySizeField/fontSize.Y;
+                float fontScale = 1.2f*ySizeField/fontSize.Y;
                 // Coordinates are truncated to whole pixels so the text is not blurred by
                 // sub-pixel placement.
-                Vector2 pos = new Vector2((float)(int)(v.X-(fromFontSize*fontSize.X /2)),(float)(int)(v.Y+ySize/2.5f));
+                Vector2 pos = new Vector2((float)(int)(v.X-(fontScale*fontSize.X /2)),(float)(int)(v.Y+ySize/2.5f));
                 spriteBatch.DrawString(graphicsData.StatusFont,
-                    cost, pos,fontColor, 0, new Vector2(0, 0), fromFontSize , SpriteEffects.None, 0);
+                    cost, pos,fontColor, 0, new Vector2(0, 0), fontScale , SpriteEffects.None, 0);
             }
-            spriteBatch.Draw(texture, new Rectangle((int)v.X - xSize / 2, (int)v.Y - ySize / 2, xSize, ySize), c);
+            spriteBatch.Draw(texture, new Rectangle((int)v.X - xSize / 2, (int)v.Y - ySize / 2, xSize, ySize), symbolColor);
         }
 
 
@@ -987,52 +987,52 @@ namespace View2D
             // One row is listed per entry in MaxPlayerPerLevel. Only names 1 to 12 are mapped; a
             // higher count would repeat the last name set.
             int maxLevel=screen.ScreenLogic.MaxPlayerPerLevel.Count;
-            Color MyC;
+            Color textColor;
             if (actScreen.SettingWhat == SettingNow.chooseLevel)
             {
-                for (int c = 1; c <= maxLevel; c++)
+                for (int level = 1; level <= maxLevel; level++)
                 {
-                    bool isIt = false;
-                    switch (c)
+                    bool isCurrent = false;
+                    switch (level)
                     {
-                        case 1: if (actScreen.Level == Levels.level1) { isIt = true; }
+                        case 1: if (actScreen.Level == Levels.level1) { isCurrent = true; }
                             status = Level1.Name; break;
-                        case 2: if (actScreen.Level == Levels.level2) { isIt = true; }
+                        case 2: if (actScreen.Level == Levels.level2) { isCurrent = true; }
                             status = Level2.Name; break;
-                        case 3: if (actScreen.Level == Levels.level3) { isIt = true; }
+                        case 3: if (actScreen.Level == Levels.level3) { isCurrent = true; }
                             status = Level3.Name; break;
-                        case 4: if (actScreen.Level == Levels.level4) { isIt = true; }
+                        case 4: if (actScreen.Level == Levels.level4) { isCurrent = true; }
                             status = Level4.Name; break;
-                        case 5: if (actScreen.Level == Levels.level5) { isIt = true; }
+                        case 5: if (actScreen.Level == Levels.level5) { isCurrent = true; }
                             status = Level5.Name; break;
-                        case 6: if (actScreen.Level == Levels.level6) { isIt = true; }
+                        case 6: if (actScreen.Level == Levels.level6) { isCurrent = true; }
                             status = Level6.Name; break;
-                        case 7: if (actScreen.Level == Levels.level7) { isIt = true; }
+                        case 7: if (actScreen.Level == Levels.level7) { isCurrent = true; }
                             status = Level7.Name; break;
-                        case 8: if (actScreen.Level == Levels.level8) { isIt = true; }
+                        case 8: if (actScreen.Level == Levels.level8) { isCurrent = true; }
                             status = Level8.Name; break;
-                        case 9: if (actScreen.Level == Levels.level9) { isIt = true; }
+                        case 9: if (actScreen.Level == Levels.level9) { isCurrent = true; }
                             status = Level9.Name; break;
-                        case 10: if (actScreen.Level == Levels.level10) { isIt = true; }
+                        case 10: if (actScreen.Level == Levels.level10) { isCurrent = true; }
                             status = Level10.Name; break;
-                        case 11: if (actScreen.Level == Levels.level11) { isIt = true; }
+                        case 11: if (actScreen.Level == Levels.level11) { isCurrent = true; }
                             status = Level11.Name; break;
-                        case 12: if (actScreen.Level == Levels.level12) { isIt = true; }
+                        case 12: if (actScreen.Level == Levels.level12) { isCurrent = true; }
                             status = Level12.Name; break;
                         default: break;
                     }
                     // The current choice is drawn white and the others yellow, the same scheme
                     // used across the menus.
-                    if (isIt)
+                    if (isCurrent)
                     {
-                        MyC = Color.White;
+                        textColor = Color.White;
                     }
                     else
                     {
-                        MyC = Color.Yellow;
+                        textColor = Color.Yellow;
                     }
-                    DrawFontWithBorder(MyC, graphicsData.LevelSetFont,
-                        status, new Vector2(320, 320 + c * graphicsData.StatusFont.LineSpacing), Color.Black);
+                    DrawFontWithBorder(textColor, graphicsData.LevelSetFont,
+                        status, new Vector2(320, 320 + level * graphicsData.StatusFont.LineSpacing), Color.Black);
                 }
             }
 
@@ -1047,26 +1047,26 @@ namespace View2D
                     status = "1 Human" + cpuString(actScreen.MaxPlayers - 1);
                     if (actScreen.HumanPlayers == 1)
                     {
-                        MyC = Color.White;
+                        textColor = Color.White;
                     }
                     else
                     {
-                        MyC = Color.Yellow;
+                        textColor = Color.Yellow;
                     }
-                    DrawFontWithBorder(MyC, graphicsData.LevelSetFont, status,  new Vector2(320, 350), Color.Black);
+                    DrawFontWithBorder(textColor, graphicsData.LevelSetFont, status,  new Vector2(320, 350), Color.Black);
                 }
                 if (actScreen.MaxPlayers >= 2)
                 {
                     status = "2 Humans" + cpuString(actScreen.MaxPlayers - 2);
                     if (actScreen.HumanPlayers == 2)
                     {
-                        MyC = Color.White;
+                        textColor = Color.White;
                     }
                     else
                     {
-                        MyC = Color.Yellow;
+                        textColor = Color.Yellow;
                     }
-                    DrawFontWithBorder(MyC, graphicsData.LevelSetFont,
+                    DrawFontWithBorder(textColor, graphicsData.LevelSetFont,
                      status , new Vector2(320, 350 + graphicsData.StatusFont.LineSpacing), Color.Black);
                 }
                 if (actScreen.MaxPlayers >= 3)
@@ -1074,13 +1074,13 @@ namespace View2D
                     status = "3 Humans" + cpuString(actScreen.MaxPlayers - 3);
                     if (actScreen.HumanPlayers == 3)
                     {
-                        MyC = Color.White;
+                        textColor = Color.White;
                     }
                     else
                     {
-                        MyC = Color.Yellow;
+                        textColor = Color.Yellow;
                     }
-                    DrawFontWithBorder(MyC, graphicsData.LevelSetFont,
+                    DrawFontWithBorder(textColor, graphicsData.LevelSetFont,
                      status, new Vector2(320, 350 + graphicsData.StatusFont.LineSpacing * 2), Color.Black);
                 }
                 if (actScreen.MaxPlayers >= 4)
@@ -1088,13 +1088,13 @@ namespace View2D
                     status = "4 Humans" + cpuString(actScreen.MaxPlayers - 4);
                     if (actScreen.HumanPlayers == 4)
                     {
-                        MyC = Color.White;
+                        textColor = Color.White;
                     }
                     else
                     {
-                        MyC = Color.Yellow;
+                        textColor = Color.Yellow;
                     }
-                    DrawFontWithBorder(MyC, graphicsData.LevelSetFont, status,  new Vector2(320, 350 + graphicsData.StatusFont.LineSpacing * 3), Color.Black);
+                    DrawFontWithBorder(textColor, graphicsData.LevelSetFont, status,  new Vector2(320, 350 + graphicsData.StatusFont.LineSpacing * 3), Color.Black);
                 }
 
             }
@@ -1102,20 +1102,20 @@ namespace View2D
             {
                 DrawFontWithBorder(Color.White, graphicsData.LevelSetFont,
                      "Human/CPU Players", new Vector2(320, 320), Color.Black);
-                for (int c = 1; c <= actScreen.MaxPlayers; c++)
+                for (int player = 1; player <= actScreen.MaxPlayers; player++)
                 {
                     // The first HumanPlayers slots are humans and the rest are CPUs, matching how
                     // the ranking screen picks CPU labels.
-                    if (c <= actScreen.HumanPlayers)
+                    if (player <= actScreen.HumanPlayers)
                     {
-                        status = "Player " + c + ": Human";
+                        status = "Player " + player + ": Human";
                     }
                     else
                     {
-                        status = "Player " + c + ": CPU";
+                        status = "Player " + player + ": CPU";
                     }
                     DrawFontWithBorder(Color.White, graphicsData.LevelSetFont, status,
-                        new Vector2(320, 320 + (c+1) * graphicsData.StatusFont.LineSpacing), Color.Black);
+                        new Vector2(320, 320 + (player+1) * graphicsData.StatusFont.LineSpacing), Color.Black);
                 }
             }
 
@@ -1148,86 +1148,86 @@ namespace View2D
             spriteBatch.Draw(graphicsData.MainMenuInstruction, new Rectangle(-20 + graphicsDevice.Viewport.Width - graphicsData.MainMenuInstruction.Width, -20 + graphicsDevice.Viewport.Height - graphicsData.MainMenuInstruction.Height, graphicsData.MainMenuInstruction.Width, graphicsData.MainMenuInstruction.Height), Color.White);
 
             ScreenMain ms = (ScreenMain)screen;
-            Color MyC;
+            Color entryColor;
             int pos = 0;
-            int wdt = 80;
-            int xadd = 50;
+            int xStep = 80;
+            int yStep = 50;
             int xpos = 40;
             int ypos = 300;
 
             if (ms.MenuSelection == MenuMain.Levelsettings)
             {
-                spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
+                spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
             else
             {
-                spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.Yellow);
+                spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.Yellow);
             }
             pos++;
 
             if (ms.MenuSelection == MenuMain.Start)
             {
-                spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
+                spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
             else
             {
-                spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.Yellow);
+                spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.Yellow);
             }
             pos++;
 
             if (ms.MenuSelection == MenuMain.Continue)
             {
-                MyC = Color.White;
-                spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
+                entryColor = Color.White;
+                spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
             }
             else
             {
-                MyC = Color.Yellow;
-                spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
+                entryColor = Color.Yellow;
+                spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
             }
             pos++;
 
             if (ms.MenuSelection == MenuMain.Tutorial)
             {
-                spriteBatch.Draw(graphicsData.Tutorial, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
+                spriteBatch.Draw(graphicsData.Tutorial, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
             else
             {
-                spriteBatch.Draw(graphicsData.Tutorial, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.Yellow);
+                spriteBatch.Draw(graphicsData.Tutorial, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.Yellow);
             }
             pos++;
             
 
             if (ms.MenuSelection == MenuMain.Keyboard)
             {
-                MyC = Color.White;
-                spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
+                entryColor = Color.White;
+                spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
             }
             else
             {
-                MyC = Color.Yellow;
-                spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), MyC);
+                entryColor = Color.Yellow;
+                spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
             }
             pos++;
 
             if (ms.MenuSelection == MenuMain.Credits)
             {
-                spriteBatch.Draw(graphicsData.Credits, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
+                spriteBatch.Draw(graphicsData.Credits, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
             else
             {
-                spriteBatch.Draw(graphicsData.Credits, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.Yellow);
+                spriteBatch.Draw(graphicsData.Credits, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.Yellow);
             }
             pos++;
             
 
             if (ms.MenuSelection == MenuMain.Exit)
             {
-                spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.White);
+                spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
             else
             {
-                spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * wdt, ypos + pos * xadd, 200, 100), Color.Yellow);
+                spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.Yellow);
             }
         }
 
@@ -1317,7 +1317,7 @@ namespace View2D
 				for (int x = 0; x < game.Level.Playground.XSize; x++)
 				{
                     Texture2D texture = null;
-                    Texture2D textureetc=null;
+                    Texture2D overlayTexture=null;
 					// Only free and building fields choose a texture by surface. Any other surface
 					// falls back to FreeField.
 					if (game.Level.Playground[x, y].Type == Field.FieldType.Free || game.Level.Playground[x, y].Type == Field.FieldType.Building)
@@ -1357,7 +1357,7 @@ namespace View2D
 					}
 					if (game.Level.Playground[x,y].Blood)
 					{
-						textureetc=graphicsData.Blood;
+						overlayTexture=graphicsData.Blood;
 					}
 
 					// A field type matching none of the branches leaves texture null and is
@@ -1368,9 +1368,9 @@ namespace View2D
 							new Rectangle(xOffset + (x * xSizeField), yOffset + (y * ySizeField), xSizeField,
 								ySizeField), Color.White);
 					}
-                    if (textureetc != null)
+                    if (overlayTexture != null)
                     {
-                        spriteBatch.Draw(textureetc,
+                        spriteBatch.Draw(overlayTexture,
                             new Rectangle(xOffset + (x * xSizeField), yOffset + (y * ySizeField), xSizeField,
                                 ySizeField), Color.White);
                     }
@@ -1428,15 +1428,15 @@ namespace View2D
 
             {
                 // select scores
-                int ii = 0;
-                if (game.Level.GameOver[PlayerIndex.One]) { ii++; }
-                if (game.Level.GameOver[PlayerIndex.Two]) { ii++; }
-                if (game.Level.GameOver[PlayerIndex.Three]) { ii++; }
-                if (game.Level.GameOver[PlayerIndex.Four]) { ii++; }
+                int gameOverCount = 0;
+                if (game.Level.GameOver[PlayerIndex.One]) { gameOverCount++; }
+                if (game.Level.GameOver[PlayerIndex.Two]) { gameOverCount++; }
+                if (game.Level.GameOver[PlayerIndex.Three]) { gameOverCount++; }
+                if (game.Level.GameOver[PlayerIndex.Four]) { gameOverCount++; }
 
                 // The ranking appears once more than two players are out, meaning at most one
                 // player remains.
-                if (ii > 2)
+                if (gameOverCount > 2)
                 { drawRankingScreen(game); }
 
                 // Only the listed tutorial states have an overlay. Every other state shows the
