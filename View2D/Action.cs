@@ -22,10 +22,10 @@ namespace View2D
             Texture2D tex = animation.Get(alpha);
             // Linear travel from srcPos to dstPos; alpha is not clamped, so drawing after duration
             // overshoots dstPos.
-            Vector2 tmp = srcPos + Vector2.Multiply(dstPos - srcPos, (float)alpha);
+            Vector2 position = srcPos + Vector2.Multiply(dstPos - srcPos, (float)alpha);
             // The origin is the texture centre, so the destination point marks the sprite centre
             // and rotation turns around it.
-            spriteBatch.Draw(tex, new Rectangle((int)tmp.X, (int)tmp.Y, (int)size.X, (int)size.Y), new Rectangle(0, 0, tex.Width, tex.Height), Color.White, rotation, new Vector2(tex.Width / 2, tex.Height / 2), SpriteEffects.None, 0f);
+            spriteBatch.Draw(tex, new Rectangle((int)position.X, (int)position.Y, (int)size.X, (int)size.Y), new Rectangle(0, 0, tex.Width, tex.Height), Color.White, rotation, new Vector2(tex.Width / 2, tex.Height / 2), SpriteEffects.None, 0f);
         }
 
 

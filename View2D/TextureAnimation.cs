@@ -23,11 +23,11 @@ namespace View2D
         {
             this.duration = duration;
             frameCount = endFrame - startFrame + 1;
-            string p = path + ".{0}";
+            string assetNameFormat = path + ".{0}";
             // Keys start at 0 whatever startFrame is, so Get can index by offset; assets load as
             // "path.5", "path.6" and so on.
             for (int i = startFrame; i <= endFrame; i++)
-                animation.Add((i - startFrame), contentManager.Load<Texture2D>(string.Format(p, i)));
+                animation.Add((i - startFrame), contentManager.Load<Texture2D>(string.Format(assetNameFormat, i)));
         }
     }
 }
