@@ -34,8 +34,7 @@ namespace View2D
         public bool IsFinished(double time)
         {
             // Strictly greater, so at exactly duration the action still counts as running.
-            bool ret = (time - this.time) > duration ? true : false;
-            return ret;
+            return (time - this.time) > duration;
         }
 
         public bool IsStarted

@@ -158,8 +158,7 @@ namespace View2D
         public static float Pulsate(GameTime gameTime, float speed, float min,float  max)
         {
             double time = gameTime.TotalGameTime.TotalSeconds * speed;
-            float s=min +(float)( (Math.Sin(time) + 1) / 2) * (max - min);
-            return s;
+            return min +(float)( (Math.Sin(time) + 1) / 2) * (max - min);
         }
 
         List<Action> actions = new List<Action>();
@@ -176,7 +175,7 @@ namespace View2D
 			{
 				for (int x = 0; x < game.Level.Playground.XSize; x++)
 				{
-					Unit unit = (Unit)game.Level.Playground[x, y].Unit;
+					Unit unit = game.Level.Playground[x, y].Unit;
 					if (unit != null)
 					{
 						Texture2D unitTexture;
@@ -331,7 +330,7 @@ namespace View2D
 						buildingTexture = null;
 						break;
 				}
-                Position pos = (Position)building.Position;
+                Position pos = building.Position;
 				// This follows the same per-sprite Begin/End pattern as the units, so the
 				// selection effect applies to this building only.
 				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
@@ -430,7 +429,7 @@ namespace View2D
 					// The health fraction scales the beam. For example, half health on a 60 px
 					// beam gives a 30 px bar over the black full-width background.
 					int beamLength = (int)(croppedBeamWidth * building.Health / building.HealthMax) ;
-                    Position pos = (Position)building.Position;
+                    Position pos = building.Position;
 					spriteBatch.Draw(graphicsData.WhitePixel,
 						new Rectangle(xOffset + pos.X * xSizeField + ((croppedWidth - croppedBeamWidth) / 2),
 						yOffset + pos.Y * ySizeField - ySizeSelectionBeam, croppedBeamWidth, ySizeSelectionBeam), Color.Black);
@@ -446,7 +445,7 @@ namespace View2D
                         //too many units in one building -> only 10 units can be displayed in queue
                         numberOfUnitsToBuild = 10;
                     }
-                    Position p = (Position)building.Position;
+                    Position p = building.Position;
                     for (int i = 0; i < numberOfUnitsToBuild; i++)
                     {
                         spriteBatch.Draw(
@@ -738,8 +737,7 @@ namespace View2D
                 // edge.
                 Vector2 fontPos = new Vector2(xPos + xSizeCursor / 2 - fontSize.X / 2, yPos - fontSize.Y);
 
-                Color backColor = Color.Black;
-                DrawFontWithBorder(cursor.Color, graphicsData.StatusFont, status, fontPos, backColor);
+                DrawFontWithBorder(cursor.Color, graphicsData.StatusFont, status, fontPos, Color.Black);
 
             }
         }
@@ -908,7 +906,7 @@ namespace View2D
                 float fontScale = 1.2f*ySizeField/fontSize.Y;
                 // Coordinates are truncated to whole pixels so the text is not blurred by
                 // sub-pixel placement.
-                Vector2 pos = new Vector2((float)(int)(v.X-(fontScale*fontSize.X /2)),(float)(int)(v.Y+ySize/2.5f));
+                Vector2 pos = new Vector2((int)(v.X-(fontScale*fontSize.X /2)),(int)(v.Y+ySize/2.5f));
                 spriteBatch.DrawString(graphicsData.StatusFont,
                     cost, pos,fontColor, 0, new Vector2(0, 0), fontScale , SpriteEffects.None, 0);
             }
@@ -1302,9 +1300,9 @@ namespace View2D
 			stripePos.Add(new Vector2(-boundary, 2.0f + boundary));
 			stripePos.Add(new Vector2(-boundary, 1.0f));
 
-			xSizeMenuSymbolMin = (int)(xSizeField * 2);
+			xSizeMenuSymbolMin = xSizeField * 2;
 			xSizeMenuSymbolMax = (int)(xSizeField * 3.2);
-			ySizeMenuSymbolMin = (int)(ySizeField * 2);
+			ySizeMenuSymbolMin = ySizeField * 2;
 			ySizeMenuSymbolMax = (int)(ySizeField * 3.2);
 			xCenterDistanceMenuSymbolFactor = xSizeField * 2.5f;
 			yCenterDistanceMenuSymbolFactor = ySizeField * 2.5f;
