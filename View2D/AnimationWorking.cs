@@ -45,17 +45,14 @@ namespace View2D
 
                         for (int j = 0; j < currentColor.Length; j++)
                         {
-                            Color prevCol = new Color(prevColor[j].R, prevColor[j].G, prevColor[j].B, prevColor[j].A);
-                            Color curCol = new Color(currentColor[j].R, currentColor[j].G, currentColor[j].B, currentColor[j].A);
                             // Weights are (numFrames-i)/numFrames for the earlier image and
                             // i/numFrames for the later one; with numFrames 3 the steps are
                             // 2/3+1/3, 1/3+2/3, then 0+1, so the last blend equals the later
                             // image.
-                            Color tmp = new Color((byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].R + (float)i / (float)numFrames * currentColor[j].R),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].G + (float)i / (float)numFrames * currentColor[j].G),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].B + (float)i / (float)numFrames * currentColor[j].B),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].A + (float)i / (float)numFrames * currentColor[j].A));
-                            colorTmpArray[j] = tmp;
+                            colorTmpArray[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].G + (float)i / numFrames * currentColor[j].G),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].B + (float)i / numFrames * currentColor[j].B),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].A + (float)i / numFrames * currentColor[j].A));
                         }
 
                         Texture2D tex = new Texture2D(item.GraphicsDevice, item.Width, item.Height,
@@ -83,13 +80,10 @@ namespace View2D
 
                         for (int j = 0; j < currentColor.Length; j++)
                         {
-                            Color prevCol = new Color(prevColor[j].R, prevColor[j].G, prevColor[j].B, prevColor[j].A);
-                            Color curCol = new Color(currentColor[j].R, currentColor[j].G, currentColor[j].B, currentColor[j].A);
-                            Color tmp = new Color((byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].R + (float)i / (float)numFrames * currentColor[j].R),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].G + (float)i / (float)numFrames * currentColor[j].G),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].B + (float)i / (float)numFrames * currentColor[j].B),
-                                (byte)((float)((float)numFrames - (float)i) / numFrames * prevColor[j].A + (float)i / (float)numFrames * currentColor[j].A));
-                            colorTmpArray[j] = tmp;
+                            colorTmpArray[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].G + (float)i / numFrames * currentColor[j].G),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].B + (float)i / numFrames * currentColor[j].B),
+                                (byte)((float)(numFrames - i) / numFrames * prevColor[j].A + (float)i / numFrames * currentColor[j].A));
                         }
 
                         Texture2D tex = new Texture2D(ret[0].GraphicsDevice, ret[0].Width, ret[0].Height,
