@@ -10,14 +10,14 @@ namespace View2D
         Vector2 srcPos, dstPos, size;
         float rotation;
         private bool started = false;
-        private double time;
+        private double startTime;
         private double duration;
         
         public void Draw(SpriteBatch spriteBatch, double time)
         {
             // Alpha is 0 at Start and 1 after duration; it is passed to the animation as time, so
             // the full image sequence plays once per move.
-            double alpha = (time - this.time) / duration;
+            double alpha = (time - startTime) / duration;
 
             Texture2D tex = animation.Get(alpha);
             // Linear travel from srcPos to dstPos; alpha is not clamped, so drawing after duration
@@ -34,7 +34,7 @@ namespace View2D
         public bool IsFinished(double time)
         {
             // Strictly greater, so at exactly duration the action still counts as running.
-            return (time - this.time) > duration;
+            return (time - startTime) > duration;
         }
 
         public bool IsStarted
@@ -48,7 +48,7 @@ namespace View2D
         public void Start(double time)
         {
             started = true;
-            this.time = time;
+            startTime = time;
         }
 
         public Action(TextureAnimation animation, Vector2 srcPos, Vector2 dstPos, Vector2 size, float rotation, double duration)
