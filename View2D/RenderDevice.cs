@@ -864,7 +864,7 @@ namespace View2D
 
             Color symbolColor=Color.White;
             Color fontColor = Color.LightGray;
-            Vector2 v = centerPos + new Vector2(entityFactor.X * xCenterDistanceMenuSymbolFactor,
+            Vector2 symbolCenter = centerPos + new Vector2(entityFactor.X * xCenterDistanceMenuSymbolFactor,
                 entityFactor.Y * yCenterDistanceMenuSymbolFactor);
             // The symbol turns red when the entity cannot be placed or cannot be afforded. A mine
             // that is affordable is the exception: it stays white if CheckMinePlacable accepts the
@@ -906,11 +906,11 @@ namespace View2D
                 float fontScale = 1.2f*ySizeField/fontSize.Y;
                 // Coordinates are truncated to whole pixels so the text is not blurred by
                 // sub-pixel placement.
-                Vector2 pos = new Vector2((int)(v.X-(fontScale*fontSize.X /2)),(int)(v.Y+ySize/2.5f));
+                Vector2 pos = new Vector2((int)(symbolCenter.X-(fontScale*fontSize.X /2)),(int)(symbolCenter.Y+ySize/2.5f));
                 spriteBatch.DrawString(graphicsData.StatusFont,
                     cost, pos,fontColor, 0, new Vector2(0, 0), fontScale , SpriteEffects.None, 0);
             }
-            spriteBatch.Draw(texture, new Rectangle((int)v.X - xSize / 2, (int)v.Y - ySize / 2, xSize, ySize), symbolColor);
+            spriteBatch.Draw(texture, new Rectangle((int)symbolCenter.X - xSize / 2, (int)symbolCenter.Y - ySize / 2, xSize, ySize), symbolColor);
         }
 
 
