@@ -36,26 +36,26 @@ namespace LevelDefs
             level.InfluenceArea = new InfluenceArea(sizeX, sizeY);
 
             // set ground type and further information for each field
-            for (int x = 0; x < sizeY; x++)
+            for (int y = 0; y < sizeY; y++)
             {
                 // The outer counter runs up to sizeY and is used as the second index. The inner
                 // counter runs up to sizeX and is used as the first index. This matches
                 // Playground(sizeX, sizeY), so the first index covers 0 to sizeX - 1 and the
                 // second covers 0 to sizeY - 1. Swapping the bounds or the index order would go
                 // out of range whenever sizeX and sizeY differ.
-                for (int y = 0; y < sizeX; y++)
+                for (int x = 0; x < sizeX; x++)
                 {
                     // Field has to be a reference type. The lists below write Type and Surface
                     // through the indexer result, and C# does not allow that on a struct returned
                     // from an indexer. Each cell therefore gets its own instance here, and a later
                     // write changes only that cell. This loop must finish before any of the lists
                     // below touch the playground.
-                    level.Playground[y, x] = new Field();
+                    level.Playground[x, y] = new Field();
                     // Free is the baseline for every cell. The later loops only ever write
                     // Wall into Type, so any cell left out of the hill, closedMap and building
                     // lists stays Free. Surface is not set here. A cell in none of the surface
                     // lists keeps whatever Surface a new Field starts with.
-                    level.Playground[y, x].Type = Field.FieldType.Free;
+                    level.Playground[x, y].Type = Field.FieldType.Free;
                 }
             }
 

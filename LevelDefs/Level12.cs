@@ -38,15 +38,15 @@ namespace LevelDefs
 
         public static void PlaceResources(int cx, int cy, GameState.Level level)
         {
-            // The loop names are swapped against the parameters, but the index [y, x] still ends
-            // up as Playground[cx±1, cy±1], the same order PlaceFieldTypeSym uses.
-            for (int y = cx - 1; y <= cx + 1; y++)
+            // The index [x, y] ends up as Playground[cx±1, cy±1], the same order
+            // PlaceFieldTypeSym uses.
+            for (int x = cx - 1; x <= cx + 1; x++)
             {
-                for (int x = cy - 1; x <= cy + 1; x++)
+                for (int y = cy - 1; y <= cy + 1; y++)
                 {
                     // Every index must lie inside Playground, so the centre must be at least one
                     // tile away from each edge.
-                    level.Playground[y, x].Surface = FieldSurfaceType.Resource;
+                    level.Playground[x, y].Surface = FieldSurfaceType.Resource;
                 }
             }
         }
