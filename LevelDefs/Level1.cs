@@ -51,28 +51,28 @@ namespace LevelDefs
 
         #region playground action definitions for the level
         /// <summary>
-        /// action3 and action5 do the same thing and, unlike the tutorial actions, overwrite any
-        /// field type without checking for Free first.
+        /// setMountainWall and setRockWall do the same thing and, unlike the tutorial actions,
+        /// overwrite any field type without checking for Free first.
         /// </summary>
-        private static GameState.Level.FieldAction action3 =
+        private static GameState.Level.FieldAction setMountainWall =
             (int x, int y, GameState.Field f) =>
             {
                 f.Type = GameState.Field.FieldType.Wall;
             };
 
-        private static GameState.Level.FieldAction action4 =
+        private static GameState.Level.FieldAction setNoGround =
             (int x, int y, GameState.Field f) =>
             {
                 f.Surface = RTSGameParameter.FieldSurfaceType.NoGround;
             };
 
-        private static GameState.Level.FieldAction action5 =
+        private static GameState.Level.FieldAction setRockWall =
             (int x, int y, GameState.Field f) =>
             {
                 f.Type = GameState.Field.FieldType.Wall;
             };
 
-        private static GameState.Level.FieldAction action7 =
+        private static GameState.Level.FieldAction setSand =
             (int x, int y, GameState.Field f) =>
             {
                 f.Surface = RTSGameParameter.FieldSurfaceType.Sand;
@@ -186,35 +186,35 @@ namespace LevelDefs
             // i = +/-2 the centres move down to y = 8 and the radius grows to 7, while the middle
             // one at (53, 0) has radius 3.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 3 + (float)i * (float)i, action3);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 3 + (float)i * (float)i, setMountainWall);
             // Grass circles 5 fields wider than the mountains that share their centres; because
             // they only set Surface, the obstacles placed above stay in place.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 8 + (float)i * (float)i, action4);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 8 + (float)i * (float)i, setNoGround);
 
             // Mirror image of the top row along the bottom edge. For i = 0 the centre y is 66,
             // which lies outside the map and only reaches into it through the radius.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 3 + (float)i * (float)i, action3);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 3 + (float)i * (float)i, setMountainWall);
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 8 + (float)i * (float)i, action4);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 8 + (float)i * (float)i, setNoGround);
 
             // The grass disc (radius 18) has to come before the sand disc (radius 10). In the
             // reverse order the grass would cover the sand centre, which is where the resources
             // are meant to be.
-            level.ApplyOnCircle((int)(levelSizeX * 0.5f), (int)(levelSizeY * 0.5f), 18.0f, action4);
-            level.ApplyOnCircle((int)(levelSizeX * 0.5f), (int)(levelSizeY * 0.5f), 10.0f, action7);
+            level.ApplyOnCircle((int)(levelSizeX * 0.5f), (int)(levelSizeY * 0.5f), 18.0f, setNoGround);
+            level.ApplyOnCircle((int)(levelSizeX * 0.5f), (int)(levelSizeY * 0.5f), 10.0f, setSand);
 
             // Grass circles that shrink as they move inwards along the middle row from both side
             // edges: radius 8, 7 and 6 at x = 3, 8, 13 and at their mirrored positions.
             for (int i = 0; i < 3; ++i)
             {
-                level.ApplyOnCircle(3 + (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, action4);
-                level.ApplyOnCircle((int)levelSizeX - 3 - (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, action4);
+                level.ApplyOnCircle(3 + (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, setNoGround);
+                level.ApplyOnCircle((int)levelSizeX - 3 - (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, setNoGround);
             }
 
-            level.ApplyOnCircle(20, (int)(levelSizeY * 0.5f), 4.0f, action5);
-            level.ApplyOnCircle(levelSizeX - 20, (int)(levelSizeY * 0.5f), 4.0f, action5);
+            level.ApplyOnCircle(20, (int)(levelSizeY * 0.5f), 4.0f, setRockWall);
+            level.ApplyOnCircle(levelSizeX - 20, (int)(levelSizeY * 0.5f), 4.0f, setRockWall);
 
             #endregion
             #region obstacle on the map (e.g. woods)

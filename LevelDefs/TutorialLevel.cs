@@ -37,7 +37,7 @@ namespace LevelDefs
         /// All the actions in this class only change Free fields. Because of that, terrain applied
         /// later never overwrites walls or obstacles placed earlier.
         /// </summary>
-        private static GameState.Level.FieldAction action1 =
+        private static GameState.Level.FieldAction setLineWall =
             (int x, int y, GameState.Field f) =>
             {
                 if (f.Type == GameState.Field.FieldType.Free)
@@ -46,7 +46,7 @@ namespace LevelDefs
                 }
             };
 
-        private static GameState.Level.FieldAction action3 =
+        private static GameState.Level.FieldAction setCornerWall =
             (int x, int y, GameState.Field f) =>
             {
                 if (f.Type == GameState.Field.FieldType.Free)
@@ -55,7 +55,7 @@ namespace LevelDefs
                 }
             };
 
-        private static GameState.Level.FieldAction action6 =
+        private static GameState.Level.FieldAction setSand =
             (int x, int y, GameState.Field f) =>
             {
                 if (f.Type == GameState.Field.FieldType.Free)
@@ -64,7 +64,7 @@ namespace LevelDefs
                 }
             };
 
-        private static GameState.Level.FieldAction action7 =
+        private static GameState.Level.FieldAction setNoGround =
             (int x, int y, GameState.Field f) =>
             {
                 if (f.Type == GameState.Field.FieldType.Free)
@@ -73,7 +73,7 @@ namespace LevelDefs
                 }
             };
 
-        private static GameState.Level.FieldAction action9 =
+        private static GameState.Level.FieldAction setMud =
             (int x, int y, GameState.Field f) =>
             {
                 if (f.Type == GameState.Field.FieldType.Free)
@@ -177,16 +177,16 @@ namespace LevelDefs
             #region obstacle on the map (e.g. mountains)
             // Two wall lines that wall off the corner of Player Two. They are placed first so that
             // the Free checks in the later actions leave them untouched.
-            level.ApplyOnRectangle(18, 25, 18, 32, action1);
-            level.ApplyOnRectangle(25, 18, 32, 18, action1);
-            level.ApplyOnCircle(0, 32, 7.0f, action3);
-            level.ApplyOnCircle(30, 0, 7.0f, action3);
+            level.ApplyOnRectangle(18, 25, 18, 32, setLineWall);
+            level.ApplyOnRectangle(25, 18, 32, 18, setLineWall);
+            level.ApplyOnCircle(0, 32, 7.0f, setCornerWall);
+            level.ApplyOnCircle(30, 0, 7.0f, setCornerWall);
             // The grass disc (radius 10) comes before the sand disc (radius 5). A sand field is no
             // longer Free-dependent on its surface, so the order only decides which surface ends
             // up in the middle.
-            level.ApplyOnCircle(28, 16, 10.0f, action7);
-            level.ApplyOnCircle(28, 16, 5.0f, action6);
-            level.ApplyOnCircle(5, 5, 7.0f, action9);
+            level.ApplyOnCircle(28, 16, 10.0f, setNoGround);
+            level.ApplyOnCircle(28, 16, 5.0f, setSand);
+            level.ApplyOnCircle(5, 5, 7.0f, setMud);
 
             #endregion
             #region obstacle on the map (e.g. woods)
