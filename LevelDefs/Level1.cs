@@ -158,10 +158,10 @@ namespace LevelDefs
             {
                 for (int j = 0; j < 1; j++)
                 {
-                    level.AddNewBuilding(PlayerIndex.Three, new Vector2((5.5f + 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
-                    level.AddNewBuilding(PlayerIndex.Four, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
-                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Three, new Vector2((5.5f + 6.0f * j), (level.Playground.YSize - 5.5f - 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Four, new Vector2((level.Playground.XSize - 5.5f - 6.0f * j), (level.Playground.YSize - 5.5f - 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * j), (5.5f + 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * j), (5.5f + 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
 
                     playerCount++;
                 }
@@ -210,7 +210,7 @@ namespace LevelDefs
             for (int i = 0; i < 3; ++i)
             {
                 level.ApplyOnCircle(3 + (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, setNoGround);
-                level.ApplyOnCircle((int)levelSizeX - 3 - (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, setNoGround);
+                level.ApplyOnCircle(levelSizeX - 3 - (i * 5), (int)(levelSizeY * 0.5f), 8.0f - i, setNoGround);
             }
 
             level.ApplyOnCircle(20, (int)(levelSizeY * 0.5f), 4.0f, setRockWall);

@@ -64,29 +64,29 @@ namespace LevelDefs
             level.InfluenceArea = new InfluenceArea(levelSizeX, levelSizeY);
             // XSize - 5.5f truncates to 84, the column where player Two's castle sits. Together
             // with the circle at x = 5, this clears the two base areas.
-            level.ApplyOnCircle((int)(level.Playground.XSize - 5.5f), (int)level.Playground.YSize / 2, 25, (x, y, field) =>
+            level.ApplyOnCircle((int)(level.Playground.XSize - 5.5f), level.Playground.YSize / 2, 25, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
             });
-            level.ApplyOnCircle(5, (int)level.Playground.YSize / 2, 25, (x, y, field) =>
+            level.ApplyOnCircle(5, level.Playground.YSize / 2, 25, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
             });
-            level.ApplyOnCircle((int)level.Playground.XSize / 2, (int)level.Playground.YSize / 2, 12, (x, y, field) =>
+            level.ApplyOnCircle(level.Playground.XSize / 2, level.Playground.YSize / 2, 12, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
             });
-            level.ApplyOnCircle((int)level.Playground.XSize / 2, 5, 15, (x, y, field) =>
+            level.ApplyOnCircle(level.Playground.XSize / 2, 5, 15, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
             });
-            level.ApplyOnCircle((int)level.Playground.XSize / 2, (int)(level.Playground.YSize - 5), 15, (x, y, field) =>
+            level.ApplyOnCircle(level.Playground.XSize / 2, level.Playground.YSize - 5, 15, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
             });
             // Horizontal band through the middle, rows 28 to 42 with YSize 70. Only columns 16 to
             // 74 get street surface, which keeps the ends near the bases free of it.
-            level.ApplyOnRectangle(0, -7 + (int)level.Playground.YSize / 2, level.Playground.XSize, 7 + (int)level.Playground.YSize / 2, (x, y, field) =>
+            level.ApplyOnRectangle(0, -7 + level.Playground.YSize / 2, level.Playground.XSize, 7 + level.Playground.YSize / 2, (x, y, field) =>
             {
                 field.Type = Field.FieldType.Free;
                 if (x > 15 && x < level.Playground.XSize - 15)

@@ -157,12 +157,12 @@ namespace LevelDefs
             {
                 for (int j = 0; j < 1; j++)
                 {
-                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * (float)j), (5.5f + 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * (float)j), (level.Playground.YSize - 5.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * j), (5.5f + 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * j), (level.Playground.YSize - 5.5f - 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
                     // Two mines for Player Two, next to its main building at (26.5,
                     // 26.5): one at (29.5, 22.5) and one at (21.5, 29.5).
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 2.5f - 6.0f * (float)j), (level.Playground.YSize - 9.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
-                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 10.5f - 6.0f * (float)j), (level.Playground.YSize - 2.5f - 6.0f * (float)i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 2.5f - 6.0f * j), (level.Playground.YSize - 9.5f - 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
+                    level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 10.5f - 6.0f * j), (level.Playground.YSize - 2.5f - 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Mine), false);
 
                     // Three units for Player Two. AddNewUnit receives 1 as its second argument,
                     // just as in Level1.
