@@ -71,15 +71,15 @@ namespace LevelDefs
                     level.Playground[x, y].Type = GameState.Field.FieldType.Wall;
                 }
             }
-            int Breal = 27;
-            level.ApplyOnCircle(20 + Breal, 20, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
+            int xOffset = 27;
+            level.ApplyOnCircle(20 + xOffset, 20, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
             level.ApplyOnCircle(97, 20, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
-            level.ApplyOnCircle(20 + Breal, 20, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
+            level.ApplyOnCircle(20 + xOffset, 20, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
             level.ApplyOnCircle(72, 64, 10, (x, y, field) => field.Type = GameState.Field.FieldType.Free);
 
             // Both conditions together mean |2x - 74| <= y, a wedge with its tip at (37, 0) that
             // widens downward to x 27..47 at y = 20.
-            level.ApplyOnRectangle(Breal, 0, 20 + Breal, 20, (x, y, field) =>
+            level.ApplyOnRectangle(xOffset, 0, 20 + xOffset, 20, (x, y, field) =>
             {
                 if (2 * x - 74 <= y &&
                     -2 * x + 74 <= y)
@@ -88,7 +88,7 @@ namespace LevelDefs
                 }
             });
 
-            level.ApplyOnRectangle(Breal + 70, 0, 20 + Breal + 70, 20, (x, y, field) =>
+            level.ApplyOnRectangle(xOffset + 70, 0, 20 + xOffset + 70, 20, (x, y, field) =>
             {
                 // Shifting x back by 70 lets the same wedge formula cut the second corridor, with
                 // its tip at (107, 0).
@@ -102,7 +102,7 @@ namespace LevelDefs
 
             // This wedge starts near (72, 70) and widens downward toward the southern base circle
             // at (72, 64).
-            level.ApplyOnRectangle(Breal + 20, 70, 20 + Breal + 50, 90, (x, y, field) =>
+            level.ApplyOnRectangle(xOffset + 20, 70, 20 + xOffset + 50, 90, (x, y, field) =>
             {
                 if (2 * x - 74 <= y &&
                     -2 * x + 213 <= y)
@@ -112,7 +112,7 @@ namespace LevelDefs
             });
             // The reversed comparisons keep the area above both lines, an inverted triangle that
             // is x 47..98 wide at y = 20 and narrows to about x 72 at y = 70.
-            level.ApplyOnRectangle(Breal + 20, 20, 97, 70, (x, y, field) =>
+            level.ApplyOnRectangle(xOffset + 20, 20, 97, 70, (x, y, field) =>
             {
                 if (2 * x - 74 >= y &&
                     -2 * x + 216 >= y)
@@ -150,7 +150,7 @@ namespace LevelDefs
             // of the carved base circles.
             level.AddNewBuilding(PlayerIndex.One, new Vector2(72+0.5f, 64+0.5f), new GameTime(), type, false);
             level.AddNewBuilding(PlayerIndex.Two, new Vector2(97+0.5f, 20+0.5f), new GameTime(), type, false);
-            level.AddNewBuilding(PlayerIndex.Three, new Vector2(Breal + 20+0.5f, 20+0.5f), new GameTime(), type, false);
+            level.AddNewBuilding(PlayerIndex.Three, new Vector2(xOffset + 20+0.5f, 20+0.5f), new GameTime(), type, false);
 
             return level;
         }
