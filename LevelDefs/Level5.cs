@@ -137,15 +137,15 @@ namespace LevelDefs
 			for (int i = 1; i <= 9; i++)
 			{
 				level.ApplyOnCircle(
-					(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111),
-					(int)(float)levelSizeY,
+					(int)(levelSizeX * 0.111111f * i) - (int)(levelSizeX * 0.111111),
+					levelSizeY,
 					4,
 					delegate(int x, int y, GameState.Field f)
 					{
 						level.Playground[x, y].Type = Field.FieldType.Wall;
 					});
 				level.ApplyOnCircle(
-					(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111),
+					(int)(levelSizeX * 0.111111f * i) - (int)(levelSizeX * 0.111111),
 					0,
 					4,
 					delegate(int x, int y, GameState.Field f)
@@ -158,15 +158,15 @@ namespace LevelDefs
 				if (i >= 3 && i <= 7)
 				{
 					level.ApplyOnCircle(
-						(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111 - 5.0),
-						(int)(float)levelSizeY - 12,
+						(int)(levelSizeX * 0.111111f * i) - (int)(levelSizeX * 0.111111 - 5.0),
+						levelSizeY - 12,
 						4,
 						delegate(int x, int y, GameState.Field f)
 						{
 							level.Playground[x, y].Type = Field.FieldType.Wall;
 						});
 					level.ApplyOnCircle(
-						(int)(levelSizeX * 0.111111f * i) - (int)((float)levelSizeX * 0.111111 - 5.0),
+						(int)(levelSizeX * 0.111111f * i) - (int)(levelSizeX * 0.111111 - 5.0),
 						12,
 						4,
 						delegate(int x, int y, GameState.Field f)

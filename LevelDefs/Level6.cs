@@ -132,7 +132,7 @@ namespace LevelDefs
 			{
 				level.ApplyOnCircle(
 						(int)(levelSizeX * 0.5f + i * 12),
-						(int)(2 * i * i),
+						2 * i * i,
 						scale * (3 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
@@ -141,7 +141,7 @@ namespace LevelDefs
 				// NoGround only changes Surface, so the Wall Type from the smaller circle stays.
 				level.ApplyOnCircle(
 						(int)(levelSizeX * 0.5f + i * 12),
-						(int)(2 * i * i),
+						2 * i * i,
 						scale * (8 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
@@ -150,7 +150,7 @@ namespace LevelDefs
 				// little southern\northern line                
 				level.ApplyOnCircle(
 						(int)(levelSizeX * 0.5f + i * 12),
-						(int)(levelSizeY - 2 * i * i),
+						levelSizeY - 2 * i * i,
 						scale * (3 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
@@ -159,7 +159,7 @@ namespace LevelDefs
 
 				level.ApplyOnCircle(
 						(int)(levelSizeX * 0.5f + i * 12),
-						(int)(levelSizeY - 2 * i * i),
+						levelSizeY - 2 * i * i,
 						scale * (8 + i * i),
 						delegate(int x, int y, GameState.Field f)
 						{
@@ -199,7 +199,7 @@ namespace LevelDefs
 						});
 
 				level.ApplyOnCircle(
-						(int)levelSizeX - (i * 5 + 3),
+						levelSizeX - (i * 5 + 3),
 						(int)(levelSizeY * 0.5f),
 						scale * (8 - i),
 						delegate(int x, int y, GameState.Field f)
