@@ -69,10 +69,10 @@ namespace LevelDefs
 			}
 
 			List<PlayerIndex> players = new List<PlayerIndex>();
-			players.Add((PlayerIndex)0);
-			players.Add((PlayerIndex)1);
-			players.Add((PlayerIndex)2);
-			players.Add((PlayerIndex)3);
+			players.Add(PlayerIndex.One);
+			players.Add(PlayerIndex.Two);
+			players.Add(PlayerIndex.Three);
+			players.Add(PlayerIndex.Four);
 
 			level.InfluenceArea = new InfluenceArea(levelSizeX, levelSizeY);
 
@@ -272,24 +272,24 @@ namespace LevelDefs
 			#endregion
 
 			// Resources and Towers are added after the map, so map drawing cannot change them.
-			level.Resources.Add((PlayerIndex)0, 15000);
-			level.Resources.Add((PlayerIndex)1, 15000);
-			level.Resources.Add((PlayerIndex)2, 15000);
-			level.Resources.Add((PlayerIndex)3, 15000);
+			level.Resources.Add(PlayerIndex.One, 15000);
+			level.Resources.Add(PlayerIndex.Two, 15000);
+			level.Resources.Add(PlayerIndex.Three, 15000);
+			level.Resources.Add(PlayerIndex.Four, 15000);
 
 			// place castles
 			RTSGameParameter.EntityType castleKind =
 				RTSGameParameter.EntityType.Tower;
-			level.AddNewBuilding((PlayerIndex)2, new Vector2(
+			level.AddNewBuilding(PlayerIndex.Three, new Vector2(
 					5.5f, level.Playground.YSize - 5.5f),
 					new GameTime(), castleKind, false);
-			level.AddNewBuilding((PlayerIndex)3, new Vector2(
+			level.AddNewBuilding(PlayerIndex.Four, new Vector2(
 					level.Playground.XSize - 5.5f, level.Playground.YSize - 5.5f),
 					new GameTime(), castleKind, false);
-			level.AddNewBuilding((PlayerIndex)1, new Vector2(
+			level.AddNewBuilding(PlayerIndex.Two, new Vector2(
 					level.Playground.XSize - 5.5f, 5.5f),
 					new GameTime(), castleKind, false);
-			level.AddNewBuilding((PlayerIndex)0, new Vector2(
+			level.AddNewBuilding(PlayerIndex.One, new Vector2(
 					5.5f, 5.5f),
 					new GameTime(), castleKind, false);
 

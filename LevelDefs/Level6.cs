@@ -67,17 +67,17 @@ namespace LevelDefs
 			}
 
 			List<PlayerIndex> players = new List<PlayerIndex>();
-			players.Add((PlayerIndex)0);
-			players.Add((PlayerIndex)1);
-			players.Add((PlayerIndex)2);
-			players.Add((PlayerIndex)3);
+			players.Add(PlayerIndex.One);
+			players.Add(PlayerIndex.Two);
+			players.Add(PlayerIndex.Three);
+			players.Add(PlayerIndex.Four);
 
 			level.InfluenceArea = new InfluenceArea(levelSizeX, levelSizeY);
 
-			level.Resources.Add((PlayerIndex)0, 8000);
-			level.Resources.Add((PlayerIndex)1, 8000);
-			level.Resources.Add((PlayerIndex)2, 8000);
-			level.Resources.Add((PlayerIndex)3, 8000);
+			level.Resources.Add(PlayerIndex.One, 8000);
+			level.Resources.Add(PlayerIndex.Two, 8000);
+			level.Resources.Add(PlayerIndex.Three, 8000);
+			level.Resources.Add(PlayerIndex.Four, 8000);
 
 			int n = 1;
 			// Both loops run once, so one Tower per player is placed with cx = cy = 0 and n ends
@@ -91,16 +91,16 @@ namespace LevelDefs
 						RTSGameParameter.EntityType.Tower;
 					// Towers sit 5.5 in from both edges in each corner, with player 0 at the
 					// origin corner.
-					level.AddNewBuilding((PlayerIndex)2, new Vector2(
+					level.AddNewBuilding(PlayerIndex.Three, new Vector2(
 							5.5f + 6 * cx, level.Playground.YSize - 5.5f - 6 * cy),
 							new GameTime(), castleKind, false);
-					level.AddNewBuilding((PlayerIndex)3, new Vector2(
+					level.AddNewBuilding(PlayerIndex.Four, new Vector2(
 							level.Playground.XSize - 5.5f - 6 * cx, level.Playground.YSize - 5.5f - 6 * cy),
 							new GameTime(), castleKind, false);
-					level.AddNewBuilding((PlayerIndex)1, new Vector2(
+					level.AddNewBuilding(PlayerIndex.Two, new Vector2(
 							level.Playground.XSize - 5.5f - 6 * cx, 5.5f + 6 * cy),
 							new GameTime(), castleKind, false);
-					level.AddNewBuilding((PlayerIndex)0, new Vector2(
+					level.AddNewBuilding(PlayerIndex.One, new Vector2(
 							5.5f + 6 * cx, 5.5f + 6 * cy),
 							new GameTime(), castleKind, false);
 
@@ -115,10 +115,10 @@ namespace LevelDefs
 				// to AddNewUnit, 40 in all.
 				for (int m = 1; m <= n; ++m)
 				{
-					level.AddNewUnit((PlayerIndex)3, m);
-					level.AddNewUnit((PlayerIndex)2, m);
-					level.AddNewUnit((PlayerIndex)0, m);
-					level.AddNewUnit((PlayerIndex)1, m);
+					level.AddNewUnit(PlayerIndex.Four, m);
+					level.AddNewUnit(PlayerIndex.Three, m);
+					level.AddNewUnit(PlayerIndex.One, m);
+					level.AddNewUnit(PlayerIndex.Two, m);
 				}
 			}
 

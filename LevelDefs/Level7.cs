@@ -82,10 +82,10 @@ namespace LevelDefs
                 });
 
             List<PlayerIndex> players = new List<PlayerIndex>();
-            players.Add((PlayerIndex)0);
-            players.Add((PlayerIndex)1);
-            players.Add((PlayerIndex)2);
-            players.Add((PlayerIndex)3);
+            players.Add(PlayerIndex.One);
+            players.Add(PlayerIndex.Two);
+            players.Add(PlayerIndex.Three);
+            players.Add(PlayerIndex.Four);
 
             level.InfluenceArea = new InfluenceArea(levelSizeX, levelSizeY);
 
@@ -99,28 +99,28 @@ namespace LevelDefs
                 level.Playground[levelSizeX / 2 + n, levelSizeY / 2].Type = Field.FieldType.Wall;
             }
 
-            level.Resources.Add((PlayerIndex)0, 5000);
-            level.Resources.Add((PlayerIndex)1, 5000);
-            level.Resources.Add((PlayerIndex)2, 5000);
-            level.Resources.Add((PlayerIndex)3, 5000);
+            level.Resources.Add(PlayerIndex.One, 5000);
+            level.Resources.Add(PlayerIndex.Two, 5000);
+            level.Resources.Add(PlayerIndex.Three, 5000);
+            level.Resources.Add(PlayerIndex.Four, 5000);
 
             RTSGameParameter.EntityType castleKind =
                 RTSGameParameter.EntityType.Barracks;
             // Castles sit 3.5 off the centre diagonally, one per quarter, so every player starts
             // next to the others across the wall.
-            level.AddNewBuilding((PlayerIndex)0, new Vector2(
+            level.AddNewBuilding(PlayerIndex.One, new Vector2(
                     level.Playground.XSize / 2 - 3.5f,
                     level.Playground.YSize / 2 + 3.5f),
                     new GameTime(), castleKind, false);
-            level.AddNewBuilding((PlayerIndex)1, new Vector2(
+            level.AddNewBuilding(PlayerIndex.Two, new Vector2(
                     level.Playground.XSize / 2 + 3.5f,
                     level.Playground.YSize / 2 + 3.5f),
                     new GameTime(), castleKind, false);
-            level.AddNewBuilding((PlayerIndex)2, new Vector2(
+            level.AddNewBuilding(PlayerIndex.Three, new Vector2(
                     level.Playground.XSize / 2 + 3.5f,
                     level.Playground.YSize / 2 - 3.5f),
                     new GameTime(), castleKind, false);
-            level.AddNewBuilding((PlayerIndex)3, new Vector2(
+            level.AddNewBuilding(PlayerIndex.Four, new Vector2(
                     level.Playground.XSize / 2 - 3.5f,
                     level.Playground.YSize / 2 - 3.5f),
                     new GameTime(), castleKind, false);
@@ -159,10 +159,10 @@ namespace LevelDefs
             // set the units
             for (int count = 0; count < 6 * 3; count ++)
             {
-                level.AddNewUnit((PlayerIndex)0, 1);
-                level.AddNewUnit((PlayerIndex)1, 1);
-                level.AddNewUnit((PlayerIndex)2, 1);
-                level.AddNewUnit((PlayerIndex)3, 1);
+                level.AddNewUnit(PlayerIndex.One, 1);
+                level.AddNewUnit(PlayerIndex.Two, 1);
+                level.AddNewUnit(PlayerIndex.Three, 1);
+                level.AddNewUnit(PlayerIndex.Four, 1);
             }
 
             return level;
