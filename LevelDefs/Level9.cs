@@ -534,31 +534,31 @@ namespace LevelDefs
 
             // The surface loops run in a fixed order: forest, sand, water, then resource. Changing
             // that order changes which surface wins on any cell listed more than once.
-            List<Position>.Enumerator positionEnum2 = surface_forest.GetEnumerator();
-            while (positionEnum2.MoveNext())
+            List<Position>.Enumerator forestEnum = surface_forest.GetEnumerator();
+            while (forestEnum.MoveNext())
             {
-                Position position = positionEnum2.Current;
+                Position position = forestEnum.Current;
                 level.Playground[position].Surface = FieldSurfaceType.Ruins;
             }
 
-            List<Position>.Enumerator positionEnum3 = surface_sand.GetEnumerator();
-            while (positionEnum3.MoveNext())
+            List<Position>.Enumerator sandEnum = surface_sand.GetEnumerator();
+            while (sandEnum.MoveNext())
             {
-                Position position = positionEnum3.Current;
+                Position position = sandEnum.Current;
                 level.Playground[position].Surface = FieldSurfaceType.Sand;
             }
 
-            List<Position>.Enumerator positionEnum4 = surface_water.GetEnumerator();
-            while (positionEnum4.MoveNext())
+            List<Position>.Enumerator waterEnum = surface_water.GetEnumerator();
+            while (waterEnum.MoveNext())
             {
-                Position position = positionEnum4.Current;
+                Position position = waterEnum.Current;
                 level.Playground[position].Surface = FieldSurfaceType.Mud;
             }
 
-            List<Position>.Enumerator positionEnum5 = surface_resource.GetEnumerator();
-            while (positionEnum5.MoveNext())
+            List<Position>.Enumerator resourceEnum = surface_resource.GetEnumerator();
+            while (resourceEnum.MoveNext())
             {
-                Position position = positionEnum5.Current;
+                Position position = resourceEnum.Current;
                 // This is the last surface write, so every listed resource cell ends as Resource
                 // whatever it was before.
                 level.Playground[position].Surface = FieldSurfaceType.Resource;
