@@ -56,11 +56,11 @@ namespace LevelDefs
                     level.Playground[i, j].Type = Field.FieldType.Water;
                 }
             }
-            List<PlayerIndex> players1 = new List<PlayerIndex>();
-            players1.Add(PlayerIndex.One);
-            players1.Add(PlayerIndex.Two);
-            players1.Add(PlayerIndex.Three);
-            players1.Add(PlayerIndex.Four);
+            List<PlayerIndex> players = new List<PlayerIndex>();
+            players.Add(PlayerIndex.One);
+            players.Add(PlayerIndex.Two);
+            players.Add(PlayerIndex.Three);
+            players.Add(PlayerIndex.Four);
             level.InfluenceArea = new InfluenceArea(levelSizeX, levelSizeY);
             // XSize - 5.5f truncates to 84, the column where player Two's castle sits. Together
             // with the circle at x = 5, this clears the two base areas.
