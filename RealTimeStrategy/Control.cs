@@ -347,16 +347,16 @@ namespace RealTimeStrategy
             Building building = game.Level.Playground[crossAt].Building;
             if (building != null && building.PlayerIndex == playerIndex && !building.EnemyTerritorium)
             {
-                float temp = (float)building.Health / (float)building.HealthMax;
-                game.MainLogic.GiveResource(building.PlayerIndex, temp * RTSGameParameter.GameParameter.Get.EntityCost(building.Type));
+                float healthFraction = (float)building.Health / building.HealthMax;
+                game.MainLogic.GiveResource(building.PlayerIndex, healthFraction * RTSGameParameter.GameParameter.Get.EntityCost(building.Type));
                 game.MainLogic.DeleteBuilding(building);
             }
             Unit unit = game.Level.Playground[crossAt].Unit;
             if (unit != null && unit.PlayerIndex == playerIndex)
             {
-                float temp = (float)unit.Health / (float)unit.HealthMax;
+                float healthFraction = (float)unit.Health / unit.HealthMax;
                 game.MainLogic.GiveResource(unit.PlayerIndex,
-                    temp * RTSGameParameter.GameParameter.Get.EntityCost(unit.Type));
+                    healthFraction * RTSGameParameter.GameParameter.Get.EntityCost(unit.Type));
 
                 game.MainLogic.DeleteUnit(unit);
             }
