@@ -444,14 +444,12 @@ namespace RealTimeStrategy
         {
             sound.Select();
             game.Player[playerIndex].GroupManager.SelectNextGroup();
-            TimeSpan timeSinceLastSelectChange = gameTime.TotalGameTime - setTargetTimeSpan;
         }
 
         public void SelectPreviousGroup() 
         {
             sound.Select();
             game.Player[playerIndex].GroupManager.SelectPreviousGroup();
-            TimeSpan timeSinceLastSelectChange = gameTime.TotalGameTime - setTargetTimeSpan;
         }
         
         public void SetBuildMode()
