@@ -378,37 +378,37 @@ namespace RealTimeStrategy
 
                         Position freeP = new Position((int)free.X, (int)free.Y);
 
-                        Position t = null;
+                        Position oldTarget = null;
                         if(unit.TargetPath != null)
                         {
-                            t = unit.TargetPath.Goal;
+                            oldTarget = unit.TargetPath.Goal;
                         }
                         else if(unit.Target != null)
                         {
-                            t = unit.Target;
+                            oldTarget = unit.Target;
                         }
                                          
-                        float minus = 0;
-                        if(t != null)
+                        float closeness = 0;
+                        if(oldTarget != null)
                         {
-                            float deltaX = t.X - freeP.X;
-                            float deltaY = t.Y - freeP.Y;
+                            float deltaX = oldTarget.X - freeP.X;
+                            float deltaY = oldTarget.Y - freeP.Y;
 
                             float length = (float)Math.Sqrt(deltaX * deltaX + deltaY * deltaY) - 1.0f;
                             if (length < 0) length = 0;
                             
-                            minus = length / 5;
-                            if (minus > 1.0f) minus = 1.0f;
-                            minus = 1.0f - minus;
+                            closeness = length / 5;
+                            if (closeness > 1.0f) closeness = 1.0f;
+                            closeness = 1.0f - closeness;
                         }
                         else
                         {
-                            minus = 0;
+                            closeness = 0;
                         }
                         
                         
                         if(unit.TargetPath != null)
-                            if (gameTime.TotalGameTime.TotalMilliseconds - unit.TargetByUserTime.TotalMilliseconds <= 1000 * minus)
+                            if (gameTime.TotalGameTime.TotalMilliseconds - unit.TargetByUserTime.TotalMilliseconds <= 1000 * closeness)
                                 continue;
                         unit.TargetByUserTime = gameTime.TotalGameTime;
                         unit.TargetChangedTime = gameTime.TotalGameTime;
