@@ -147,8 +147,8 @@ namespace RealTimeStrategy
             {
                 if (!buildMenu(playerIndex).PopUp)
                 {
-                    Vector2 tmpNew = new Vector2(delta.X, -delta.Y);
-                    game.Level.Cursors[playerIndex].Position += (moveSpeedup ? 2.0f : 1.0f) * moveFactor * tmpNew;
+                    Vector2 cursorDelta = new Vector2(delta.X, -delta.Y);
+                    game.Level.Cursors[playerIndex].Position += (moveSpeedup ? 2.0f : 1.0f) * moveFactor * cursorDelta;
                     moveSpeedup = false;
                 }
                 else
