@@ -16,7 +16,7 @@ namespace RealTimeStrategy
         private GameState.Game game;
         private GameTime gameTime;
         private bool moveSpeedup;
-        private bool kiPopup;
+        private bool aiPopup;
 
         private TimeSpan setTargetTimeSpan = new TimeSpan(0);
 
@@ -69,7 +69,7 @@ namespace RealTimeStrategy
         {
             if (GoOnControl())
             {
-                if (kiPopup && buildMenu(playerIndex).PopUp) return;
+                if (aiPopup && buildMenu(playerIndex).PopUp) return;
                 if(!buildMenu(playerIndex).PopUp)
                 {
                     if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(-2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
@@ -87,7 +87,7 @@ namespace RealTimeStrategy
         {
             if (GoOnControl())
             {
-                if (kiPopup && buildMenu(playerIndex).PopUp) return;
+                if (aiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
                     if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds, 0);
@@ -105,7 +105,7 @@ namespace RealTimeStrategy
         {
             if (GoOnControl())
             {
-                if (kiPopup && buildMenu(playerIndex).PopUp) return;
+                if (aiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
                     if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, -2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
@@ -123,7 +123,7 @@ namespace RealTimeStrategy
         {
             if (GoOnControl())
             {
-                if (kiPopup && buildMenu(playerIndex).PopUp) return;
+                if (aiPopup && buildMenu(playerIndex).PopUp) return;
                 if (!buildMenu(playerIndex).PopUp)
                 {
                     if(moveSpeedup) game.Level.Cursors[playerIndex].Position += new Vector2(0, 2.0f * keyMoveFactor * (float)gameTime.ElapsedGameTime.TotalMilliseconds);
@@ -570,7 +570,7 @@ namespace RealTimeStrategy
 
         public void SelectBuilding(RTSGameParameter.EntityType? building)
         {
-            kiPopup = true;
+            aiPopup = true;
             Vector2 direction;
             if (building == null) direction = new Vector2(0, 0);
             else
