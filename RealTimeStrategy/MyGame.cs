@@ -299,14 +299,14 @@ namespace RealTimeStrategy
             ScreenLevelSet level = new ScreenLevelSet(screenLogic);
             level.Layer = 1;
 
-            ScreenBuildMenu robot = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenOne);
-            robot.Layer = 0;
-            ScreenBuildMenu tank = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenTwo);
-            tank.Layer = 0;
-            ScreenBuildMenu miner = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenThree);
-            miner.Layer = 0;
-            ScreenBuildMenu planetmaker = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenFour);
-            planetmaker.Layer = 0;
+            ScreenBuildMenu buildMenuOne = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenOne);
+            buildMenuOne.Layer = 0;
+            ScreenBuildMenu buildMenuTwo = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenTwo);
+            buildMenuTwo.Layer = 0;
+            ScreenBuildMenu buildMenuThree = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenThree);
+            buildMenuThree.Layer = 0;
+            ScreenBuildMenu buildMenuFour = new ScreenBuildMenu(screenLogic, ScreenName.BuildScreenFour);
+            buildMenuFour.Layer = 0;
 
             CreditsScreen credits = new CreditsScreen(screenLogic, ScreenName.InfoScreen);
             credits.Layer = -1;
