@@ -16,7 +16,7 @@ namespace GameState
         #region Member Variables
 
         private Level level;
-        private Dictionary<PlayerIndex, Player> player;
+        private Dictionary<PlayerIndex, Player> players;
         private MainLogic mainLogic;
         private EventDispatcher eventDispatcher;
         private ScoreHandler scoreHandler;
@@ -31,7 +31,7 @@ namespace GameState
         {
             get
             {
-                return player;
+                return players;
             }
         }
 
@@ -63,19 +63,19 @@ namespace GameState
         {
             eventDispatcher = new EventDispatcher();
 
-            player = new Dictionary<PlayerIndex, Player>();
-            player.Add(PlayerIndex.One, new Player());
-            player.Add(PlayerIndex.Two, new Player());
-            player.Add(PlayerIndex.Three, new Player());
-            player.Add(PlayerIndex.Four, new Player());
+            players = new Dictionary<PlayerIndex, Player>();
+            players.Add(PlayerIndex.One, new Player());
+            players.Add(PlayerIndex.Two, new Player());
+            players.Add(PlayerIndex.Three, new Player());
+            players.Add(PlayerIndex.Four, new Player());
 
-            groupHandler = new GroupHandler(player);
+            groupHandler = new GroupHandler(players);
             eventDispatcher.BuildingCreatedEvent += new BuildingDelegate(groupHandler.BuildingCreated);
             eventDispatcher.BuildingDestroyedEvent += new BuildingDelegate(groupHandler.BuildingDestroyed);
             eventDispatcher.UnitCreatedEvent += new UnitDelegate(groupHandler.UnitCreated);
             eventDispatcher.UnitDestroyedEvent += new UnitDelegate(groupHandler.UnitDestroyed);
 
-            scoreHandler = new ScoreHandler(player);
+            scoreHandler = new ScoreHandler(players);
             eventDispatcher.BuildingCreatedEvent += new BuildingDelegate(scoreHandler.BuildingCreated);
             eventDispatcher.BuildingDestroyedEvent += new BuildingDelegate(scoreHandler.BuildingDestroyed);
             eventDispatcher.UnitCreatedEvent += new UnitDelegate(scoreHandler.UnitCreated);
@@ -158,7 +158,7 @@ namespace GameState
                 return 0;
             }
 
-            int group = player[playerIndex].GroupManager.CurrentGroup.Number;
+            int group = players[playerIndex].GroupManager.CurrentGroup.Number;
             List<Unit> units = this.Level.Units[playerIndex].FindAll(u => u.Group == group);
 
             int countUnits = units.Count;
@@ -172,12 +172,12 @@ namespace GameState
             // The whole group is judged by its first unit's type.
             EntityType entityType = units[0].Type;
 
-            int r = 1 + (int)Math.Sqrt(countUnits);
+            int halfWidth = 1 + (int)Math.Sqrt(countUnits);
 
             // Subtracting 0.5 before truncating maps the cursor's field-centered position to its
             // field index.
-            level.ApplyOnRectangle((int)(level.Cursors[playerIndex].Position.X - 0.5f) - r, (int)(level.Cursors[playerIndex].Position.Y - 0.5f) - r,
-                (int)(level.Cursors[playerIndex].Position.X - 0.5f) + r, (int)(level.Cursors[playerIndex].Position.Y - 0.5f) + r, delegate(int x, int y, Field f)
+            level.ApplyOnRectangle((int)(level.Cursors[playerIndex].Position.X - 0.5f) - halfWidth, (int)(level.Cursors[playerIndex].Position.Y - 0.5f) - halfWidth,
+                (int)(level.Cursors[playerIndex].Position.X - 0.5f) + halfWidth, (int)(level.Cursors[playerIndex].Position.Y - 0.5f) + halfWidth, delegate(int x, int y, Field f)
                 {
                     if (f.Unit != null && f.Unit.PlayerIndex != playerIndex)
                     {
