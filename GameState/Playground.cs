@@ -69,11 +69,11 @@ namespace GameState
         }
 
         // Entferne Entität aus Array
-        public void RemoveEntityFromTheArray(Unit e)
+        public void RemoveEntityFromTheArray(Unit unit)
         {
             // Clears only the cell at the unit's current position, so it must run before that
             // position changes.
-            this[e.Position].Unit = null;
+            this[unit.Position].Unit = null;
         }
 
         // Erstelle ein Playground
