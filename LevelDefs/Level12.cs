@@ -54,7 +54,7 @@ namespace LevelDefs
         public static void PlaceResourcesSym(int cx, int cy, GameState.Level level)
         {
             PlaceResources(cx, cy, level);
-            // Mirroring maps x to sizeX - x - 1; with sizeX 64, cx 5 mirrors to 58.
+            // Mirroring maps x to sizeX - x - 1; with sizeX 105, cx 5 mirrors to 99.
             PlaceResources(sizeX - cx - 1, cy, level);
             PlaceResources(sizeX - cx - 1, sizeY - cy - 1, level);
             PlaceResources(cx, sizeY - cy - 1, level);
