@@ -152,8 +152,8 @@ namespace LevelDefs
             #region start buildings for the players
             // Both loops run exactly once (i = j = 0), so every player gets a single
             // Barracks. With 106 x 66 fields the buildings sit 5.5 fields in from each
-            // corner, e.g. player Four at (100.5, 60.5). playerCount finishes at 2.
-            int playerCount = 1;
+            // corner, e.g. player Four at (100.5, 60.5). nextGroup finishes at 2.
+            int nextGroup = 1;
             for (int i = 0; i < 1; i++)
             {
                 for (int j = 0; j < 1; j++)
@@ -163,16 +163,16 @@ namespace LevelDefs
                     level.AddNewBuilding(PlayerIndex.Two, new Vector2((level.Playground.XSize - 5.5f - 6.0f * j), (5.5f + 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
                     level.AddNewBuilding(PlayerIndex.One, new Vector2((5.5f + 6.0f * j), (5.5f + 6.0f * i)), new GameTime(), (RTSGameParameter.EntityType)(i + (int)RTSGameParameter.EntityType.Barracks), false);
 
-                    playerCount++;
+                    nextGroup++;
                 }
             }
             #endregion
             #region start units for the players
-            // The inner loop runs for j = 1 and j = 2, because playerCount is 2 after the building
+            // The inner loop runs for j = 1 and j = 2, because nextGroup is 2 after the building
             // loop. That gives 20 * 2 = 40 AddNewUnit calls for each player.
             for (int i = 0; i < 20; i++)
             {
-                for (int j = 1; j <= playerCount; j++)
+                for (int j = 1; j <= nextGroup; j++)
                 {
                     level.AddNewUnit(PlayerIndex.Four, j);
                     level.AddNewUnit(PlayerIndex.Three, j);

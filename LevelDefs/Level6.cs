@@ -79,9 +79,9 @@ namespace LevelDefs
 			level.Resources.Add(PlayerIndex.Three, 8000);
 			level.Resources.Add(PlayerIndex.Four, 8000);
 
-			int n = 1;
-			// Both loops run once, so one Tower per player is placed with cx = cy = 0 and n ends
-			// at 2.
+			int nextGroup = 1;
+			// Both loops run once, so one Tower per player is placed with cx = cy = 0 and
+			// nextGroup ends at 2.
 			for (int i = 0; i < 1; i++)
 			{
 				for (int j = 0; j < 1; j++)
@@ -104,7 +104,7 @@ namespace LevelDefs
 							5.5f + 6 * cx, 5.5f + 6 * cy),
 							new GameTime(), castleKind, false);
 
-					++n;
+					++nextGroup;
 				}
 			}
 
@@ -113,7 +113,7 @@ namespace LevelDefs
 			{
 				// m runs over 1 and 2, giving each player 20 units of each of the two kinds passed
 				// to AddNewUnit, 40 in all.
-				for (int m = 1; m <= n; ++m)
+				for (int m = 1; m <= nextGroup; ++m)
 				{
 					level.AddNewUnit(PlayerIndex.Four, m);
 					level.AddNewUnit(PlayerIndex.Three, m);
