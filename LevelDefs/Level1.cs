@@ -186,18 +186,18 @@ namespace LevelDefs
             // i = +/-2 the centres move down to y = 8 and the radius grows to 7, while the middle
             // one at (53, 0) has radius 3.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 3 + (float)i * (float)i, setMountainWall);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 3 + (float)i * i, setMountainWall);
             // Grass circles 5 fields wider than the mountains that share their centres; because
             // they only set Surface, the obstacles placed above stay in place.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 8 + (float)i * (float)i, setNoGround);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), 2 * i * i, 8 + (float)i * i, setNoGround);
 
             // Mirror image of the top row along the bottom edge. For i = 0 the centre y is 66,
             // which lies outside the map and only reaches into it through the radius.
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 3 + (float)i * (float)i, setMountainWall);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 3 + (float)i * i, setMountainWall);
             for (int i = -2; i <= 2; i++)
-                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 8 + (float)i * (float)i, setNoGround);
+                level.ApplyOnCircle((int)(levelSizeX * 0.5f + i * 12), levelSizeY - 2 * i * i, 8 + (float)i * i, setNoGround);
 
             // The grass disc (radius 18) has to come before the sand disc (radius 10). In the
             // reverse order the grass would cover the sand centre, which is where the resources
