@@ -61,8 +61,6 @@ namespace LevelDefs
             currentLevel.Resources.Add(PlayerIndex.Three, 8000);
             currentLevel.Resources.Add(PlayerIndex.Four, 8000);
 
-            int entityId = 1;
-
             // Each loop runs once, so each player gets exactly one building; the 6.0 step would
             // only matter if the bounds grew.
             for (int i = 0; i < 1; i++)
@@ -80,8 +78,6 @@ namespace LevelDefs
                     currentLevel.AddNewBuilding(PlayerIndex.Three, new Vector2(currentLevel.Playground.XSize - 5.5f - 6.0f * jFloat, currentLevel.Playground.YSize - 5.5f - 6.0f * iFloat), new GameTime(), currentEntityType, false);
                     currentLevel.AddNewBuilding(PlayerIndex.Two, new Vector2(currentLevel.Playground.XSize - 5.5f - 6.0f * jFloat, 5.5f + 6.0f * iFloat), new GameTime(), currentEntityType, false);
                     currentLevel.AddNewBuilding(PlayerIndex.One, new Vector2(5.5f + 6.0f * jFloat, 5.5f + 6.0f * iFloat), new GameTime(), currentEntityType, false);
-
-                    entityId++;
                 }
             }
             return currentLevel;

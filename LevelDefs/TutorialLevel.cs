@@ -152,7 +152,6 @@ namespace LevelDefs
 
             #region objects in the level
             #region start buildings for the players
-            int playerCount = 1;
             for (int i = 0; i < 1; i++)
             {
                 for (int j = 0; j < 1; j++)
@@ -169,8 +168,6 @@ namespace LevelDefs
                     level.AddNewUnit(PlayerIndex.Two, 1);
                     level.AddNewUnit(PlayerIndex.Two, 1);
                     level.AddNewUnit(PlayerIndex.Two, 1);
-
-                    playerCount++;
                 }
             }
             #endregion
