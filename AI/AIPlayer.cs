@@ -139,9 +139,9 @@ namespace AI
 				unassignedResources < 300.0f;
 			// A sacrifice without an attack happens when saving for a mine has not reached 500 in
 			// total, or when there are no units and fewer than 300 free resources.
-			bool build = (saveResourcesForMine && (reservedResources + unassignedResources) < 500) ||
+			bool shortOfResources = (saveResourcesForMine && (reservedResources + unassignedResources) < 500) ||
 				(analyzer.TotalUnitCount(playerIndex) == 0 && unassignedResources < 300);
-			if (!emergencySacrifice && !build) { return; }
+			if (!emergencySacrifice && !shortOfResources) { return; }
 
 			List<Building> noMineBuildings = new List<Building>();
 			foreach (Building building in game.Level.Buildings[playerIndex])
@@ -446,11 +446,11 @@ namespace AI
 				// returns otherwise.
 				bool attack = (heuristics.TotalAttackValue(playerIndex) > heuristics.TotalDefenseValue(playerAtWarWith.Value) 
 					|| heuristics.TotalAttackValue(playerIndex) > 15);
-				Target deffendBase = null, attackEnemy = null;
-				List<Target> targets = heuristics.calculateAllTargetsAgainst(playerAtWarWith.Value, attack, out deffendBase);
+				Target defenceTarget = null, attackTarget = null;
+				List<Target> targets = heuristics.calculateAllTargetsAgainst(playerAtWarWith.Value, attack, out defenceTarget);
 				// The first target is kept before the list is used up, so any groups still left
 				// after matching can be sent to it.
-				if (targets.Count > 0) { attackEnemy = targets[0]; }
+				if (targets.Count > 0) { attackTarget = targets[0]; }
 				while (targets.Count > 0 && attackGroups.Count > 0)
 				{
 					Target currentTarget = targets[0];
@@ -469,16 +469,16 @@ namespace AI
 				}
 				// Leftover groups defend the base before they go on an attack. The fallback attack
 				// only happens when attack is true.
-				if (deffendBase != null && attackGroups.Count > 0)
+				if (defenceTarget != null && attackGroups.Count > 0)
 				{
 					foreach (int group in attackGroups) {
-						groupTargets[group] = deffendBase;
+						groupTargets[group] = defenceTarget;
 					}
 				}
-				else if (attackEnemy != null && attack == true && attackGroups.Count > 0)
+				else if (attackTarget != null && attack == true && attackGroups.Count > 0)
 				{
 					foreach (int group in attackGroups) {
-						groupTargets[group] = attackEnemy;
+						groupTargets[group] = attackTarget;
 					}
 				}
 			}
