@@ -635,39 +635,39 @@ namespace AI
 			if (this.game.Level.Resources[this.playerIndex] > 1000 && this.buildingsQueue.Count == 0)
 			{
 				//ermittle die Einflussbereiche der Gegner und des aktuellen Spielers
-				int pl0 = analyzer.InfluenceAreaCount(PlayerIndex.One);
-				int pl1 = analyzer.InfluenceAreaCount(PlayerIndex.Two);
-				int pl2 = analyzer.InfluenceAreaCount(PlayerIndex.Three);
-				int pl3 = analyzer.InfluenceAreaCount(PlayerIndex.Four);
-				int plown = analyzer.InfluenceAreaCount(this.playerIndex);
-				int numberOfUniTypes = 0;
-				if (analyzer.EntityCount(playerIndex, EntityType.Stable) != 0) numberOfUniTypes++;
-				if (analyzer.EntityCount(playerIndex, EntityType.Archery) != 0) numberOfUniTypes++;
-				if (analyzer.EntityCount(playerIndex, EntityType.Barracks) != 0) numberOfUniTypes++;
+				int areaOne = analyzer.InfluenceAreaCount(PlayerIndex.One);
+				int areaTwo = analyzer.InfluenceAreaCount(PlayerIndex.Two);
+				int areaThree = analyzer.InfluenceAreaCount(PlayerIndex.Three);
+				int areaFour = analyzer.InfluenceAreaCount(PlayerIndex.Four);
+				int ownArea = analyzer.InfluenceAreaCount(this.playerIndex);
+				int numberOfUnitTypes = 0;
+				if (analyzer.EntityCount(playerIndex, EntityType.Stable) != 0) numberOfUnitTypes++;
+				if (analyzer.EntityCount(playerIndex, EntityType.Archery) != 0) numberOfUnitTypes++;
+				if (analyzer.EntityCount(playerIndex, EntityType.Barracks) != 0) numberOfUnitTypes++;
 
-				for (int i = 0; i < numberOfUniTypes; i++)
+				for (int i = 0; i < numberOfUnitTypes; i++)
 				{//schicke alle Armeen zur Basis des gewählten Gegners
 
 					// An enemy is only chosen when no player has more influence than this AI. The
 					// last player in order with a different, nonzero area wins, because count
 					// stays 0.
-					if (pl0 <= plown && pl1 <= plown && pl2 <= plown && pl3 <= plown)
+					if (areaOne <= ownArea && areaTwo <= ownArea && areaThree <= ownArea && areaFour <= ownArea)
 					{
 						int count = 0;
 						PlayerIndex best = PlayerIndex.One;
-						if (pl0 != plown && count < pl0)
+						if (areaOne != ownArea && count < areaOne)
 							best = PlayerIndex.One;
-						if (pl1 != plown && count < pl1)
+						if (areaTwo != ownArea && count < areaTwo)
 							best = PlayerIndex.Two;
-						if (pl2 != plown && count < pl2)
+						if (areaThree != ownArea && count < areaThree)
 							best = PlayerIndex.Three;
-						if (pl3 != plown && count < pl3)
+						if (areaFour != ownArea && count < areaFour)
 							best = PlayerIndex.Four;
 						baseCenter = analyzer.BaseCenter(best);
 						radiusOfBase = analyzer.BaseRadius(best);
 					}
 					ActionQueue.EnqueueMoveCursor(baseCenter.X, baseCenter.Y);
-					// Groups are numbered from 1 here. The first numberOfUniTypes groups are used,
+					// Groups are numbered from 1 here. The first numberOfUnitTypes groups are used,
 					// whichever building types they hold.
 					ActionQueue.EnqueueChangeGroup(i + 1);
 					ActionQueue.EnqueueArmyMode();
@@ -682,7 +682,7 @@ namespace AI
 					ActionQueue.EnqueueBuild();
 				}
 
-				if (numberOfUniTypes == 0)
+				if (numberOfUnitTypes == 0)
 					ActionQueue.EnqueueMoveCursor(baseCenter.X, baseCenter.Y);
 			}
 			else ActionQueue.EnqueueMoveCursor(baseCenter.X, baseCenter.Y);
@@ -693,13 +693,13 @@ namespace AI
 				this.buildingsQueue.Enqueue(EntityType.Mine);
 
 				//falls gegner größere Influence hat versuche auszugleichen
-				int pl0 = analyzer.InfluenceAreaCount(PlayerIndex.One);
-				int pl1 = analyzer.InfluenceAreaCount(PlayerIndex.Two);
-				int pl2 = analyzer.InfluenceAreaCount(PlayerIndex.Three);
-				int pl3 = analyzer.InfluenceAreaCount(PlayerIndex.Four);
-				int plown = analyzer.InfluenceAreaCount(this.playerIndex);
+				int areaOne = analyzer.InfluenceAreaCount(PlayerIndex.One);
+				int areaTwo = analyzer.InfluenceAreaCount(PlayerIndex.Two);
+				int areaThree = analyzer.InfluenceAreaCount(PlayerIndex.Three);
+				int areaFour = analyzer.InfluenceAreaCount(PlayerIndex.Four);
+				int ownArea = analyzer.InfluenceAreaCount(this.playerIndex);
 
-				if (pl0 > plown || pl1 > plown || pl2 > plown || pl3 > plown)
+				if (areaOne > ownArea || areaTwo > ownArea || areaThree > ownArea || areaFour > ownArea)
 				{
 					this.buildingsQueue.Enqueue(EntityType.Tower);
 				}
@@ -719,12 +719,12 @@ namespace AI
 			//7.Überpürfung: repariere das Gebäude falls nötig
 			if (!(toRepair.X == -1))
 			{
-				int numberOfUniTypes = 0;
-				if (analyzer.EntityCount(playerIndex, EntityType.Stable) != 0) numberOfUniTypes++;
-				if (analyzer.EntityCount(playerIndex, EntityType.Archery) != 0) numberOfUniTypes++;
-				if (analyzer.EntityCount(playerIndex, EntityType.Barracks) != 0) numberOfUniTypes++;
+				int numberOfUnitTypes = 0;
+				if (analyzer.EntityCount(playerIndex, EntityType.Stable) != 0) numberOfUnitTypes++;
+				if (analyzer.EntityCount(playerIndex, EntityType.Archery) != 0) numberOfUnitTypes++;
+				if (analyzer.EntityCount(playerIndex, EntityType.Barracks) != 0) numberOfUnitTypes++;
 
-				for (int i = 0; i < numberOfUniTypes; i++)
+				for (int i = 0; i < numberOfUnitTypes; i++)
 				{
 					ActionQueue.EnqueueMoveCursor(toRepair.X, toRepair.Y);
 					ActionQueue.EnqueueChangeGroup(i + 1);
