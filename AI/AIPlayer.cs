@@ -843,15 +843,15 @@ namespace AI
 	//Hilfsfunktionen zur Bestimmung der Aktivität
 	public static class ActivityHelper
 	{
-		public static Activity ActivityOfUnit(Unit u)
+		public static Activity ActivityOfUnit(Unit unit)
 		{
-			if (u.HasAttacked) { return Activity.Attacking; }
-			else if (u.HasMoved) { return Activity.Moving; }
+			if (unit.HasAttacked) { return Activity.Attacking; }
+			else if (unit.HasMoved) { return Activity.Moving; }
 			else { return Activity.Resting; }
 		}
-		public static Activity ActivityOfBuilding(Building b)
+		public static Activity ActivityOfBuilding(Building building)
 		{
-			if (b.HasAttacked) { return Activity.Attacking; }
+			if (building.HasAttacked) { return Activity.Attacking; }
 			else { return Activity.Resting; }
 		}
 		public static Activity GetActivityOfFirstPriority(Activity a, Activity b)
