@@ -412,37 +412,37 @@ namespace AI
         /// <summary>
         /// how good is attacking a other players building at this moment ?
         /// </summary>
-        private int calculateScoreOfOpponentsBuilding(Building b)
+        private int calculateScoreOfOpponentsBuilding(Building building)
         {
             // Every building starts at 10, so a plain finished building still ranks above a group
             // target, which scores 0.
             int score = 10;
 
             // The feared enemy is dangerous
-            if (b.Type == EntityType.Barracks)
+            if (building.Type == EntityType.Barracks)
             {
                 score += 200;
             }
 
             // What is not finished yet, will cause no trouble.
-            if (!b.IsConstructed)
+            if (!building.IsConstructed)
             {
                 score += 20;
             }
 
-            if (b.Type == EntityType.Tower)
+            if (building.Type == EntityType.Tower)
             {
                 score += 20;
 
                 // An unfinished enemy tower gets 20 + 20 + 50 = 90 on top of the base 10.
-                if (!b.IsConstructed)
+                if (!building.IsConstructed)
                 {
                     score += 50;
                 }
                 else
                 {
                     // Towers which are in combat are urgent
-                    foreach (Vector2 pos in b.LastAttacked)
+                    foreach (Vector2 pos in building.LastAttacked)
                     {
                         Field field = game.Level.Playground[(Position)pos];
                         if (field.Building != null && field.Building.PlayerIndex == playerIndex)
@@ -472,7 +472,7 @@ namespace AI
             }
 
             // do not kill unfinished builings in our teritorium
-            if (b.EnemyTerritorium && b.Opponent == playerIndex)
+            if (building.EnemyTerritorium && building.Opponent == playerIndex)
             {
                 // This overrides every bonus above, pushing such buildings to the end of the
                 // sorted list.
@@ -588,9 +588,9 @@ namespace AI
         {
             int towers = 0;
 
-            foreach (Building tower in game.Level.Buildings[playerIndex])
+            foreach (Building building in game.Level.Buildings[playerIndex])
             {
-                if (tower.Type == EntityType.Tower && tower.IsConstructed)
+                if (building.Type == EntityType.Tower && building.IsConstructed)
                 {
                     towers++;
                 }
