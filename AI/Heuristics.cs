@@ -731,13 +731,13 @@ namespace AI
         /// calculates a score for a position and a building type:
         /// higher value is better
         /// </summary>
-        private int calculateHeuristicForBuilding(EntityType type, Position topleft, bool explore)
+        private int calculateHeuristicForBuilding(EntityType type, Position buildingTopLeft, bool explore)
         {
             int score = 0;
 
             // looking at the outer border
-            Position topLeft = topleft - new Position(1, 1);
-            Position bottomRight = topleft + GameParameter.Get.Size(type);
+            Position topLeft = buildingTopLeft - new Position(1, 1);
+            Position bottomRight = buildingTopLeft + GameParameter.Get.Size(type);
 
             game.Level.ApplyOnUnfilledRectangle(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y,
                 delegate(int x, int y, Field f)
