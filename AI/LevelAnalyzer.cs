@@ -60,15 +60,15 @@ namespace AI
             unitsInForeignInfluenceArea[PlayerIndex.Three].Clear();
             unitsInForeignInfluenceArea[PlayerIndex.Four].Clear();
 
-            helperUnitsInForeignInfluenceArea(PlayerIndex.One);
-            helperUnitsInForeignInfluenceArea(PlayerIndex.Two);
-            helperUnitsInForeignInfluenceArea(PlayerIndex.Three);
-            helperUnitsInForeignInfluenceArea(PlayerIndex.Four);
+            collectUnitsInForeignInfluenceArea(PlayerIndex.One);
+            collectUnitsInForeignInfluenceArea(PlayerIndex.Two);
+            collectUnitsInForeignInfluenceArea(PlayerIndex.Three);
+            collectUnitsInForeignInfluenceArea(PlayerIndex.Four);
         }
         
-        private void helperUnitsInForeignInfluenceArea(PlayerIndex playerIndex)
+        private void collectUnitsInForeignInfluenceArea(PlayerIndex playerIndex)
         {
-            int playerInt = PlayerIndexHelper.PlayerIndexToPlayer[playerIndex];
+            int player = PlayerIndexHelper.PlayerIndexToPlayer[playerIndex];
 
             int mostInfluence;
 
@@ -78,7 +78,7 @@ namespace AI
                 // A value of -1 means no player dominates the field. Units standing in their own
                 // player's area are skipped too, so each list holds only foreign units, keyed by
                 // the owner of the area.
-                if (playerInt != mostInfluence && mostInfluence != -1)
+                if (player != mostInfluence && mostInfluence != -1)
                 {
                     unitsInForeignInfluenceArea[PlayerIndexHelper.PlayerToPlayerIndex[mostInfluence]].Add(unit);
                 }
@@ -109,15 +109,15 @@ namespace AI
             approchingEnemyGroups[PlayerIndex.Three].Clear();
             approchingEnemyGroups[PlayerIndex.Four].Clear();
 
-            helperApprochingEnemyGroups(PlayerIndex.One);
-            helperApprochingEnemyGroups(PlayerIndex.Two);
-            helperApprochingEnemyGroups(PlayerIndex.Three);
-            helperApprochingEnemyGroups(PlayerIndex.Four);
+            collectApprochingEnemyGroups(PlayerIndex.One);
+            collectApprochingEnemyGroups(PlayerIndex.Two);
+            collectApprochingEnemyGroups(PlayerIndex.Three);
+            collectApprochingEnemyGroups(PlayerIndex.Four);
         }
         
-        private void helperApprochingEnemyGroups(PlayerIndex playerIndex)
+        private void collectApprochingEnemyGroups(PlayerIndex playerIndex)
         {
-            int playerInt = PlayerIndexHelper.PlayerIndexToPlayer[playerIndex];
+            int player = PlayerIndexHelper.PlayerIndexToPlayer[playerIndex];
 
             int mostInfluence;
             PlayersGroup group;
@@ -135,7 +135,7 @@ namespace AI
 
                 // The group's target decides this, not its current position. A group is listed
                 // once, under the player whose area contains the target.
-                if (playerInt != mostInfluence && mostInfluence != -1)
+                if (player != mostInfluence && mostInfluence != -1)
                 {
                     group.PlayerIndex = playerIndex;
                     group.Group = pair.Key;
