@@ -299,8 +299,8 @@ namespace AI
         {
             // New dictionaries replace the old ones on every update. Every entity type starts at
             // 0, so the increments below never meet a missing key.
-            entityCount[playerIndex] = getNewDictionaryHelper();
-            entityConstructionCount[playerIndex] = getNewDictionaryHelper();
+            entityCount[playerIndex] = newEntityCountDictionary();
+            entityConstructionCount[playerIndex] = newEntityCountDictionary();
             baseCenter[playerIndex] = new Vector2(0, 0);
             baseRadius[playerIndex] = 0;
 
@@ -365,14 +365,14 @@ namespace AI
         /// This gives one zero entry per entity type. The indexers in this class depend on every
         /// type being present.
         /// </summary>
-        private Dictionary<RTSGameParameter.EntityType, int> getNewDictionaryHelper()
+        private Dictionary<RTSGameParameter.EntityType, int> newEntityCountDictionary()
         {
-            Dictionary<RTSGameParameter.EntityType, int> helper = new Dictionary<RTSGameParameter.EntityType, int>();
+            Dictionary<RTSGameParameter.EntityType, int> counts = new Dictionary<RTSGameParameter.EntityType, int>();
             foreach (var entityType in RTSGameParameter.EntityTypeHelper.GetEntitiesList())
             {
-                helper.Add(entityType, 0);
+                counts.Add(entityType, 0);
             }
-            return helper;
+            return counts;
         }
 
         public int EntityCount(PlayerIndex playerIndex, RTSGameParameter.EntityType type)
@@ -586,16 +586,16 @@ namespace AI
             lastUpdated = gameTime.TotalGameTime;
 
             entityCount = new Dictionary<PlayerIndex, Dictionary<RTSGameParameter.EntityType, int>>();
-            entityCount.Add(PlayerIndex.One, getNewDictionaryHelper());
-            entityCount.Add(PlayerIndex.Two, getNewDictionaryHelper());
-            entityCount.Add(PlayerIndex.Three, getNewDictionaryHelper());
-            entityCount.Add(PlayerIndex.Four, getNewDictionaryHelper());
+            entityCount.Add(PlayerIndex.One, newEntityCountDictionary());
+            entityCount.Add(PlayerIndex.Two, newEntityCountDictionary());
+            entityCount.Add(PlayerIndex.Three, newEntityCountDictionary());
+            entityCount.Add(PlayerIndex.Four, newEntityCountDictionary());
 
             entityConstructionCount = new Dictionary<PlayerIndex, Dictionary<RTSGameParameter.EntityType, int>>();
-            entityConstructionCount.Add(PlayerIndex.One, getNewDictionaryHelper());
-            entityConstructionCount.Add(PlayerIndex.Two, getNewDictionaryHelper());
-            entityConstructionCount.Add(PlayerIndex.Three, getNewDictionaryHelper());
-            entityConstructionCount.Add(PlayerIndex.Four, getNewDictionaryHelper());
+            entityConstructionCount.Add(PlayerIndex.One, newEntityCountDictionary());
+            entityConstructionCount.Add(PlayerIndex.Two, newEntityCountDictionary());
+            entityConstructionCount.Add(PlayerIndex.Three, newEntityCountDictionary());
+            entityConstructionCount.Add(PlayerIndex.Four, newEntityCountDictionary());
 
             groupInfo = new Dictionary<PlayerIndex, Dictionary<int, GroupInformation>>();
             groupInfo.Add(PlayerIndex.One, new Dictionary<int, GroupInformation>());
