@@ -480,7 +480,7 @@ namespace AI
         public Building NearestBuildingFormPlayerToPosition(PlayerIndex playerIndex, Vector2 position)
         {
             float distance = float.MaxValue;
-            Building retBulding = null;
+            Building nearestBuilding = null;
             Vector2 offset;
 
             foreach (Building building in game.Level.Buildings[playerIndex])
@@ -489,12 +489,12 @@ namespace AI
 
                 if (offset.Length() < distance)
                 {
-                    retBulding = building;
+                    nearestBuilding = building;
                     distance = offset.Length();
                 }
             }
 
-            return retBulding;
+            return nearestBuilding;
         }
 
         /// <summary>
@@ -515,7 +515,7 @@ namespace AI
                 allEnemyBuildings.AddRange(game.Level.Buildings[PlayerIndex.Four]);
 
             float distance = float.MaxValue;
-            Building retBulding = null;
+            Building nearestBuilding = null;
             Vector2 offset;
 
             foreach (Building building in allEnemyBuildings)
@@ -524,12 +524,12 @@ namespace AI
 
                 if (offset.Length() < distance)
                 {
-                    retBulding = building;
+                    nearestBuilding = building;
                     distance = offset.Length();
                 }
             }
 
-            return retBulding;
+            return nearestBuilding;
         }
 
         public void Update(GameTime gameTime)
