@@ -15,19 +15,19 @@ namespace RTSGameParameter
     public static class EntityTypeHelper
     {
         //Hilfsklasse um Unterschiede von der EnitydTypen einfrecher herauszufinden
-        public static bool IsUnit(EntityType e)
+        public static bool IsUnit(EntityType type)
         {
-            return e == EntityType.Warrior || e == EntityType.Archer || e == EntityType.Cavalry;
+            return type == EntityType.Warrior || type == EntityType.Archer || type == EntityType.Cavalry;
         }
-        public static bool IsBuilding(EntityType e)
+        public static bool IsBuilding(EntityType type)
         {
-            return e == EntityType.Barracks || e == EntityType.Archery 
-                || e == EntityType.Stable || e == EntityType.Tower
-                || e == EntityType.Mine;
+            return type == EntityType.Barracks || type == EntityType.Archery 
+                || type == EntityType.Stable || type == EntityType.Tower
+                || type == EntityType.Mine;
         }
-        public static bool BuildsUnit(EntityType e)
+        public static bool BuildsUnit(EntityType type)
         {
-            return e == EntityType.Barracks || e == EntityType.Archery || e == EntityType.Stable;
+            return type == EntityType.Barracks || type == EntityType.Archery || type == EntityType.Stable;
         }
         /// <summary>
         /// Non-production types come back unchanged, so a Tower maps to Tower and a Warrior to
@@ -46,15 +46,15 @@ namespace RTSGameParameter
         /// <summary>
         /// Non-unit types come back unchanged, so a Mine maps to Mine.
         /// </summary>
-        public static EntityType TheHouseOfTheUnit(EntityType u)
+        public static EntityType TheHouseOfTheUnit(EntityType unit)
         {
-            if (u == EntityType.Warrior)
+            if (unit == EntityType.Warrior)
                 return EntityType.Barracks;
-            if (u == EntityType.Archer)
+            if (unit == EntityType.Archer)
                 return EntityType.Archery;
-            if (u == EntityType.Cavalry)
+            if (unit == EntityType.Cavalry)
                 return EntityType.Stable;
-            return u;
+            return unit;
         }
         public static List<EntityType> GetBuildingsList()
         {
