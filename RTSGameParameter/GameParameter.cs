@@ -72,27 +72,27 @@ namespace RTSGameParameter
         private int timeToGainEnemyBuilding;
 
         //Gibt die Breite in x-Richtung an, die ein Gebde auf der Kate einnimmt
-        public int SizeX(EntityType e)
+        public int SizeX(EntityType type)
         {
             // Barracks, Archery and Stable take 4 columns, Tower and Mine 3; every unit and any
             // other type takes 1.
-            if (e == EntityType.Barracks)
+            if (type == EntityType.Barracks)
             {
                 return 4;
             }
-            else if (e == EntityType.Archery)
+            else if (type == EntityType.Archery)
             {
                 return 4;
             }
-            else if (e == EntityType.Stable)
+            else if (type == EntityType.Stable)
             {
                 return 4;
             }
-            else if (e == EntityType.Tower)
+            else if (type == EntityType.Tower)
             {
                 return 3;
             }
-            else if (e == EntityType.Mine)
+            else if (type == EntityType.Mine)
             {
                 return 3;
             }
@@ -102,11 +102,11 @@ namespace RTSGameParameter
             }
         }
         //Gibt die Höhe in y-Richtung 
-        public int SizeY(EntityType e)
+        public int SizeY(EntityType type)
         {
             // Every building is 3 rows tall regardless of its width, so a Barracks covers 4 x 3
             // fields and a Tower 3 x 3.
-            if (EntityTypeHelper.IsBuilding(e))
+            if (EntityTypeHelper.IsBuilding(type))
             {
                 return 3;
             }
@@ -118,9 +118,9 @@ namespace RTSGameParameter
         /// <summary>
         /// Combines SizeX and SizeY, so a Mine yields a 3 x 3 footprint and any unit 1 x 1.
         /// </summary>
-        public Position Size(EntityType e)
+        public Position Size(EntityType type)
         {
-            return new Position(SizeX(e), SizeY(e));
+            return new Position(SizeX(type), SizeY(type));
         }
         //in der bisherigen Zeit baut das Gebäude einen Anteil der Einheiten. Der Anteil hängt noch vom Untergrund ab.
         public float BuildTimeFactor(FieldSurfaceType type)
@@ -666,7 +666,7 @@ namespace RTSGameParameter
         }
 
         //Angriffsberechnungsfactor
-        private float attackSurfaceBonus(FieldSurfaceType attackS, FieldSurfaceType defenceS)
+        private float attackSurfaceBonus(FieldSurfaceType attackerSurface, FieldSurfaceType defenderSurface)
         {
             // Both surface arguments are ignored; the per-surface attack and defence fields set in
             // the constructor are not read here.
