@@ -126,9 +126,7 @@ namespace PathFinder
 		/// </summary>
 		public Vector2 GetNearestFreeField(Vector2 startPos, Vector2 endPos)
 		{
-			Field.FieldType fieldType = playGround[(int)endPos.X, (int)endPos.Y].Type;
-
-            if (fieldType == Field.FieldType.Free)
+            if (playGround[(int)endPos.X, (int)endPos.Y].Type == Field.FieldType.Free)
                 return endPos;
 
             Vector2 dif = startPos - endPos;
