@@ -218,9 +218,9 @@ namespace PathFinder
 			 * Assemble final path
 			 */ 
 			current = playGround[goal.X, goal.Y];
-			Path p = new Path(goal);
+			Path path = new Path(goal);
 			while (current != null) {
-				p.WayPoints.Add(current.Position);
+				path.WayPoints.Add(current.Position);
 				// Each cell on a returned route costs 0.15 more in later searches, spreading units
 				// over other routes.
 				current.Factor = current.Factor + 0.15f;
@@ -228,9 +228,9 @@ namespace PathFinder
 			}
 			
 			// Parents run goal to start, so the list is reversed to begin at the start.
-			p.WayPoints.Reverse();
+			path.WayPoints.Reverse();
 			
-			return p;
+			return path;
 		}
 	}
 }
