@@ -12,9 +12,9 @@ namespace Utilities
             get { return elements; }
         }
 
-        public void Add(T t)
+        public void Add(T element)
         {
-            elements.Add(t);
+            elements.Add(element);
 
             if (index == -1)
                 index = 0;
@@ -24,13 +24,13 @@ namespace Utilities
         /// The position is taken before removal so the current item stays the same when something
         /// before it is removed.
         /// </summary>
-        public void Remove(T t)
+        public void Remove(T element)
         {
-            int index = elements.IndexOf(t);
+            int index = elements.IndexOf(element);
             if (index == -1)
                 return;
 
-            if (elements.Remove(t))
+            if (elements.Remove(element))
             {
                 if (elements.Count > 0)
                 {
