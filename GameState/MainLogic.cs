@@ -596,9 +596,9 @@ namespace GameState
                                 // hit. Example: 30/100 minus 20 gives 0.1, and 50/60 minus 20
                                 // gives about 0.5, so the first is chosen. If Health, damage and
                                 // HealthMax are integers, this division truncates.
-                                if ((unitTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, unitTarget.Type, this.unitOnSurface(u), this.unitOnSurface(unitTarget))) / unitTarget.HealthMax 
+                                if ((unitTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, unitTarget.Type, this.surfaceUnder(u), this.surfaceUnder(unitTarget))) / unitTarget.HealthMax 
                                     >
-                                    (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, possibleTarget.Type, this.unitOnSurface(u), this.unitOnSurface(possibleTarget))) / possibleTarget.HealthMax)
+                                    (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, possibleTarget.Type, this.surfaceUnder(u), this.surfaceUnder(possibleTarget))) / possibleTarget.HealthMax)
                                 {
                                     unitTarget = possibleTarget;
                                 }
@@ -607,7 +607,7 @@ namespace GameState
                         // If AttackLeft exceeds the number of candidates, the list becomes empty
                         // and unitTarget stays null for the next strike.
                         toHitUnits.Remove(unitTarget);
-                        unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(u.Type, unitTarget.Type, this.unitOnSurface(u), this.unitOnSurface(unitTarget));
+                        unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(u.Type, unitTarget.Type, this.surfaceUnder(u), this.surfaceUnder(unitTarget));
                         unitTarget.Opponent = playerIndex;
                         u.LastAttacked.Add(unitTarget.Position);
                         u.AttackLeft--;
@@ -654,9 +654,9 @@ namespace GameState
                                         || buildingTarget.Type != EntityType.Tower && possibleTarget.Type != EntityType.Tower
                                     )
                                 {
-                                    if ((buildingTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, buildingTarget.Type, this.unitOnSurface(u), this.unitOnSurface(buildingTarget))) / buildingTarget.HealthMax
+                                    if ((buildingTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, buildingTarget.Type, this.surfaceUnder(u), this.surfaceUnder(buildingTarget))) / buildingTarget.HealthMax
                                         >
-                                        (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, possibleTarget.Type, this.unitOnSurface(u), this.unitOnSurface(possibleTarget))) / possibleTarget.HealthMax)
+                                        (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(u.Type, possibleTarget.Type, this.surfaceUnder(u), this.surfaceUnder(possibleTarget))) / possibleTarget.HealthMax)
                                     {
                                         buildingTarget = possibleTarget;
                                     }
@@ -664,7 +664,7 @@ namespace GameState
                             }
                         }
                         toHitBuildings.Remove(buildingTarget);
-                        buildingTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(u.Type, buildingTarget.Type, this.unitOnSurface(u), this.unitOnSurface(buildingTarget));
+                        buildingTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(u.Type, buildingTarget.Type, this.surfaceUnder(u), this.surfaceUnder(buildingTarget));
                         buildingTarget.Opponent = playerIndex;
                         u.LastAttacked.Add(buildingTarget.GetRealCenterPosition);
                         u.AttackLeft--;
@@ -747,16 +747,16 @@ namespace GameState
                             }
                             else
                             {
-                                if ((unitTarget.Health - GameParameter.Get.HowManyDamageMakes(b.Type, unitTarget.Type, this.unitOnSurface(b), this.unitOnSurface(unitTarget))) / unitTarget.HealthMax
+                                if ((unitTarget.Health - GameParameter.Get.HowManyDamageMakes(b.Type, unitTarget.Type, this.surfaceUnder(b), this.surfaceUnder(unitTarget))) / unitTarget.HealthMax
                                     >
-                                    (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(b.Type, possibleTarget.Type, this.unitOnSurface(b), this.unitOnSurface(possibleTarget))) / possibleTarget.HealthMax)
+                                    (possibleTarget.Health - GameParameter.Get.HowManyDamageMakes(b.Type, possibleTarget.Type, this.surfaceUnder(b), this.surfaceUnder(possibleTarget))) / possibleTarget.HealthMax)
                                 {
                                     unitTarget = possibleTarget;
                                 }
                             }
                         }
                         toHitUnits.Remove(unitTarget);
-                        unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(b.Type, unitTarget.Type, this.unitOnSurface(b), this.unitOnSurface(unitTarget));
+                        unitTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(b.Type, unitTarget.Type, this.surfaceUnder(b), this.surfaceUnder(unitTarget));
                         unitTarget.Opponent = playerIndex;
                         b.LastAttacked.Add(unitTarget.Position);
 
@@ -782,7 +782,7 @@ namespace GameState
                             }
                         }
                         toHitBuildings.Remove(buildingTarget);
-                        buildingTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(b.Type, buildingTarget.Type, this.unitOnSurface(b), this.unitOnSurface(buildingTarget));
+                        buildingTarget.UnhandledHits += GameParameter.Get.HowManyDamageMakes(b.Type, buildingTarget.Type, this.surfaceUnder(b), this.surfaceUnder(buildingTarget));
                         buildingTarget.Opponent = playerIndex;
                         b.LastAttacked.Add(buildingTarget.CenterPosition);
 
@@ -1171,7 +1171,7 @@ namespace GameState
             }
         }
 
-        private FieldSurfaceType unitOnSurface(Entity e)
+        private FieldSurfaceType surfaceUnder(Entity e)
         {
             int posx = (int) e.Position.X;
             int posy = (int) e.Position.Y;
