@@ -239,9 +239,9 @@ namespace GameState
                     float distance = vector.Length();
                     if (movingDistance < distance)
                     {
-                        Vector2 newVector = vector;
-                        newVector.Normalize();
-                        pos = pos + movingDistance * newVector;
+                        Vector2 direction = vector;
+                        direction.Normalize();
+                        pos = pos + movingDistance * direction;
                         movingDistance = 0;
                     }
                     else if (movingDistance >= distance)
@@ -468,12 +468,12 @@ namespace GameState
                 // A new Random on every call takes its seed from the clock. Calls made in quick
                 // succession can therefore produce the same corner.
                 Random random = new Random();
-                double r = random.NextDouble();
-                if (r < 0.5)
+                double draw = random.NextDouble();
+                if (draw < 0.5)
                 {
                     nextTarget = nextBuilding.BottomRightCorner;
                 }
-                if (r >= 0.5)
+                if (draw >= 0.5)
                 {
                     nextTarget = nextBuilding.TopLeftCorner;
                 }
@@ -576,7 +576,7 @@ namespace GameState
                     // AttackLeft is read once as the loop bound and then decremented per strike.
                     // Each strike removes its victim from the list, so no target is hit twice in
                     // one period.
-                    for (int i = u.AttackLeft, count = 0; count < i; count++)
+                    for (int strikes = u.AttackLeft, count = 0; count < strikes; count++)
                     {
                         foreach (Unit possibleTarget in toHitUnits)
                         {
@@ -632,7 +632,7 @@ namespace GameState
                     Building buildingTarget = null;
                     // Building strikes use whatever AttackLeft remains after the unit strikes
                     // above.
-                    for (int i = u.AttackLeft, count = 0; count < i; count++)
+                    for (int strikes = u.AttackLeft, count = 0; count < strikes; count++)
                     {
                         foreach (Building possibleTarget in toHitBuildings)
                         {
@@ -941,20 +941,20 @@ namespace GameState
                 return 0;
             }
 
-            Dictionary<PlayerIndex, float> dict = this.level.Resources;
+            Dictionary<PlayerIndex, float> resources = this.level.Resources;
             int bonus = (int) resourceBonus;
             if (bonus >= 1 || bonus <= -1)
             {
                 resourceBonus = resourceBonus - bonus;
                 // When a negative whole part would push Resources below zero, nothing is paid and
                 // the whole pool is discarded.
-                if ((dict[playerIndex] + bonus) < 0)
+                if ((resources[playerIndex] + bonus) < 0)
                 {
                     return 0;
                 }
-                dict[playerIndex] = dict[playerIndex] + bonus;
+                resources[playerIndex] = resources[playerIndex] + bonus;
             }
-            this.level.Resources = dict;
+            this.level.Resources = resources;
 
             return resourceBonus;
         }
@@ -1226,15 +1226,15 @@ namespace GameState
                 float addHealth = (building.HealingSpeed * (float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f);
 
                 float resourceNeededForHealing = GameParameter.Get.EntityCost(EntityTypeHelper.TheUnitFromTheHouse(building.Type));
-                float payPerHealth = (addHealth * resourceNeededForHealing) / building.HealthMax;
-                if (payPerHealth >= level.Resources[playerIndex])
+                float healingCost = (addHealth * resourceNeededForHealing) / building.HealthMax;
+                if (healingCost >= level.Resources[playerIndex])
                 {
                     // nicht genug Geld um zu heilen! :-(
                     continue;
                 }
 
                 // gehilt wird :-)
-                level.Resources[playerIndex] = level.Resources[playerIndex] - (payPerHealth / 10.0f);
+                level.Resources[playerIndex] = level.Resources[playerIndex] - (healingCost / 10.0f);
                 // The health gain is truncated to an integer, so a gain smaller than 1 in a frame
                 // is lost.
                 building.Health = (int)(building.Health + addHealth);
