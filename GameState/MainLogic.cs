@@ -914,8 +914,7 @@ namespace GameState
         {
             foreach (UnitBuildOrder order in this.level.UnitBuildOrders[playerIndex])
             {
-                List<Building> houseList = this.level.Buildings[playerIndex];
-                Building building = houseList.Find((b) => b.Group == order.Group);
+                Building building = this.level.Buildings[playerIndex].Find((b) => b.Group == order.Group);
 
                 if (order.Update(gameTime, building))
                 {
@@ -984,8 +983,7 @@ namespace GameState
                 if (b.RequestedBuildUnits > 0 && b.IsUnitBuildableHere)
                 {
                     int group = b.Group;
-                    List<UnitBuildOrder> orders = this.level.UnitBuildOrders[playerIndex];
-                    UnitBuildOrder order = orders.Find((o) => o.Group == group);
+                    UnitBuildOrder order = this.level.UnitBuildOrders[playerIndex].Find((o) => o.Group == group);
 
                     if (order == null)
                     {
