@@ -166,11 +166,11 @@ namespace GameState
         public void work()
         {
             //works the jobs
-            Queue q = Queue.Synchronized(jobs);
-            Queue r = Queue.Synchronized(doneJobs);
-            while (q.Count > 0)
+            Queue jobQueue = Queue.Synchronized(jobs);
+            Queue doneQueue = Queue.Synchronized(doneJobs);
+            while (jobQueue.Count > 0)
             {
-                Job curJob = (Job)q.Dequeue();
+                Job curJob = (Job)jobQueue.Dequeue();
                 // The first search runs with the flag set to true. If that gives no path, or a
                 // path that ends off the goal field, the search runs again with false. The unit
                 // may still receive null when neither search finds a path.
@@ -182,17 +182,17 @@ namespace GameState
                 curJob.ResultPath = result;
                 // A job goes to the done queue only after its result is set. Commit therefore
                 // never sees a job that is half finished.
-                r.Enqueue(curJob);
+                doneQueue.Enqueue(curJob);
             }
            
         }
 
         public PathFinderWorkerQueue()
         {
-            ThreadStart s = new ThreadStart(work);
+            ThreadStart threadDelegate = new ThreadStart(work);
             // This thread is created but never started. Its only use is to make Ready true before
             // the first ProcessJobs call.
-            thread = new Thread(s); 
+            thread = new Thread(threadDelegate); 
         }
         public void run(PathFinderWorkerQueue pathFinderWorkerQueue)
         {
@@ -209,8 +209,8 @@ namespace GameState
             if (jobs.Count > 0)
             {
                 //Start the working thread
-                 ThreadStart s = new ThreadStart(work);             
-                thread = new Thread(s);
+                 ThreadStart threadDelegate = new ThreadStart(work);             
+                thread = new Thread(threadDelegate);
                 thread.Start();
             }
         }
@@ -232,18 +232,18 @@ namespace GameState
         public void Commit()
         {
             // We had to do a commit
-            Queue r = Queue.Synchronized(doneJobs);
+            Queue doneQueue = Queue.Synchronized(doneJobs);
             // This runs on the calling thread and applies each finished path to its unit. Jobs the
             // worker is still finishing wait for a later Commit; the lock keeps the worker from
             // adding one between the loop and Clear.
-            lock (r.SyncRoot)
+            lock (doneQueue.SyncRoot)
             {
-                while (r.Count > 0)
+                while (doneQueue.Count > 0)
                 {
-                    Job curJob = (Job)r.Dequeue();
+                    Job curJob = (Job)doneQueue.Dequeue();
                     curJob.Commit();
                 }
-                r.Clear();
+                doneQueue.Clear();
             }
 
         }
