@@ -632,11 +632,11 @@ namespace GameState
         /// Checkt ob der Spieler genug Geld hat um das Gebäude zu setzen
         /// </summary>
         /// <param name="playerIndex"></param>
-        /// <param name="building"></param>
+        /// <param name="buildingType"></param>
         /// <returns>True, wenn Spieler genug Geld hat</returns>
-        public bool EnoughMoney(PlayerIndex playerIndex, EntityType building)
+        public bool EnoughMoney(PlayerIndex playerIndex, EntityType buildingType)
         {
-            float gebaeudeKosten = GameParameter.Get.EntityCost(building);
+            float gebaeudeKosten = GameParameter.Get.EntityCost(buildingType);
             Boolean enoughMoney = true;
             // Having exactly the cost counts as enough. The funds are not deducted here.
             if (Resources[playerIndex]-gebaeudeKosten < 0)
