@@ -933,7 +933,7 @@ namespace GameState
         /// that remains. Example: 3.7 adds 3 and returns 0.7. During Armageddon the pool is
         /// discarded and becomes 0.
         /// </summary>
-        private float updateResourceHelp(PlayerIndex playerIndex, float resourceBonus)
+        private float payOutResourceBonus(PlayerIndex playerIndex, float resourceBonus)
         {
             if (this.level.Armageddon)
             {
@@ -969,7 +969,7 @@ namespace GameState
             resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.ResourcePerMine * mineCount * gameTime.ElapsedGameTime.Milliseconds;
             resourceBonus[playerIndex] = resourceBonus[playerIndex] + GameParameter.Get.RessoureRatio * gameTime.ElapsedGameTime.Milliseconds;
 
-            resourceBonus[playerIndex] = updateResourceHelp(playerIndex, resourceBonus[playerIndex]);
+            resourceBonus[playerIndex] = payOutResourceBonus(playerIndex, resourceBonus[playerIndex]);
         }
 
         /// <summary>
