@@ -73,8 +73,7 @@ namespace View2D
                 2*RTSGameParameter.GameParameter.Get.SizeY(building.Type)*ySizeField);
             Vector2 pos = new Vector2(xOffset + center.X * xSizeField,
                 yOffset + center.Y * ySizeField);
-            Action a = new Action(graphicsData.GetBuildingExplosion, pos, pos, size, 0, 0.5f);
-            actions.Add(a);
+            actions.Add(new Action(graphicsData.GetBuildingExplosion, pos, pos, size, 0, 0.5f));
         }
 
         /// <summary>
@@ -87,8 +86,7 @@ namespace View2D
                 2 * ySizeField);
             Vector2 pos = new Vector2(xOffset + unit.Position.X * xSizeField,
                 yOffset + unit.Position.Y * ySizeField);
-            Action a = new Action(graphicsData.GetBuildingExplosion, pos, pos, size, 0, 0.5f);
-            actions.Add(a);
+            actions.Add(new Action(graphicsData.GetBuildingExplosion, pos, pos, size, 0, 0.5f));
         }
 
         /// <summary>
@@ -114,8 +112,7 @@ namespace View2D
                 end = (start + end) / 2f;
                 start = end;
             }
-            Action a = new Action(textureAnimation, start, end, size, rotation, direction.Length() * speedFactor);
-            actions.Add(a);
+            actions.Add(new Action(textureAnimation, start, end, size, rotation, direction.Length() * speedFactor));
         }
 
 
@@ -294,8 +291,7 @@ namespace View2D
                 // and the opponent's colour.
                 if (building.EnemyTerritorium)
                 {
-                    TimeSpan now = gameTime.TotalGameTime;
-                    TimeSpan dif = now - building.EnemyTerritoriumTimeStamp;
+                    TimeSpan dif = gameTime.TotalGameTime - building.EnemyTerritoriumTimeStamp;
                     // captureProgress is the fraction of the capture time already elapsed: 0 at the
                     // start, 1 when the capture time is reached.
                     double captureProgress = dif.TotalMilliseconds / (RTSGameParameter.GameParameter.Get.TimeToGainEnemyBuilding);
