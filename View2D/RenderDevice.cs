@@ -93,15 +93,15 @@ namespace View2D
         /// Converts both ends from field units to screen pixels. The effect's speed value is the
         /// screen distance times speedFactor, so longer shots get a proportionally larger value.
         /// </summary>
-        public void AddShootAction(TextureAnimation textureAnimation, Vector2 v1, Vector2 v2, float speedFactor, bool motion)
+        public void AddShootAction(TextureAnimation textureAnimation, Vector2 origin, Vector2 target, float speedFactor, bool motion)
         {
             Vector2 size = new Vector2(
                 2 * xSizeField,
                 2 * ySizeField);
-            Vector2 start = new Vector2(xOffset + v1.X * xSizeField,
-                yOffset + v1.Y * ySizeField);
-            Vector2 end = new Vector2(xOffset + v2.X * xSizeField,
-                yOffset + v2.Y * ySizeField);
+            Vector2 start = new Vector2(xOffset + origin.X * xSizeField,
+                yOffset + origin.Y * ySizeField);
+            Vector2 end = new Vector2(xOffset + target.X * xSizeField,
+                yOffset + target.Y * ySizeField);
             Vector2 direction = end - start;
             // The rotation is taken from the original direction before any collapse, so a
             // stationary effect still faces its target.
@@ -291,15 +291,15 @@ namespace View2D
                 // and the opponent's colour.
                 if (building.EnemyTerritorium)
                 {
-                    TimeSpan dif = gameTime.TotalGameTime - building.EnemyTerritoriumTimeStamp;
+                    TimeSpan timeInEnemyTerritory = gameTime.TotalGameTime - building.EnemyTerritoriumTimeStamp;
                     // captureProgress is the fraction of the capture time already elapsed: 0 at the
                     // start, 1 when the capture time is reached.
-                    double captureProgress = dif.TotalMilliseconds / (RTSGameParameter.GameParameter.Get.TimeToGainEnemyBuilding);
+                    double captureProgress = timeInEnemyTerritory.TotalMilliseconds / (RTSGameParameter.GameParameter.Get.TimeToGainEnemyBuilding);
                     // Blink period is 300+700*(1-i) ms and the opponent-colour part is
                     // 100+200*(1-i) ms. At i=0 that gives 300 ms out of 1000 ms; at i=1 it gives
                     // 100 ms out of 300 ms. The blinking therefore speeds up as capture
                     // approaches.
-                    if (dif.TotalMilliseconds % (300+700*(1-captureProgress)) < 100+800*(1-captureProgress)/4)
+                    if (timeInEnemyTerritory.TotalMilliseconds % (300+700*(1-captureProgress)) < 100+800*(1-captureProgress)/4)
                     {
                         buildingColor = game.Level.Cursors[building.Opponent].Color;
                     }
@@ -367,16 +367,16 @@ namespace View2D
 		}
 
         /// <summary>
-        /// Draws a 2 px line from the entity's centre towards v and returns v unchanged.
+        /// Draws a 2 px line from the entity's centre towards target and returns target unchanged.
         /// </summary>
-        private Vector2 drawArrow(Entity b, Vector2 v, Color color)
+        private Vector2 drawArrow(Entity entity, Vector2 target, Color color)
         {
             // SizeX and SizeY are integers, so the half size truncates. A 3-wide building gets a
             // centre offset of 1, not 1.5.
-            float xc = b.Position.X + RTSGameParameter.GameParameter.Get.SizeX(b.Type) / 2;
-            float yc = b.Position.Y + RTSGameParameter.GameParameter.Get.SizeY(b.Type) / 2;
-            float xa = v.X - xc;
-            float ya = v.Y - yc;
+            float xc = entity.Position.X + RTSGameParameter.GameParameter.Get.SizeX(entity.Type) / 2;
+            float yc = entity.Position.Y + RTSGameParameter.GameParameter.Get.SizeY(entity.Type) / 2;
+            float xa = target.X - xc;
+            float ya = target.Y - yc;
             Vector2 vec = new Vector2(xa, ya);
             vec.Normalize();
             // Acos only gives 0..π, so angles with negative Y are mirrored to give the full 0..2π
@@ -397,7 +397,7 @@ namespace View2D
 				color,
 				(float)rot, new Vector2(0, 1), 1,SpriteEffects.None,0);
 
-            return v;
+            return target;
         }
 
 
@@ -757,7 +757,7 @@ namespace View2D
         /// </summary>
         public void drawConcreteBuildingFields(EntityType type, Vector2 position)
         {// building topleft corner is selected
-            Position p = Building.TopLeftCornerFromCenterPosition(type, position);
+            Position topLeft = Building.TopLeftCornerFromCenterPosition(type, position);
             // building dimension
             Position dim = RTSGameParameter.GameParameter.Get.Size(type);
             for (int y = 0; y < dim.Y; y++)
@@ -765,7 +765,7 @@ namespace View2D
                 for (int x = 0; x < dim.X; x++)
                 {
                     spriteBatch.Draw(graphicsData.Placeable,
-                        new Rectangle(xOffset + (x + p.X) * xSizeField, yOffset + (y + p.Y) * ySizeField, xSizeField, ySizeField), Color.White);
+                        new Rectangle(xOffset + (x + topLeft.X) * xSizeField, yOffset + (y + topLeft.Y) * ySizeField, xSizeField, ySizeField), Color.White);
                 }
             }
         }
@@ -929,11 +929,11 @@ namespace View2D
                 case ScreenName.BuildScreenFour: playerIndex = PlayerIndex.Four; break;
                 default: break;
             }
-            Cursor c = game.Level.Cursors[playerIndex];
+            Cursor cursor = game.Level.Cursors[playerIndex];
 
 
             // Menu symbols are arranged around the cursor's screen position.
-            Vector2 pos = new Vector2(xOffset + c.Position.X*xSizeField, yOffset + c.Position.Y*ySizeField);
+            Vector2 pos = new Vector2(xOffset + cursor.Position.X*xSizeField, yOffset + cursor.Position.Y*ySizeField);
             DrawMenuSymbol(playerIndex, game, pos, actScreen.GetEntityPositionFactor(EntityType.Barracks),
                 actScreen.IsSelected(EntityType.Barracks),
                 graphicsData.BarracksSymbolAlpha, EntityType.Barracks);
@@ -1141,7 +1141,7 @@ namespace View2D
             // viewport at its native size.
             spriteBatch.Draw(graphicsData.MainMenuInstruction, new Rectangle(-20 + graphicsDevice.Viewport.Width - graphicsData.MainMenuInstruction.Width, -20 + graphicsDevice.Viewport.Height - graphicsData.MainMenuInstruction.Height, graphicsData.MainMenuInstruction.Width, graphicsData.MainMenuInstruction.Height), Color.White);
 
-            ScreenMain ms = (ScreenMain)screen;
+            ScreenMain mainScreen = (ScreenMain)screen;
             Color entryColor;
             int pos = 0;
             int xStep = 80;
@@ -1149,7 +1149,7 @@ namespace View2D
             int xpos = 40;
             int ypos = 300;
 
-            if (ms.MenuSelection == MenuMain.Levelsettings)
+            if (mainScreen.MenuSelection == MenuMain.Levelsettings)
             {
                 spriteBatch.Draw(graphicsData.SetLevel, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
@@ -1159,7 +1159,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Start)
+            if (mainScreen.MenuSelection == MenuMain.Start)
             {
                 spriteBatch.Draw(graphicsData.Start, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
@@ -1169,7 +1169,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Continue)
+            if (mainScreen.MenuSelection == MenuMain.Continue)
             {
                 entryColor = Color.White;
                 spriteBatch.Draw(graphicsData.Continuem, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
@@ -1181,7 +1181,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Tutorial)
+            if (mainScreen.MenuSelection == MenuMain.Tutorial)
             {
                 spriteBatch.Draw(graphicsData.Tutorial, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
@@ -1192,7 +1192,7 @@ namespace View2D
             pos++;
             
 
-            if (ms.MenuSelection == MenuMain.Keyboard)
+            if (mainScreen.MenuSelection == MenuMain.Keyboard)
             {
                 entryColor = Color.White;
                 spriteBatch.Draw(graphicsData.Keyboard, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), entryColor);
@@ -1204,7 +1204,7 @@ namespace View2D
             }
             pos++;
 
-            if (ms.MenuSelection == MenuMain.Credits)
+            if (mainScreen.MenuSelection == MenuMain.Credits)
             {
                 spriteBatch.Draw(graphicsData.Credits, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
@@ -1215,7 +1215,7 @@ namespace View2D
             pos++;
             
 
-            if (ms.MenuSelection == MenuMain.Exit)
+            if (mainScreen.MenuSelection == MenuMain.Exit)
             {
                 spriteBatch.Draw(graphicsData.Exitm, new Rectangle(xpos + pos * xStep, ypos + pos * yStep, 200, 100), Color.White);
             }
