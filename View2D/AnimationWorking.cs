@@ -39,7 +39,7 @@ namespace View2D
                     // inputs yield n + numFrames*n entries including the wrap-around.
                     for (int i = 1; i < numFrames + 1; i++)
                     {
-                        Color[] colorTmpArray = new Color[prevColor.Length];
+                        Color[] blendedColors = new Color[prevColor.Length];
                         prevTex.GetData(prevColor);
                         item.GetData(currentColor);
 
@@ -49,7 +49,7 @@ namespace View2D
                             // i/numFrames for the later one; with numFrames 3 the steps are
                             // 2/3+1/3, 1/3+2/3, then 0+1, so the last blend equals the later
                             // image.
-                            colorTmpArray[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
+                            blendedColors[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].G + (float)i / numFrames * currentColor[j].G),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].B + (float)i / numFrames * currentColor[j].B),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].A + (float)i / numFrames * currentColor[j].A));
@@ -57,7 +57,7 @@ namespace View2D
 
                         Texture2D tex = new Texture2D(item.GraphicsDevice, item.Width, item.Height,
                             item.LevelCount > 1, item.Format);
-                        tex.SetData(colorTmpArray);
+                        tex.SetData(blendedColors);
 
                         ret.Add(tex);
                     }
@@ -74,13 +74,13 @@ namespace View2D
 
                     for (int i = 1; i < numFrames + 1; i++)
                     {
-                        Color[] colorTmpArray = new Color[prevColor.Length];
+                        Color[] blendedColors = new Color[prevColor.Length];
                         prevTex.GetData(prevColor);
                         ret[0].GetData(currentColor);
 
                         for (int j = 0; j < currentColor.Length; j++)
                         {
-                            colorTmpArray[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
+                            blendedColors[j] = new Color((byte)((float)(numFrames - i) / numFrames * prevColor[j].R + (float)i / numFrames * currentColor[j].R),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].G + (float)i / numFrames * currentColor[j].G),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].B + (float)i / numFrames * currentColor[j].B),
                                 (byte)((float)(numFrames - i) / numFrames * prevColor[j].A + (float)i / numFrames * currentColor[j].A));
@@ -88,7 +88,7 @@ namespace View2D
 
                         Texture2D tex = new Texture2D(ret[0].GraphicsDevice, ret[0].Width, ret[0].Height,
                             ret[0].LevelCount > 1, ret[0].Format);
-                        tex.SetData(colorTmpArray);
+                        tex.SetData(blendedColors);
 
                         ret.Add(tex);
                     }
