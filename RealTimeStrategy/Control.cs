@@ -161,16 +161,16 @@ namespace RealTimeStrategy
 
         public bool MoveTo(Vector2 target)
         {
-            Vector2 v = target - game.Level.Cursors[playerIndex].Position;
-            if (v.Length() <= 1.0f)
+            Vector2 toTarget = target - game.Level.Cursors[playerIndex].Position;
+            if (toTarget.Length() <= 1.0f)
             {
                 game.Level.Cursors[playerIndex].Position = target;
 
                 return true;
             }
 
-            v.Normalize();
-            game.Level.Cursors[playerIndex].Position += 1.0f * v;
+            toTarget.Normalize();
+            game.Level.Cursors[playerIndex].Position += 1.0f * toTarget;
 
             return false;
         }
@@ -245,8 +245,7 @@ namespace RealTimeStrategy
         {
             if (buildMenu(playerIndex).SelectedTyp != null)
             {
-                RTSGameParameter.EntityType buildingType = (RTSGameParameter.EntityType)buildMenu(playerIndex).SelectedTyp;
-                AddSpecialBuilding(buildingType);
+                AddSpecialBuilding((RTSGameParameter.EntityType)buildMenu(playerIndex).SelectedTyp);
             }                        
         }
 
