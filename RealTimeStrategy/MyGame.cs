@@ -355,8 +355,8 @@ namespace RealTimeStrategy
                     gamePadEventEmitter.Update(gameTime);
 
                 // AI moves run after human input in the same frame.
-                foreach (var controlsAI in aiPlayers)
-                    this.controls[controlsAI.Key].UpdateAI(controlsAI.Value, gameTime);
+                foreach (var aiPlayer in aiPlayers)
+                    this.controls[aiPlayer.Key].UpdateAI(aiPlayer.Value, gameTime);
             }
             if (screenLogic.State == GameStateType.Off)
             {
