@@ -269,7 +269,7 @@ namespace View2D
 					}
 					// Bar length is proportional to health over maximum health. The black
 					// rectangle drawn first shows the missing part.
-					int beamLength = (int)(xSizeUnitSelectionBeam * unit.Health / unit.HealthMax);
+					int beamLength = xSizeUnitSelectionBeam * unit.Health / unit.HealthMax;
 					spriteBatch.Draw(graphicsData.WhitePixel,
 						new Rectangle(xPos, yPos, xSizeUnitSelectionBeam, ySizeSelectionBeam), Color.Black);
 					spriteBatch.Draw(graphicsData.WhitePixel,
@@ -424,7 +424,7 @@ namespace View2D
 					}
 					// The health fraction scales the beam. For example, half health on a 60 px
 					// beam gives a 30 px bar over the black full-width background.
-					int beamLength = (int)(croppedBeamWidth * building.Health / building.HealthMax) ;
+					int beamLength = croppedBeamWidth * building.Health / building.HealthMax ;
                     Position pos = building.Position;
 					spriteBatch.Draw(graphicsData.WhitePixel,
 						new Rectangle(xOffset + pos.X * xSizeField + ((croppedWidth - croppedBeamWidth) / 2),
