@@ -377,12 +377,12 @@ namespace View2D
             float yc = entity.Position.Y + RTSGameParameter.GameParameter.Get.SizeY(entity.Type) / 2;
             float xa = target.X - xc;
             float ya = target.Y - yc;
-            Vector2 vec = new Vector2(xa, ya);
-            vec.Normalize();
+            Vector2 direction = new Vector2(xa, ya);
+            direction.Normalize();
             // Acos only gives 0..π, so angles with negative Y are mirrored to give the full 0..2π
             // range.
-            double rot = Math.Acos(vec.X);
-            if (vec.Y < 0)
+            double rot = Math.Acos(direction.X);
+            if (direction.Y < 0)
             {
                 rot = 2 * Math.PI - rot;
             }
@@ -441,13 +441,13 @@ namespace View2D
                         //too many units in one building -> only 10 units can be displayed in queue
                         numberOfUnitsToBuild = 10;
                     }
-                    Position p = building.Position;
+                    Position pos = building.Position;
                     for (int i = 0; i < numberOfUnitsToBuild; i++)
                     {
                         spriteBatch.Draw(
                             graphicsData.QueueItem(gameTime.TotalGameTime.TotalSeconds),
-                            new Rectangle(xOffset + (int)((p.X + stripePos[i].X) * xSizeField) + (xSizeField - xSizeStripe) / 2,
-                                yOffset + (int)((p.Y + stripePos[i].Y) * ySizeField) + (ySizeField - ySizeStripe) / 2,
+                            new Rectangle(xOffset + (int)((pos.X + stripePos[i].X) * xSizeField) + (xSizeField - xSizeStripe) / 2,
+                                yOffset + (int)((pos.Y + stripePos[i].Y) * ySizeField) + (ySizeField - ySizeStripe) / 2,
                                 xSizeStripe, ySizeStripe),
                             Color.White);
                     }
