@@ -364,8 +364,8 @@ namespace RealTimeStrategy
         public void SetTarget() 
         {
             if (game.Level.GameOver[playerIndex]) return;
-            TimeSpan lastSetTargetTimeSpan = gameTime.TotalGameTime - setTargetTimeSpan;
-            if (lastSetTargetTimeSpan.TotalMilliseconds > 50)
+            TimeSpan timeSinceLastSetTarget = gameTime.TotalGameTime - setTargetTimeSpan;
+            if (timeSinceLastSetTarget.TotalMilliseconds > 50)
             {
                 setTargetTimeSpan = gameTime.TotalGameTime;
                 foreach (Unit unit in game.Level.Units[playerIndex])
@@ -417,7 +417,7 @@ namespace RealTimeStrategy
                     }
                 }
             }
-            if (lastSetTargetTimeSpan.TotalMilliseconds > 100)
+            if (timeSinceLastSetTarget.TotalMilliseconds > 100)
             {               
                 if (game.ScreenLogic.TutorialState == 17) game.ScreenLogic.TutorialState = 18;
 
